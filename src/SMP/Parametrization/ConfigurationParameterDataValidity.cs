@@ -1,0 +1,26 @@
+namespace Selvinex.SMP.Parametrization
+{
+    /// <summary>
+    /// The ConfigurationParameterDataValidity enumeration describes the valid states of configuration
+    /// parameters in context with configuration files.
+    /// </summary>
+    internal enum ConfigurationParameterDataValidity
+    {
+        /// <summary>
+        /// The parameter value contains valid data.
+        /// </summary>
+        Ok,
+        /// <summary>
+        /// The parameter value contains no data because it was not found in the current configuration file.
+        /// </summary>
+        NoData,
+        /// <summary>
+        /// The parameter value does not match its datagram definition's length.
+        /// </summary>
+        WrongLength,
+        /// <summary>
+        /// The parameter text is parsed as an illegal string parameter value.
+        /// </summary>
+        InvalidValue
+    }
+}

@@ -1,0 +1,25 @@
+using System;
+
+using Selvinex.Common;
+
+
+namespace Selvinex.SMP
+{
+	internal class ProtocolMessage
+	{
+		/// <summary>
+		/// Upper bound for a message length; the value fits in one byte.
+		/// </summary>
+		public const Byte MAX_LENGTH = 254;
+		
+		public Byte Address { get; private set; }
+		public SmpCmdCode Command { get; private set; }
+		public Byte[] Data { get; private set; }
+		
+		
+		public override String ToString()
+		{
+			return Strings.WordSequence(GetType().Name, this.Address, this.Command, BitConverter.ToString(this.Data));
+		}
+	}
+}
