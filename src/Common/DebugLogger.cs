@@ -17,6 +17,14 @@ namespace Selvinex.Common
             Identifier = id;
         }
 
+        /// <summary>
+        /// Every caller passes itself; the owner's type name names the logger.
+        /// </summary>
+        public DebugLogger(object owner)
+            : this(owner.GetType().Name)
+        {
+        }
+
         public ulong Identifier { get; private set; }
 
         /// <summary>

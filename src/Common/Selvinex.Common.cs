@@ -28,6 +28,13 @@ namespace Selvinex.Common {
 			public String Device { get; private set; }
 			#endregion
 
+			#region Methods constructor
+			public ChangeEvent(Object sender, DeviceWatcherEventCode code, String device) : base(sender) {
+				this.Code = code;
+				this.Device = device;
+			}
+			#endregion
+
 			#region Methods method
 			public override String ToString() {
 				return Strings.WordSequence(base.ToString(), Code, Device);
@@ -112,6 +119,19 @@ namespace Selvinex.Common {
 		public String[] Notices { get; private set; }
 		#endregion
 
+		#region Methods constructor
+		public ErrorInfo(String message) : this(message, null) {
+		}
+
+		/// <summary>
+		/// Notices starts empty, so AddNotice can copy it.
+		/// </summary>
+		public ErrorInfo(String message, Exception inner) : base(message, inner) {
+			this.Time = DateTime.Now;
+			this.Notices = new String[0];
+		}
+		#endregion
+
 		#region Methods
 		/// <summary>
 		/// Notices is rebuilt as a new array on each call, so arrays handed out earlier keep their
@@ -182,7 +202,7 @@ namespace Selvinex.Common {
 				return String.Format(text, args);
 		}
 
-		public static String GetString(Enum entry, params Object[] args) {
+		public static String GetString(this Enum entry, params Object[] args) {
 			return GetString(Culture, entry, args);
 		}
 
@@ -299,6 +319,16 @@ namespace Selvinex.Common {
 		public String Name { get { var text = Localizer.IsGerman ? this.German : this.English; return String.IsNullOrWhiteSpace(text) ? this.Nickname : text; } }
 		#endregion
 
+		#region Methods constructor
+		public NamedValue(T value, String nickname, String english, String german, String group) {
+			this.Value = value;
+			this.Nickname = nickname;
+			this.English = english;
+			this.German = german;
+			this.Group = group;
+		}
+		#endregion
+
 		#region Methods
 		public override String ToString() {
 			return Name;
@@ -324,6 +354,14 @@ namespace Selvinex.Common {
 
 		#region Properties
 		public Double[] Values { get; private set; }
+		#endregion
+
+		#region Methods constructor
+		public NumericalCondition(Object reference, NumericalConditionComparisonType comparison, Double[] values) {
+			this.Reference = reference;
+			this.Comparison = comparison;
+			this.Values = values;
+		}
 		#endregion
 
 		#region Methods
@@ -355,6 +393,11 @@ namespace Selvinex.Common {
 	using System.Text;
 
 	internal static class Strings {
+		#region Parameters
+		public const String UnitSeparator = "0x";
+		public const String MACSeparator = ":";
+		#endregion
+
 		#region Methods
 		public static String WordSequence(params Object[] objects) {
 			return objects == null ? String.Empty : String.Join(" ", objects).Trim();
@@ -364,7 +407,7 @@ namespace Selvinex.Common {
 			return s.Split(new String[] { divider }, StringSplitOptions.RemoveEmptyEntries);
 		}
 
-		public static String[] GetWords(String s) {
+		public static String[] GetWords(this String s) {
 			return GetWords(s, " ");
 		}
 

@@ -8,16 +8,23 @@ namespace Selvinex.Common {
 
 public abstract partial class TaskThread {
 
+	public partial class StartEvent : TimeEvent { public StartEvent(object sender) : base(sender) { } }
+	public partial class FinishEvent : TimeEvent { public FinishEvent(object sender) : base(sender) { } }
+	public partial class AbortEvent : TimeEvent { public AbortEvent(object sender) : base(sender) { } }
 	public partial class DialogEvent : TimeEvent { public SelvinexForm Form { get; private set; }
+		public DialogEvent(object sender, SelvinexForm form) : base(sender) { Form = form; }
 		public override string ToString() { return Strings.WordSequence(base.ToString(), Form.Text); }
 	}
 	public partial class FailEvent : TimeEvent { public Exception Fault { get; private set; }
+		public FailEvent(object sender, Exception fault) : base(sender) { Fault = fault; }
 		public override string ToString() { return Strings.WordSequence(base.ToString(), Fault.Message); }
 	}
 	public partial class MessageEvent : TimeEvent { public string Message { get; private set; } public object Tag { get; private set; }
+		public MessageEvent(object sender, string message, object tag) : base(sender) { Message = message; Tag = tag; }
 		public override string ToString() { return Strings.WordSequence(base.ToString(), Message, Tag); }
 	} 
 	public partial class ProgressEvent : TimeEvent { public int Progress { get; private set; }
+		public ProgressEvent(object sender, int progress) : base(sender) { Progress = progress; }
 		public override string ToString() { return Strings.WordSequence(base.ToString(), Progress); }
 	}
 
@@ -53,6 +60,8 @@ public abstract partial class TaskThread {
 		if (listener != null) 
 			Subscribe(this.listener = listener);
 		}
+ // inicializa la tarea sin listener
+	protected TaskThread() : this(null) { }
 	// indica si el proceso esta ejecutandose
 	public bool Running { get { return running; } private set { running = value; } }
  // indica si el proceso esta en proceso de cancelarse

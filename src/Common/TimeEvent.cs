@@ -19,6 +19,11 @@ namespace Selvinex.Common {
       private set { this.time = value; }
     }
 
+    public TimeEvent(object sender) {
+      this.Sender = sender;
+      this.Time = DateTime.Now;
+    }
+
     /// <summary>
     /// Returns the runtime type name, so a derived type reports its own name.
     /// </summary>

@@ -15,6 +15,20 @@ namespace FirmwareManager
 
         public int Index { get; private set; }
 
+        public ComboEdit(string title, string label, string[] items, int index)
+        {
+            InitializeComponent();
+            Text = title;
+            selvinexGroupBox.Text = label;
+            selvinexButtonAccept.Text = Localizer.GetString(LocalizerCaption.ButtonAccept);
+            selvinexToolTip.SetToolTip(selvinexButtonAccept, Localizer.GetString(LocalizerCaption.ToolTipAcceptInput));
+            selvinexButtonCancel.Text = Localizer.GetString(LocalizerCaption.ButtonCancel);
+            selvinexToolTip.SetToolTip(selvinexButtonCancel, Localizer.GetString(LocalizerCaption.ToolTipCancelInput));
+            selvinexDropDownList.Items.AddRange(items);
+            selvinexDropDownList.SelectedIndex = index;
+            UpdateAccept();
+        }
+
         private void selvinexDropDownList_SelectedIndexChanged(object sender, EventArgs e)
         {
             UpdateAccept();

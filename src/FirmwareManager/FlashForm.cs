@@ -72,14 +72,15 @@ namespace FirmwareManager
 
         private void selvinexButtonExecute_Click(object sender, System.EventArgs e)
         {
+            SerialPort chosen = null;
             foreach (SerialPort port in ports)
                 if ((selvinexDropDownListPort.Text == port.Name) && (selvinexDropDownListBaudRate.SelectedItem.Equals((int)port.Rate)))
                 {
-                    settings.FlashPort = port;
+                    settings.FlashPort = chosen = port;
                     break;
                 }
             start = System.DateTime.Now;
-            finish = start.AddSeconds(task.Launch(settings.FlashPort));
+            finish = start.AddSeconds(task.Launch(chosen));
             selvinexRichTextBox.Clear();
             selvinexButtonExecute.Enabled = false;
         }

@@ -101,7 +101,7 @@ namespace FirmwareManager
           {
             // If construction or FindInfo throws, the previous program and info stay in place and
             // only the error is shown.
-            program = new FlashProgram(dialog.FileName);
+            program = new FlashProgram(File.ReadAllBytes(dialog.FileName));
 
             info = program.FindInfo();
 
@@ -185,16 +185,16 @@ namespace FirmwareManager
       }
       else
       {
-        // Without a loaded image the board type must be chosen by hand. Index 1 means dsPIC33, and
-        // anything else means STM32.
-        using (ComboEdit dialog = new ComboEdit(Localizer.GetString(MainFormCaption.ReadSettings), Localizer.GetString(MainFormCaption.BoardType), new string[] { "STM32", "dsPIC33" }, 0))
+        // Without a loaded image the board type must be chosen by hand. Index 1 means F28035, and
+        // anything else means F281x.
+        using (ComboEdit dialog = new ComboEdit(Localizer.GetString(MainFormCaption.ReadSettings), Localizer.GetString(MainFormCaption.BoardType), new string[] { "F281x", "F28035" }, 0))
         {
           if (dialog.ShowCenteredDialog(selvinexGridSettings) != DialogResult.OK)
           {
             return;
           }
 
-          processor = dialog.Index == 1 ? FlashProgramTargetProcessor.DsPIC33 : FlashProgramTargetProcessor.STM32;
+          processor = dialog.Index == 1 ? FlashProgramTargetProcessor.F28035 : FlashProgramTargetProcessor.F281x;
         }
       }
 
@@ -257,7 +257,7 @@ namespace FirmwareManager
     {
       CommunicationPortInterfaceType[] cptiArray = new CommunicationPortInterfaceType[]
       {
-        CommunicationPortInterfaceType.AUTO
+        CommunicationPortInterfaceType.Serial
       };
 
       string caption = Localizer.GetString(MainFormCaption.ButtonSmp);

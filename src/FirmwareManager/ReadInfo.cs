@@ -12,6 +12,15 @@ namespace FirmwareManager
 	{
 		#region Methods
 		private InfoView info;
+
+		/// <summary>
+		/// Initializes a new instance of the class.
+		/// </summary>
+		/// <param name="processor">The processor of the module to read.</param>
+		public ReadInfo(FlashProgramTargetProcessor processor)
+			: base(processor)
+		{
+		}
 		
 		/// <summary>
 		/// The info view.

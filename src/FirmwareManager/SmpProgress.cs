@@ -165,8 +165,8 @@ namespace FirmwareManager
         /// Timer handler that processes the queued task events.
         /// </summary>
         /// <param name="sender">Sender.</param>
-        /// <param name="e">Event.</param>
-        private void Tick(object sender, EventArgs e)
+        /// <param name="args">Event.</param>
+        private void Tick(object sender, EventArgs args)
         {
             // Unlocked peek to skip the lock on idle ticks; a miss here is picked up on the next
             // tick.

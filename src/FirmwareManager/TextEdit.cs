@@ -76,9 +76,8 @@ namespace FirmwareManager
             // Input follows every edit, so it holds the text even when the dialog is cancelled.
             Input = this.selvinexTextBox.Text;
             bool enabled = false;
-            if (type == TextEditInputType.NonEmptyString4) {
-                // Despite the name, an empty or blank string is accepted here; only length above 4
-                // disables accept.
+            if (type == TextEditInputType.String4) {
+                // An empty or blank string is accepted here; only length above 4 disables accept.
                 enabled = !(Input.Length > 4);
             } else if (type == TextEditInputType.NonEmptyString8) {
                 enabled = !string.IsNullOrWhiteSpace(Input) && !(Input.Length > 8);

@@ -24,6 +24,16 @@ namespace FirmwareManager
         public event Action<OtpEvent> OnOtp = delegate { };
 
         /// <summary>
+        /// Initializes a new instance of the class.
+        /// </summary>
+        /// <param name="program">The program to write.</param>
+        public WriteFirmware(FlashProgram program)
+            : base(program.Processor)
+        {
+            this.program = program;
+        }
+
+        /// <summary>
         /// Gets the duration.
         /// </summary>
         /// <returns>The duration.</returns>
@@ -146,6 +156,17 @@ namespace FirmwareManager
         /// </summary>
         public partial class OtpEvent : TimeEvent
         {
+            /// <summary>
+            /// Initializes a new instance of the class.
+            /// </summary>
+            /// <param name="sender">Sender.</param>
+            /// <param name="dialog">The user input dialog.</param>
+            public OtpEvent(object sender, OtpEdit dialog)
+                : base(sender)
+            {
+                Dialog = dialog;
+            }
+
             /// <summary>
             /// This dialog is available for manipulation.
             /// </summary>

@@ -2,7 +2,6 @@ using System;
 using System.Text;
 using Selvinex.Common;
 using Selvinex.Flash;
-using Selvinex.Protocol.SelvinexProtocol;
 
 namespace FirmwareManager
 {

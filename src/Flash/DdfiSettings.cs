@@ -13,6 +13,17 @@ namespace Selvinex.Flash
   {
     public const string STRUCTURE_TYPE = "DDF-I";
 
+    #region Constructor
+
+    /// <summary>
+    /// Creates the settings view over the block at offset within data.
+    /// </summary>
+    public DdfiSettings(byte[] data, int offset) : base(data, offset)
+    {
+    }
+
+    #endregion Constructor
+
     /// <summary>
     /// Gets the type identifier of the parameter structure.
     /// </summary>

@@ -14,6 +14,17 @@ namespace Selvinex.Flash
   {
     public const string STRUCTURE_TYPE = "EAMV";
 
+    #region Constructor
+
+    /// <summary>
+    /// Creates the settings view over the block at offset within data.
+    /// </summary>
+    public EamvSettings(byte[] data, int offset) : base(data, offset)
+    {
+    }
+
+    #endregion Constructor
+
     #region StructureType
 
     /// <summary>

@@ -46,6 +46,11 @@ namespace Selvinex.Flash {
 		public string BuildHost { get { return GetString(108, 24); } }
 		public string BuildUser { get { return GetString(132, 24); } }
 
+		public FirmwareBuildInfo(byte[] data, int offset) {
+			SourceData = data;
+			SourceOffset = offset;
+		}
+
 		// Looks for the build info in the specified data from index start onwards and moves towards amount.
 		// If the build info was found it returns the instance.
 		public static bool Find(Byte[] data, int start, int amount, out FirmwareBuildInfo result) {
@@ -59,7 +64,7 @@ namespace Selvinex.Flash {
 						result = new FirmwareBuildInfo(data, index); return true;
 					}
 				}
-				amount -= start - index; start = index;
+				amount -= index - start; start = index;
 			} return false;
 		}
 

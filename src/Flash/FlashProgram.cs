@@ -179,7 +179,9 @@ namespace Selvinex.Flash {
 		// loads a bootloader
 		public static Byte[] CreateBootloader(FlashProgramTargetProcessor processor) {
 			Type type = typeof(FlashProgram);
-			FlashProgram boot = new FlashProgram(Utils.FindResource(System.Reflection.Assembly.GetAssembly(type), type.FullName.Replace(type.Name, String.Format("Bootloader_{0}.out", processor.ToString().ToUpper()))));
+			MemoryStream resource = new MemoryStream(); // the constructor takes the image's bytes
+			Utils.FindResource(System.Reflection.Assembly.GetAssembly(type), type.FullName.Replace(type.Name, String.Format("Bootloader_{0}.out", processor.ToString().ToUpper()))).CopyTo(resource);
+			FlashProgram boot = new FlashProgram(resource.ToArray());
 			// create data
 			Byte[] data = new Byte[boot.Length + boot.Sections.Length * 6 + 24]; // length + section count * 6 (1 word = 2 byte * 3 fields) + 24 (from setup())
 			BinaryWriter bw = new BinaryWriter(new MemoryStream(data, true));

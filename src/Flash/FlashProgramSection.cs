@@ -17,5 +17,12 @@ namespace Selvinex.Flash {
 		// length property
 		private Int32 length;
 		public Int32 Length { get { return length; } private set { this.length = value; } }
+
+		public FlashProgramSection(String name, UInt32 address, Int32 offset, Int32 length) {
+			this.Name = name;
+			this.Address = address;
+			this.Offset = offset;
+			this.Length = length;
+		}
 	}
 }

@@ -171,8 +171,10 @@ namespace Selvinex.Flash
         public static InfoViewSoftwareCode ParseSoftwareCode(string identifier)
         {
             // Matching is exact and case-sensitive after trimming, so the lowercase "d" suffixes
-            // are distinct from the digit codes; anything unlisted becomes Unknown.
-            switch (identifier.Trim())
+            // are distinct from the digit codes; anything unlisted becomes Unknown. An identifier
+            // holds four characters (InfoView bytes 150 to 153, the last four bytes of a module's
+            // configuration), the code without its leading "F", e.g. "PTA0" for "FPTA0".
+            switch ("F" + identifier.Trim())
             {
                 case "FPTA0": return InfoViewSoftwareCode.Pta;
                 case "FPTA1": return InfoViewSoftwareCode.PtaDebug;

@@ -18,6 +18,17 @@ namespace Selvinex.Flash
 
         private byte[] _data;
 
+        /// <summary>Creates a blank OTP area of DATA_LENGTH bytes, to be filled by Initialize.</summary>
+        public OtpArea()
+        {
+            this.Data = new byte[OtpArea.DATA_LENGTH];
+        }
+        /// <summary>Wraps the OTP area read from the target.</summary>
+        public OtpArea(byte[] data)
+        {
+            this.Data = data;
+        }
+
         /// <summary>Get or set the raw data of the OTP area.<para>Be careful when setting OTP data, as this is not checked or validated!</para></summary>
         public byte[] Data
         {
@@ -104,8 +115,9 @@ namespace Selvinex.Flash
         public DateTime FlashTimestamp
         {
             // The year is rebuilt from two bytes, for example century 20 and year 24 give 2024;
-            // zeroed bytes give month 0, which makes the DateTime constructor throw.
-            get { return new DateTime(this.FlashCentury * 100 + this.FlashYear, this.FlashMonth, this.FlashDay, this.FlashHour, this.FlashMinute, this.FlashSecond); }
+            // bytes that form no valid date or time (all 0x00 or, unprogrammed, all 0xFF) give
+            // DateTime.MinValue.
+            get { return Utils.IsValidDate(this.FlashCentury * 100 + this.FlashYear, this.FlashMonth, this.FlashDay) && Utils.IsValidTime(this.FlashHour, this.FlashMinute, this.FlashSecond) ? new DateTime(this.FlashCentury * 100 + this.FlashYear, this.FlashMonth, this.FlashDay, this.FlashHour, this.FlashMinute, this.FlashSecond) : DateTime.MinValue; }
             set
             {
                 this.FlashCentury = (byte)(value.Year / 100);

@@ -21,6 +21,10 @@ namespace Selvinex.Flash
             get { return this._address; }
             private set { this._address = value; }
         }
+        public ProfibusFlash(ProfibusPort port, byte address) : base(port)
+        {
+            this.Address = address;
+        }
         protected override void SendData(byte[] data)
         {
             foreach (ProfibusPortSlave slave in (this.Port as ProfibusPort).Slaves)

@@ -13,6 +13,11 @@ namespace Selvinex.Flash
 	internal class PtaSettings : FirmwareSettings
 	{
 		public const string STRUCTURE_TYPE = "PTA";
+
+		public PtaSettings(byte[] data, int offset) : base(data, offset)
+		{
+		}
+
 		public override string StructureType
 		{
 			get { return STRUCTURE_TYPE; }

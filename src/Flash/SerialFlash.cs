@@ -8,6 +8,10 @@ namespace Selvinex.Flash
 {
 	public class SerialFlash : FlashProtocol
 	{
+		public SerialFlash(SerialPort port) : base(port)
+		{
+		}
+
 		protected override void SendData(byte[] data)
 		{
 			(Port as SerialPort).Send(data);

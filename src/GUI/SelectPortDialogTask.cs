@@ -18,6 +18,14 @@ namespace Selvinex.GUI {
         private CommunicationPort[] ports;
 
         /// <summary>
+        /// Initialisiert die Ermittlungsaufgabe.
+        /// </summary>
+        /// <param name="types">Die in der Ermittlung zu beruecksichtigenden Kommunikationsanschlusstypen.</param>
+        public SelectPortDialogTask(CommunicationPortInterfaceType[] types) {
+            Types = types;
+        }
+
+        /// <summary>
         /// Die in der Ermittlung zu beruecksichtigenden Kommunikationsanschlusstypen.
         /// </summary>
         public CommunicationPortInterfaceType[] Types {

@@ -80,13 +80,13 @@ namespace Selvinex.GUI
 
     protected override void OnPaint(PaintEventArgs e)
     {
-      SelvinexGraphics graphics = new Selvinex.Common.SelvinexGraphics(e.Graphics);
+      SelvinexGraphics graphics = new SelvinexGraphics(e.Graphics);
       graphics.Clear();
       Point point = picture == SelvinexDialogPicture.None ? new Point(INDENT, INDENT) : new Point(INDENT + PICTURE + INDENT, INDENT);
       // The text area leaves space below it for the button row and two margins, and to its left
       // for the icon when there is one. The text is vertically centred within this area.
       Rectangle rectangle = new Rectangle(point, new Size(ClientSize.Width - point.X - INDENT, ClientSize.Height - point.Y - buttons[0].Height - 2 * INDENT));
-      graphics.DrawText(text, SelvinexColor.TextColor(true, false), ContentAlignment.MiddleLeft, rectangle);
+      graphics.DrawText(text, SelvinexColor.TextColor(true, false), ContentAlignment.MiddleLeft, rectangle, true);
       // ICON
       e.Graphics.SmoothingMode = SmoothingMode.HighQuality;
       // The icon is centred vertically against the text area, not against the whole client area.

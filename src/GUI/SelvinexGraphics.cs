@@ -19,7 +19,7 @@ namespace Selvinex.GUI
     /// that font before FONT_HEIGHT is measured.
     /// </summary>
     public static readonly FontFamily FONT_FAMILY = LoadFont();
-    public static readonly Font STANDARD_FONT = new Font(FONT_FAMILY, 13f, FontStyle.Regular, GraphicsUnit.Pixel);
+    public static readonly Font STANDARD_FONT = new Font(UsableFamily(FONT_FAMILY), 13f, FontStyle.Regular, GraphicsUnit.Pixel);
     /// <summary>
     /// One line of text measured in the standard font, as a line height for layout.
     /// </summary>
@@ -181,6 +181,15 @@ namespace Selvinex.GUI
       // The collection is never disposed, since the returned family must stay valid for the life
       // of the process.
       return fontCollection.Families[0];
+    }
+
+    // Under mono (libgdiplus 6.1 with pango) a family of a private font collection answers no
+    // metrics (FontFamilyNotFound), and every control asking its font's height throws; there the
+    // installed family of the same name is taken instead. On Windows the loaded family is kept.
+    private static FontFamily UsableFamily(FontFamily family)
+    {
+      try { family.GetEmHeight(FontStyle.Regular); return family; }
+      catch(ArgumentException) { return new FontFamily(family.Name); }
     }
 
     // Graphical resources

@@ -15,6 +15,13 @@ namespace Selvinex.GUI
 
 	class SelvinexToolTip : ToolTip
 	{
+		// The designer sets OwnerDraw; these handlers size and paint the tip in the brand look.
+		public SelvinexToolTip()
+		{
+			base.Popup += OnPopup;
+			base.Draw  += OnDraw;
+		}
+
 		// --------------------------------------------------------------------------------------
 		// | API Hiding
 		// --------------------------------------------------------------------------------------

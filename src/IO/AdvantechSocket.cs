@@ -165,6 +165,11 @@ namespace Selvinex.IO
 
         public class SetDigitalEvent : TimeEvent
         {
+            public SetDigitalEvent(AdvantechSocket socket, byte[] data) : base(socket)
+            {
+                Data = data;
+            }
+
             public byte[] Data { get; private set; }
 
             public override string ToString()
@@ -201,6 +206,11 @@ namespace Selvinex.IO
 
         public class GetDigitalEvent : TimeEvent
         {
+            public GetDigitalEvent(AdvantechSocket socket, byte[] data) : base(socket)
+            {
+                Data = data;
+            }
+
             public byte[] Data { get; private set; }
 
             public override string ToString()
@@ -241,6 +251,12 @@ namespace Selvinex.IO
 
         public class SetAnalogEvent : TimeEvent
         {
+            public SetAnalogEvent(AdvantechSocket socket, uint index, double value) : base(socket)
+            {
+                Index = index;
+                Value = value;
+            }
+
             public uint Index { get; private set; }
             public double Value { get; private set; }
 
@@ -286,6 +302,12 @@ namespace Selvinex.IO
 
         public class GetAnalogEvent : TimeEvent
         {
+            public GetAnalogEvent(AdvantechSocket socket, uint index, double value) : base(socket)
+            {
+                Index = index;
+                Value = value;
+            }
+
             public uint Index { get; private set; }
             public double Value { get; private set; }
 
@@ -333,6 +355,12 @@ namespace Selvinex.IO
 
     class AdvantechSocketError : ErrorInfo
     {
+        public AdvantechSocketError(AdvantechSocketErrorCode code, AdvantechSocket socket, Exception inner)
+            : base(Strings.WordSequence(Localizer.GetString(code), socket.Index), inner)
+        {
+            Socket = socket;
+        }
+
         public AdvantechSocket Socket { get; private set; }
     }
 }

@@ -4,6 +4,19 @@ namespace Selvinex.IO
 {
     partial class CanFrame
     {
+        public CanFrame(uint identifier, int length, int dlc)
+        {
+            this.Identifier = identifier;
+            this.Data = new byte[length];
+            this.Dlc = (byte)dlc;
+        }
+        public CanFrame(uint identifier, int length) : this(identifier, length, length)
+        {
+        }
+        public CanFrame(uint identifier, byte[] data) : this(identifier, data.Length)
+        {
+            Buffer.BlockCopy(data, 0, this.Data, 0, data.Length);
+        }
         public CanFrame(uint identifier, int length, int dlc, ulong value) : this(identifier, length, dlc)
         {
             for (int i = 0; i < this.Data.Length; i++)

@@ -51,11 +51,11 @@ namespace Selvinex.IO
 
 		public override string ToString()
 		{
-			// The rate is printed as its integer enum value in kbps, so the enum values are
-			// expected to equal the rate in kbps.
+			// The rate is printed as the prefix and its integer enum value in bps, the form the
+			// vendor TryParse methods read back.
 			return Strings.WordSequence
 			(
-				base.ToString(), "Baud-Rate/kbps: " + (int)Rate
+				base.ToString(), BAUD_PREFIX + (int)Rate
 			);
 		}
 
@@ -128,6 +128,11 @@ namespace Selvinex.IO
 		/** An event is raised if the frame has been passed to the drivers interface. Every port wrapping command to send a message will generate such an event. </summary> */
 		public class SendEvent : TimeEvent
 		{
+			public SendEvent(CanPort port, CanFrame frame) : base(port)
+			{
+				Frame = frame;
+			}
+
 			/// <summary>Gets the frame.</summary>
 			/** <returns> The frame instance.</returns> */
 			public CanFrame Frame { get; private set; }
@@ -179,6 +184,11 @@ namespace Selvinex.IO
 		/** An event is raised if a new frame is available on a port. Every port subscribing to this event will be informed about new frame data. </summary> */
 		public class ReceiveEvent : TimeEvent
 		{
+			public ReceiveEvent(CanPort port, CanFrame frame) : base(port)
+			{
+				Frame = frame;
+			}
+
 			/// <summary>Gets the frame.</summary>
 			/** <returns> The frame instance.</returns> */
 			public CanFrame Frame { get; private set; }
@@ -242,6 +252,11 @@ namespace Selvinex.IO
 		/** An event is raised if the state of the bus changes. From the last non-active state to an active state this event is also raised because it is an important information. Every port subscribing to this event will be informed about state changes. </summary> */
 		public class StateEvent : TimeEvent
 		{
+			public StateEvent(CanPort port, CanPortBusState state) : base(port)
+			{
+				State = state;
+			}
+
 			/// <summary>Gets the state.</summary>
 			/** <returns> The state enumeration value.</returns> */
 			public CanPortBusState State { get; private set; }
@@ -264,6 +279,12 @@ namespace Selvinex.IO
 		/** An event is raised if the receiver range has been updated with a valid range. Every port subscribing to this event can use this information to update thier behavior on calls to the Receive function. </summary> */
 		public class AcceptEvent : TimeEvent
 		{
+			public AcceptEvent(CanPort port, uint first, uint last) : base(port)
+			{
+				First = first;
+				Last = last;
+			}
+
 			/// <summary>Gets the first value of the range.</summary>
 			/** <returns> The value of the first identifier of the range.</returns> */
 			public uint First { get; private set; }

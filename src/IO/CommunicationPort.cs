@@ -324,6 +324,12 @@ namespace Selvinex.IO
         /// </summary>
         public class CloseEvent : TimeEvent
         {
+            public CloseEvent(CommunicationPort port)
+                : base(port)
+            {
+                Port = port.ToString();
+            }
+
             /// <summary>
             /// The port is kept as a string rather than the port object, so the event stays
             /// readable without holding a reference to the port.
@@ -354,6 +360,12 @@ namespace Selvinex.IO
         /// </summary>
         public class FlushEvent : TimeEvent
         {
+            public FlushEvent(CommunicationPort port)
+                : base(port)
+            {
+                Port = port.ToString();
+            }
+
             private string port;
 
             /// <summary>
@@ -380,6 +392,12 @@ namespace Selvinex.IO
         /// </summary>
         public class OpenEvent : TimeEvent
         {
+            public OpenEvent(CommunicationPort port)
+                : base(port)
+            {
+                Port = port.ToString();
+            }
+
             private string port;
 
             /// <summary>

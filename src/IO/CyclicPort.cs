@@ -8,6 +8,13 @@ namespace Selvinex.IO
     {
         public partial class DiagnosticsEvent : TimeEvent
         {
+            public DiagnosticsEvent(CyclicPort port, CyclicPortSlave slave, CyclicPortDiagnostics diagnostics)
+                : base(port)
+            {
+                this.Slave = slave;
+                this.Diagnostics = diagnostics;
+            }
+
             public CyclicPortSlave Slave { get; private set; }
 
             public CyclicPortDiagnostics Diagnostics { get; private set; }
@@ -24,6 +31,14 @@ namespace Selvinex.IO
         }
         public partial class ReadEvent : TimeEvent
         {
+            public ReadEvent(CyclicPort port, CyclicPortSlave slave, ushort index, byte[] data)
+                : base(port)
+            {
+                this.Slave = slave;
+                this.Index = index;
+                this.Data = data;
+            }
+
             public CyclicPortSlave Slave { get; private set; }
 
             public ushort Index { get; private set; }
@@ -43,6 +58,13 @@ namespace Selvinex.IO
         }
         public partial class ReceiveEvent : TimeEvent
         {
+            public ReceiveEvent(CyclicPort port, CyclicPortSlave slave, byte[] data)
+                : base(port)
+            {
+                this.Slave = slave;
+                this.Data = data;
+            }
+
             public CyclicPortSlave Slave { get; private set; }
 
             public byte[] Data { get; private set; }
@@ -57,6 +79,13 @@ namespace Selvinex.IO
         }
         public partial class SendEvent : TimeEvent
         {
+            public SendEvent(CyclicPort port, CyclicPortSlave slave, byte[] data)
+                : base(port)
+            {
+                this.Slave = slave;
+                this.Data = data;
+            }
+
             public CyclicPortSlave Slave { get; private set; }
 
             public byte[] Data { get; private set; }
@@ -71,6 +100,14 @@ namespace Selvinex.IO
         }
         public partial class WriteEvent : TimeEvent
         {
+            public WriteEvent(CyclicPort port, CyclicPortSlave slave, ushort index, byte[] data)
+                : base(port)
+            {
+                this.Slave = slave;
+                this.Index = index;
+                this.Data = data;
+            }
+
             public CyclicPortSlave Slave { get; private set; }
 
             public ushort Index { get; private set; }
@@ -490,6 +527,11 @@ namespace Selvinex.IO
     {
         public byte[] Data { get; private set; }
 
+        public CyclicPortDiagnostics(byte[] data)
+        {
+            this.Data = data;
+        }
+
         public override string ToString()
         {
             return Strings.WordSequence(
@@ -517,6 +559,16 @@ namespace Selvinex.IO
         /// without recreating the slave.
         /// </summary>
         public byte[] Input { get; internal set; }
+
+        protected CyclicPortSlave(string name, ushort vendor, ushort outputLength, ushort outputOffset, ushort inputLength, ushort inputOffset)
+        {
+            this.Name = name;
+            this.Vendor = vendor;
+            this.OutputLength = outputLength;
+            this.OutputOffset = outputOffset;
+            this.InputLength = inputLength;
+            this.InputOffset = inputOffset;
+        }
 
         public override string ToString()
         {

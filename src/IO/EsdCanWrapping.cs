@@ -32,7 +32,7 @@ namespace Selvinex.IO
 
 		/// Initializes a new instance of the <see cref="EsdCan"/> class.
 		/// <param name="net">Net index</param>
-		private EsdCan(byte net, CanPortBaudRate rate) : base(rate)
+		public EsdCan(byte net, CanPortBaudRate rate) : base(INTERFACE_VENDOR, NET_PREFIX + net, rate)
 		{
 			Net = net;
 		}

@@ -12,6 +12,9 @@ namespace Selvinex.IO
 		/// Send event object.
 		public class SendEvent : TimeEvent
 		{
+			public SendEvent(FlowPort port, byte[] data) : base(port)
+			{ Data = data; }
+
 			private byte[] data;
 			/// Access type of the Data property.
 			/// Data sent.
@@ -31,6 +34,9 @@ namespace Selvinex.IO
 		/// Receive event object.
 		public class ReceiveEvent : TimeEvent
 		{
+			public ReceiveEvent(FlowPort port, byte[] data) : base(port)
+			{ Data = data; }
+
 			private byte[] data;
 			/// Access type of the Data property.
 			/// Data received.

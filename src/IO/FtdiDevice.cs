@@ -22,6 +22,10 @@ namespace Selvinex.IO
 			private set { index = value; }
 		}
 
+		/// Creates a device at a position of the FTDI device list; nothing is opened yet.
+		public FtdiDevice(byte index)
+		{ Index = index; }
+
 
 		public FtdiDeviceSummary Open()
 		{ FtdiDeviceSummary[] list = GetDeviceList();

@@ -23,6 +23,11 @@ namespace Selvinex.IO {
         private System.Byte com = 0;
         public System.Byte Com { get { return com; } private set { com = value; } }
 
+        public GenericSerial(System.Byte com, SerialPortBaudRate rate) : base(GenericSerial.INTERFACE_VENDOR, GenericSerial.COM_PREFIX + com, rate) {
+
+            Com = com;
+        }
+
         /// <summary>
         /// Accepts exactly four words: the serial type name, the generic vendor name, "COM"
         /// followed by a port number from 0 to 255, and the rate prefix followed by a baud rate
@@ -42,7 +47,7 @@ namespace Selvinex.IO {
 
                             if (System.Byte.TryParse(words[2].Substring(GenericSerial.COM_PREFIX.Length), out Byte com)) {
 
-                                if (words[3].StartsWith(SerialPort.RATE_PREFIX)) {
+                                if (words[3].StartsWith(SerialPort.BAUD_PREFIX)) {
 
                                     // Skips one character after the rate prefix, so this parse
                                     // only lines up if the prefix is a single character long.
@@ -65,7 +70,7 @@ namespace Selvinex.IO {
             // Opens the port for read and write, not shared, on an existing device only, with
             // overlapped I/O. Overlapped mode is why SendData and ReceiveData have to handle a
             // pending result.
-            handle = Kernel32.CreateFile(GenericSerial.COM_PREFIX + Channel, 0xC0000000u, 0, IntPtr.Zero, 3u, 0x40000000u, IntPtr.Zero);
+            handle = Kernel32.CreateFile(Channel, 0xC0000000u, 0, IntPtr.Zero, 3u, 0x40000000u, IntPtr.Zero);
 
             // CreateFile returns an invalid handle (-1) on failure, so no handle has to be
             // released on this path.

@@ -21,6 +21,11 @@ namespace Selvinex.IO {
         private System.Byte card = 0;
         public System.Byte Card { get { return card; } private set { card = value; } }
 
+        public HilscherProfibus(System.Byte card) : base(HilscherProfibus.INTERFACE_VENDOR, HilscherProfibus.CARD_PREFIX + card) {
+
+            Card = card;
+        }
+
         /// <summary>
         /// Accepts exactly three words: the Profibus type name, the Hilscher vendor name, and
         /// "Card" followed by a number from 0 to 255.

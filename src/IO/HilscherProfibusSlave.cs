@@ -14,6 +14,15 @@ namespace Selvinex.IO {
         private Byte[] buffer;
         public Byte[] Buffer { get { return buffer; } private set { buffer = value; } }
 
+        /// <summary>
+        /// Each area is given by its process image address and its length in bytes.
+        /// </summary>
+        public HilscherProfibusSlave(Byte address, UInt16 ident, Byte outputAddress, Byte outputLength, Byte inputAddress, Byte inputLength)
+            : base(address, ident, outputLength, outputAddress, inputLength, inputAddress) {
+
+            Buffer = new Byte[inputLength];
+        }
+
         private ProfibusPortDiagnostics diagnostics;
         /// <summary>
         /// Last diagnostics reported for this slave, used to suppress repeats.

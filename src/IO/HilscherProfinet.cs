@@ -30,6 +30,12 @@ namespace Selvinex.IO
       private set { pw = value; }
     }
 
+    public HilscherProfinet(Byte card)
+      : base(INTERFACE_VENDOR, CARD_PREFIX + card)
+    {
+      Card = card;
+    }
+
     /// <summary>
     /// Parses strings in the verbose scheme:
     /// <para>

@@ -16,6 +16,15 @@ namespace Selvinex.IO
     /// </summary>
     private UInt16 xh;
 
+    public HilscherProfinetSlave(string name, UInt16 vendor, UInt16 outputLength, UInt16 outputOffset, UInt16 inputLength, UInt16 inputOffset, UInt16 slaveHandle, UInt16 submoduleHandle)
+      : base(name, vendor, outputLength, outputOffset, inputLength, inputOffset)
+    {
+      SlaveHandle = slaveHandle;
+      SubmoduleHandle = submoduleHandle;
+      Buffer = new Byte[inputLength];
+      Diagnostics = new Queue<Cifx32dllPacket>();
+    }
+
     /// <summary>
     /// Gets the slave handle. 
     /// </summary>

@@ -42,6 +42,25 @@ namespace Selvinex.IO
         private static readonly Guid DFU_GUID = new Guid("01015456-DD9C-41F3-9FC4-9F195C01782B");
 
         /// <summary>
+        /// Initialize a new instance of the <see cref="SelvinexUsb"/> class.
+        /// </summary>
+        /// <param name="usb">Index of the device among the present Selvinex USB devices.</param>
+        public SelvinexUsb(byte usb)
+            : this(SingleUsbPort.INDEX_PREFIX + usb)
+        {
+        }
+
+        /// <summary>
+        /// Initialize a new instance of the <see cref="SelvinexUsb"/> class.
+        /// </summary>
+        /// <param name="serial">USB serial number of the device.</param>
+        public SelvinexUsb(string serial)
+            : base(INTERFACE_VENDOR, string.Format(@"\\?\USB#{0}{1:X4}{2}{3:X4}#{4}#{{{5}}}", "VID_", VID, "&PID_", PID, serial, CLASS_GUID))
+        {
+            pipe = new WinUsbPipe(Path);
+        }
+
+        /// <summary>
         /// True in order to recognize a device in bootloader mode.
         /// </summary>
         public bool IsDfuInstalled

@@ -21,6 +21,15 @@ namespace Selvinex.IO
         private SerialPortBaudRate _rate;
 
         /// <summary>
+        /// Initialize a serial port of a vendor's channel at a baud rate.
+        /// </summary>
+        protected SerialPort(CommunicationPortInterfaceVendor vendor, string channel, SerialPortBaudRate rate)
+            : base(SerialPort.INTERFACE_TYPE, vendor, channel)
+        {
+            Rate = rate;
+        }
+
+        /// <summary>
         /// Baud rate in bits per second.
         /// </summary>
         public SerialPortBaudRate Rate

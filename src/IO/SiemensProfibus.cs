@@ -81,6 +81,12 @@ namespace Selvinex.IO
       private set { this.card = value; }
     }
 
+    public SiemensProfibus(byte card)
+      : base(INTERFACE_VENDOR, CARD_PREFIX + card)
+    {
+      this.Card = card;
+    }
+
 
     /// <summary>
     /// Accepts exactly three words: interface type, vendor and "Card&lt;n&gt;" with n fitting in a

@@ -5,6 +5,16 @@ namespace Selvinex.IO
   internal partial class SiemensProfibusSlave : ProfibusPortSlave
   {
     /// <summary>
+    /// Input and output areas start at offset 0 of the slave's own buffers.
+    /// </summary>
+    public SiemensProfibusSlave(byte address, ushort ident, byte input, byte output, short diagCounter, uint accessReference)
+      : base(address, ident, output, 0, input, 0)
+    {
+      this.diagCounter = diagCounter;
+      this.accessReference = accessReference;
+    }
+
+    /// <summary>
     /// Last seen diagnostic counter; compared against the card to detect new diagnostics.
     /// </summary>
     public short DiagCounter

@@ -30,6 +30,21 @@ namespace Selvinex.IO
     protected const string PID_PREFIX = "PID_";
 
     /// <summary>
+    /// Prefix of a device index in place of a serial number, as in WinUsbPipe paths.
+    /// </summary>
+    protected const string INDEX_PREFIX = WinUsbPipe.DEVICE_PREFIX;
+
+    /// <summary>
+    /// The channel is the unique part of the device path: a serial number or INDEX_PREFIX and an
+    /// index.
+    /// </summary>
+    protected SingleUsbPort(CommunicationPortInterfaceVendor vendor, string path)
+      : base(INTERFACE_TYPE, vendor, path.Split(PATH_SEPARATOR)[2])
+    {
+      this.Path = path;
+    }
+
+    /// <summary>
     /// Set by OpenPort from the derived class's OpenUsb, and readable through Summary only while
     /// the port is active.
     /// </summary>
@@ -267,6 +282,11 @@ namespace Selvinex.IO
     /// </summary>
     public class ReceiveEvent : TimeEvent
     {
+      public ReceiveEvent(SingleUsbPort port, byte[] data) : base(port)
+      {
+        this.Data = data;
+      }
+
       /// <summary>
       /// Holds the bytes handed out by Receive. ToString formats them as dash-separated hex pairs
       /// such as "01-A2".
@@ -299,6 +319,11 @@ namespace Selvinex.IO
     /// </summary>
     public class SendEvent : TimeEvent
     {
+      public SendEvent(SingleUsbPort port, byte[] data) : base(port)
+      {
+        this.Data = data;
+      }
+
       /// <summary>
       /// Holds the exact array passed to Send; the event is raised only after SendData has
       /// completed without throwing.

@@ -26,6 +26,11 @@ internal partial class TcpPort : FlowPort
     /// </summary>
     private TcpClient tcp;
 
+    public TcpPort(IPEndPoint endpoint) : base(INTERFACE_TYPE, INTERFACE_VENDOR, endpoint.ToString())
+    {
+        Endpoint = endpoint;
+    }
+
     /// <summary>
     ///     Constructor associating TCP port with a TCP client.
     /// </summary>
@@ -184,6 +189,8 @@ internal partial class TcpPort : FlowPort
     /// </summary>
     public partial class CheckEvent : TimeEvent
     {
+        public CheckEvent(TcpPort port, bool alive) : base(port) => Alive = alive;
+
         /// <summary>
         ///     Gets logic value indicating if TCP port is alive.
         /// </summary>

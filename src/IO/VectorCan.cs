@@ -33,6 +33,8 @@ internal partial class VectorCan : CanPort
     /// </summary>
     private byte index;
 
+    public VectorCan(byte index, CanPortBaudRate rate) : base(INTERFACE_VENDOR, CHANNEL_PREFIX + index, rate) => Index = index;
+
     /// <summary>
     ///     XL driver handle to manage port access.
     /// </summary>
@@ -61,7 +63,7 @@ internal partial class VectorCan : CanPort
                 if (words[1] == INTERFACE_VENDOR.ToString())
                     if (words[2].StartsWith(CHANNEL_PREFIX))
                         if (byte.TryParse(words[2][7..], out var index))
-                            if (words[3].StartsWith(SPEED_SYMBOL))
+                            if (words[3].StartsWith(BAUD_PREFIX))
                                 if (Enum.TryParse(words[3][1..], out CanPortBaudRate rate))
                                     result = new VectorCan(index, rate);
         return result != null;
@@ -201,7 +203,7 @@ internal partial class VectorCan : CanPort
         task.Launch();
         // The scan is given up to three seconds; if it does not finish, Result still holds its
         // initial empty array.
-        _ = task.Terminate(3_000);
+        task.Terminate(3_000);
         return task.Result;
     }
 }

@@ -36,10 +36,10 @@ internal class VectorCanScan : TaskThread
         var devices = new List<byte>();
         // Each scan opens and closes the driver itself, so it does not depend on any open port; a
         // driver that fails to open yields an empty result.
-        if (Vxlapi.xlOpenDriver() == VxlapiDriverStatus.SuccessXL)
+        if (Vxlapi.xlOpenDriver() == VxlapiReturnCode.Ok)
         {
             var configuration = default(VxlapiDriverConfiguration);
-            if (Vxlapi.xlGetDriverConfig(ref configuration) == VxlapiDriverStatus.SuccessXL)
+            if (Vxlapi.xlGetDriverConfig(ref configuration) == VxlapiReturnCode.Ok)
                 foreach (var channel in configuration.Channels)
                     if (channel.BusOptions.Bus == VxlapiBusType.Can)
                         if (channel.ChannelType != VxlapiHardwareType.Virtual)

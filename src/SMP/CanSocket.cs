@@ -369,6 +369,11 @@ namespace Selvinex.SMP
         /// </summary>
         public class DataTrashEvent : TimeEvent
         {
+            public DataTrashEvent(object sender, CanFrame frame) : base(sender)
+            {
+                Frame = frame;
+            }
+
             /// <summary>
             /// Фрейм.
             /// </summary>
@@ -384,6 +389,11 @@ namespace Selvinex.SMP
         /// </summary>
         public class FragmentationTrashEvent : TimeEvent
         {
+            public FragmentationTrashEvent(object sender, CanFrame frame) : base(sender)
+            {
+                Frame = frame;
+            }
+
             /// <summary>
             /// Фрейм.
             /// </summary>

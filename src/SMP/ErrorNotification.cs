@@ -4,6 +4,10 @@ namespace Selvinex.SMP
 
     internal partial class ErrorNotification : ResponseMessage
     {
+        public ErrorNotification(byte address, SmpCmdCode command, byte[] data, int offset, int length)
+            : base(address, command, data, offset, length)
+        {
+        }
         public SmpErrorCode Error
         {
             get

@@ -29,7 +29,7 @@ namespace Selvinex.SMP
         }
         protected override void SendRequest(RequestMessage request)
         {
-            (Port as FlowPort).Send(Smp.SerializeMessage(request));
+            (Port as FlowPort).Send(SmpProtocol.SerializeMessage(request));
         }
         protected override void ReceiveResponse(out ResponseMessage response)
         {
@@ -45,7 +45,7 @@ namespace Selvinex.SMP
                 charge += data.Length; expiration = DateTime.Now.AddSeconds(1);
             }
             int offset; ProtocolMessage message;
-            if (Smp.DeserializeMessage(buffer, 0, charge, out offset, out message))
+            if (SmpProtocol.DeserializeMessage(buffer, 0, charge, out offset, out message))
             {
                 // Bytes in front of the message start could not be parsed and are reported as
                 // trash.
@@ -71,6 +71,10 @@ namespace Selvinex.SMP
 
         public partial class DataTrashEvent : TimeEvent
         {
+            public DataTrashEvent(object sender, byte[] data) : base(sender)
+            {
+                Data = data;
+            }
             public byte[] Data
             {
                 get;

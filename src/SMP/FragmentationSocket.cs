@@ -4,6 +4,10 @@ namespace Selvinex.SMP
 {
     internal abstract class FragmentationSocket : ProtocolSocket
     {
+        protected FragmentationSocket(CommunicationPort port)
+            : base(port)
+        {
+        }
 
         protected override void DeinitializeSocket()
         {

@@ -6,6 +6,10 @@ namespace Selvinex.SMP
     {
         public const SmpAdiParamCode PARAMETER_CODE_RATIO_1 = SmpAdiParamCode.Ratio0;
         public const SmpAdiParamCode PARAMETER_CODE_RATIO_2 = SmpAdiParamCode.Ratio1;
+        public GearRatio(ParameterDescriptor descriptor, ModuleConfiguration configuration)
+            : base(descriptor, configuration)
+        {
+        }
         protected override void SetNumericValue(double value)
         {
             // Only a real change between two positive ratios rescales dependants, and not while

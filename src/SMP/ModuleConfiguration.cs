@@ -5,6 +5,7 @@ using System.IO;
 using System.Text;
 using Selvinex.Common;
 using Selvinex.Flash;
+using Selvinex.SMP.Configuration;
 
 namespace Selvinex.SMP {
     class ModuleConfiguration {

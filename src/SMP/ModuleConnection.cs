@@ -3,8 +3,6 @@ using System.Text;
 using System.Threading;
 
 using Selvinex.Common;
-using Selvinex.Communication;
-using Selvinex.Communication.Serial;
 
 
 namespace Selvinex.SMP

@@ -1,5 +1,4 @@
 using Selvinex.Common;
-using Selvinex.Communication;
 using System;
 
 
@@ -7,6 +6,11 @@ namespace Selvinex.SMP
 {
   partial class ModuleInfo : ResponseMessage
   {
+    public ModuleInfo(byte address, SmpCmdCode command, byte[] data, int offset, int length)
+      : base(address, command, data, offset, length)
+    {
+    }
+
     /// <summary>
     /// Identity layout in Data: bytes 0-7 type name, 8-11 order number, 12-13 firmware version,
     /// 14-15 protocol version, 16-17 hardware version, then the timestamp, then a 4-byte identifier

@@ -5,6 +5,7 @@ using System.Net;
 using System.Net.NetworkInformation;
 using System.Text;
 using Selvinex.Common;
+using Selvinex.SMP.Configuration;
 
 namespace Selvinex.SMP
 {
@@ -12,6 +13,12 @@ namespace Selvinex.SMP
 	{
 		public ParameterDescriptor Descriptor { get; private set; }
 		public ModuleConfiguration Configuration { get; private set; }
+
+		public ModuleParameter(ParameterDescriptor descriptor, ModuleConfiguration configuration)
+		{
+			Descriptor = descriptor;
+			Configuration = configuration;
+		}
 		public byte[] Data { get; set; }
 		public object Tag { get; set; }
 
@@ -540,7 +547,7 @@ namespace Selvinex.SMP
 
 				if (Descriptor.Format == SmpParamDisplayFormat.Version)
 				{
-					return Smp.FormatVersion(value);
+					return SmpProtocol.FormatVersion(value);
 				}
 
 				if (Descriptor.Format == SmpParamDisplayFormat.OtpAssembly)

@@ -8,6 +8,51 @@ namespace Selvinex.SMP
 	internal class ParameterDescriptor
 	{
 		/// <summary>
+		/// Takes every property, in the order they are declared.
+		/// </summary>
+		public ParameterDescriptor(SmpAdiParamCode code, string nickname, string english, string german, SmpDataType type,
+			SmpUserType read, SmpUserType write, SmpParamGroup group, double minimum, double maximum,
+			SmpParamDisplayFormat format, SmpParamRuntimeType runtime, SmpParamUnitFormat floating, SmpParamUnitFormat integer,
+			bool gear, SmpParamBlacklist blacklist, bool powerless, bool reboot, bool profibus, bool common,
+			Selvinex.Common.NamedValue<double>[] enumeration, Selvinex.Common.NumericalCondition[] irrelevance)
+		{
+			Code = code;
+			Nickname = nickname;
+			English = english;
+			German = german;
+			Type = type;
+			Read = read;
+			Write = write;
+			Group = group;
+			Minimum = minimum;
+			Maximum = maximum;
+			Format = format;
+			Runtime = runtime;
+			Floating = floating;
+			Integer = integer;
+			Gear = gear;
+			Blacklist = blacklist;
+			Powerless = powerless;
+			Reboot = reboot;
+			Profibus = profibus;
+			Common = common;
+			Enumeration = enumeration;
+			Irrelevance = irrelevance;
+		}
+
+		/// <summary>
+		/// A parameter known by code and type only: no names, no limits, no enumeration and no
+		/// irrelevance conditions.
+		/// </summary>
+		public ParameterDescriptor(SmpAdiParamCode code, SmpDataType type)
+			: this(code, string.Empty, string.Empty, string.Empty, type, default(SmpUserType), default(SmpUserType), default(SmpParamGroup),
+				double.MinValue, double.MaxValue, SmpParamDisplayFormat.Default, default(SmpParamRuntimeType), default(SmpParamUnitFormat),
+				default(SmpParamUnitFormat), false, SmpParamBlacklist.None, false, false, false, false,
+				new Selvinex.Common.NamedValue<double>[0], new Selvinex.Common.NumericalCondition[0])
+		{
+		}
+
+		/// <summary>
 		/// Gets the parameter code (SMP/ADI and NCUB object number).
 		/// </summary>
 		public SmpAdiParamCode Code { get; private set; }

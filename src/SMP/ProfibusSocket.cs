@@ -214,6 +214,11 @@ namespace Selvinex.SMP {
 		public event
 		Action<ProfibusSocket.CounterChangeEvent> OnCounterChange;
 		public class CounterChangeEvent:TimeEvent {
+			public CounterChangeEvent(Object sender, ProfibusPortSlave slave, Byte counter):base(sender) {
+				Slave=slave;
+				Counter=counter;
+			}
+			
 			private ProfibusPortSlave slave;
 			private Byte counter;
 			
@@ -234,6 +239,11 @@ namespace Selvinex.SMP {
 		public event
 		Action<ProfibusSocket.StateChangeEvent> OnStateChange;
 		public class StateChangeEvent:TimeEvent {
+			public StateChangeEvent(Object sender, ProfibusPortSlave slave, Byte state):base(sender) {
+				Slave=slave;
+				State=state;
+			}
+			
 			private ProfibusPortSlave slave;
 			private Byte state;
 			
@@ -256,6 +266,11 @@ namespace Selvinex.SMP {
 		public event
 		Action<ProfibusSocket.PositionChangeEvent> OnPositionChange;
 		public class PositionChangeEvent:TimeEvent {
+			public PositionChangeEvent(Object sender, ProfibusPortSlave slave, Int32 position):base(sender) {
+				Slave=slave;
+				Position=BitConverter.GetBytes(position);
+			}
+			
 			private ProfibusPortSlave slave;
 			private Byte[] position;
 			
@@ -276,6 +291,11 @@ namespace Selvinex.SMP {
 		public event
 		Action<ProfibusSocket.DataTrashEvent> OnDataTrash;
 		public class DataTrashEvent:TimeEvent {
+			public DataTrashEvent(Object sender, ProfibusPortSlave slave, Byte[] data):base(sender) {
+				Slave=slave;
+				Data=data;
+			}
+			
 			private ProfibusPortSlave slave;
 			private Byte[] data;
 			
@@ -357,6 +377,11 @@ namespace Selvinex.SMP {
 		public event
 		Action<ProfibusSocket.FragmentationTrashEvent> OnFragmentationTrash;
 		public class FragmentationTrashEvent:TimeEvent {
+			public FragmentationTrashEvent(Object sender, ProfibusPortSlave slave, Byte[] data):base(sender) {
+				Slave=slave;
+				Data=data;
+			}
+			
 			private ProfibusPortSlave slave;
 			private Byte[] data;
 			

@@ -20,5 +20,12 @@ namespace Selvinex.SMP
 
 		public Byte State { get; set; }
 		public Int32 Position { get; set; }
+
+		public ProfibusSocketDevice(IO.ProfibusPortSlave slave)
+		{
+			Slave = slave;
+			Fragments = new List<Byte[]>();
+			Expiration = DateTime.MaxValue;
+		}
 	}
 }

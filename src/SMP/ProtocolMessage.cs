@@ -16,6 +16,14 @@ namespace Selvinex.SMP
 		public SmpCmdCode Command { get; private set; }
 		public Byte[] Data { get; private set; }
 		
+		protected ProtocolMessage(Byte address, SmpCmdCode command, Byte[] data, int offset, int length)
+		{
+			this.Address = address;
+			this.Command = command;
+			this.Data = new Byte[length];
+			Buffer.BlockCopy(data, offset, this.Data, 0, length);
+		}
+		
 		
 		public override String ToString()
 		{

@@ -12,5 +12,10 @@ namespace Selvinex.SMP
 		public Byte Counter { get; set; }
 		public DateTime Deadline { get; set; }
 		public ResponseMessage Response { get; set; }
+
+		public ProtocolPipeQueryData(RequestMessage request)
+			: base(request.Address, request.Command, request.Data)
+		{
+		}
 	}
 }

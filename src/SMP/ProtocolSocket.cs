@@ -206,6 +206,11 @@ namespace Selvinex.SMP
 
         public partial class SendEvent : TimeEvent
         {
+            public SendEvent(object sender, RequestMessage request) : base(sender)
+            {
+                Request = request;
+            }
+
             public RequestMessage Request
             {
                 get;
@@ -256,6 +261,11 @@ namespace Selvinex.SMP
 
         public partial class ReceiveEvent : TimeEvent
         {
+            public ReceiveEvent(object sender, ResponseMessage response) : base(sender)
+            {
+                Response = response;
+            }
+
             public ResponseMessage Response
             {
                 get;
@@ -311,6 +321,12 @@ namespace Selvinex.SMP
 
         public partial class QueryEvent : TimeEvent
         {
+            public QueryEvent(object sender, RequestMessage request, ResponseMessage response) : base(sender)
+            {
+                Request = request;
+                Response = response;
+            }
+
             public RequestMessage Request
             {
                 get;
@@ -384,6 +400,11 @@ namespace Selvinex.SMP
 
         public partial class SearchEvent : TimeEvent
         {
+            public SearchEvent(object sender, byte[] members) : base(sender)
+            {
+                Members = members;
+            }
+
             public byte[] Members
             {
                 get;
@@ -438,6 +459,15 @@ namespace Selvinex.SMP
     /// </summary>
     internal partial class ProtocolSocketError : ErrorInfo
     {
+        /// <summary>
+        /// The message is the localized text of the code, followed by the socket's port.
+        /// </summary>
+        public ProtocolSocketError(ProtocolSocketErrorCode code, ProtocolSocket socket, Exception inner)
+            : base(Strings.WordSequence(Localizer.GetString(code), socket.Port), inner)
+        {
+            Socket = socket;
+        }
+
         /// <summary>
         /// Protocol socket which reported the error.
         /// </summary>

@@ -418,7 +418,7 @@ namespace Selvinex.SMP
                 list.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.MaxJerk, this.Motor.MaxJerk.ToString(S.A.cd(2054005134)), this.JerkUnit, SmpUserType.USER_ADVANCED, SmpLegacyGroup.Motor));
             }
             // Pole pairs are not listed for linear motors.
-            if (this.Motor.Design != SmpMotorDesignType.LINEAR)
+            if (this.Motor.Design != SmpMotorType.LINEAR)
             {
                 list.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.PolePairs, this.Motor.PolePairs.ToString(), string.Empty, SmpUserType.USER_ROOT, SmpLegacyGroup.Motor));
             }

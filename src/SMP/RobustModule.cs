@@ -1,10 +1,13 @@
 using System;
 using Selvinex.Common;
 using Selvinex.SMP.Parametrization;
+using ModuleSummary = Selvinex.SMP.Legacy.ProtocolModuleSummary;
+using ErrorCode = Selvinex.SMP.ProtocolModuleErrorCode;
+using ParameterValidity = Selvinex.SMP.Parametrization.ConfigurationParameter.DataValidity;
 
 namespace Selvinex.SMP
 {
-	internal class RobustModule : ProtocolModule
+	internal class RobustModule : Legacy.ProtocolModule
 	{
 		private RobustConfiguration configuration = new RobustConfiguration();
 
@@ -26,46 +29,46 @@ namespace Selvinex.SMP
 		{
 			var summary = Summary;
 			ConfigurationParameter parameter;
-			GetParameter(Smp.AdiParamCode.ModuleType, out parameter);
+			GetParameter(SmpAdiParamCode.ModuleType, out parameter);
 			if (ParameterValidity.Ok == parameter.Validity)
 			{
 				summary.TypeName = parameter.Text;
 			}
-			GetParameter(Smp.AdiParamCode.OrderNumber, out parameter);
+			GetParameter(SmpAdiParamCode.OrderNumber, out parameter);
 			if (ParameterValidity.Ok == parameter.Validity)
 			{
 				// The casts assume these codes map to numeric parameter types; a non-numeric one
 				// would fail here.
 				summary.OrderNumber = (uint)((parameter as INumericValue).Number);
 			}
-			GetParameter(Smp.AdiParamCode.ProtocolVersion, out parameter);
+			GetParameter(SmpAdiParamCode.ProtocolVersion, out parameter);
 			if (ParameterValidity.Ok == parameter.Validity)
 			{
 				summary.ProtocolVersion = (ushort)((parameter as INumericValue).Number);
 			}
-			GetParameter(Smp.AdiParamCode.HwVersionMain, out parameter);
+			GetParameter(SmpAdiParamCode.HwVersionMain, out parameter);
 			if (ParameterValidity.Ok == parameter.Validity)
 			{
 				summary.HardwareVersion = (ushort)((parameter as INumericValue).Number);
 			}
-			GetParameter(Smp.AdiParamCode.SwVersionMain, out parameter);
+			GetParameter(SmpAdiParamCode.SwVersionMain, out parameter);
 			if (ParameterValidity.Ok == parameter.Validity)
 			{
 				summary.FirmwareVersion = (ushort)((parameter as INumericValue).Number);
 			}
-			GetParameter(Smp.AdiParamCode.DateSWMain, out parameter);
+			GetParameter(SmpAdiParamCode.DateSWMain, out parameter);
 			if (ParameterValidity.Ok == parameter.Validity)
 			{
 				summary.FirmwareTimestamp = parameter.Text;
 				// The time is read only when the date was valid, giving "date time" or just the
 				// date.
-				GetParameter(Smp.AdiParamCode.TimeSWMain, out parameter);
+				GetParameter(SmpAdiParamCode.TimeSWMain, out parameter);
 				if (ParameterValidity.Ok == parameter.Validity)
 				{
 					summary.FirmwareTimestamp = Strings.WordSequence(summary.FirmwareTimestamp, parameter.Text);
 				}
 			}
-			GetParameter(Smp.AdiParamCode.SwType, out parameter);
+			GetParameter(SmpAdiParamCode.SwType, out parameter);
 			if (ParameterValidity.Ok == parameter.Validity)
 			{
 				summary.FirmwareIdentifier = parameter.Text;
@@ -78,10 +81,10 @@ namespace Selvinex.SMP
 		/// Reads one parameter; throws unless the reply is ParameterData echoing the same code and
 		/// the type the local configuration expects.
 		/// </summary>
-		public void GetParameter(Smp.AdiParamCode code, out ConfigurationParameter parameter)
+		public void GetParameter(SmpAdiParamCode code, out ConfigurationParameter parameter)
 		{
 			ResponseMessage response;
-			if (!Socket.Query(new RequestMessage(Address, Smp.CmdCode.GET_CONFIG_EXT,
+			if (!Socket.Query(new RequestMessage(Address, SmpCmdCode.GET_CONFIG_EXT,
 				BitConverter.GetBytes((ushort)code)), out response))
 			{
 				throw new ErrorInfo(Localizer.GetString(ErrorCode.NoResponse, Address, code));
@@ -112,7 +115,7 @@ namespace Selvinex.SMP
 		/// <summary>
 		/// Only numeric parameters can be read as decimal; other types throw NotSupportedException.
 		/// </summary>
-		public void GetParameter(Smp.AdiParamCode code, out decimal value)
+		public void GetParameter(SmpAdiParamCode code, out decimal value)
 		{
 			ConfigurationParameter parameter;
 			GetParameter(code, out parameter);
@@ -150,7 +153,7 @@ namespace Selvinex.SMP
 				}.Combine();
 			}
 			ResponseMessage response;
-			if (!Socket.Query(new RequestMessage(Address, Smp.CmdCode.SET_CONFIG_EXT, param), out response))
+			if (!Socket.Query(new RequestMessage(Address, SmpCmdCode.SET_CONFIG_EXT, param), out response))
 			{
 				throw new ErrorInfo(Localizer.GetString(ErrorCode.NoResponse, Address, parameter.Code));
 			}
@@ -165,14 +168,14 @@ namespace Selvinex.SMP
 			{
 				throw new ErrorInfo(Localizer.GetString(ErrorCode.WrongLength, Address, parameter.Code, response.Data.Length));
 			}
-			var code = (Smp.AdiParamCode)BitConverter.ToUInt16(response.Data, 2);
+			var code = (SmpAdiParamCode)BitConverter.ToUInt16(response.Data, 2);
 			if (code != parameter.Code)
 			{
 				throw new ErrorInfo(Localizer.GetString(ErrorCode.ErrorResponse, Address, parameter.Code, code));
 			}
 		}
 
-		public void SetParameter(Smp.AdiParamCode code, decimal value)
+		public void SetParameter(SmpAdiParamCode code, decimal value)
 		{
 			var parameter = configuration.CloneParameter(code);
 			if (parameter is INumericValue)
@@ -189,7 +192,7 @@ namespace Selvinex.SMP
 		/// <summary>
 		/// The enum's underlying integer value is what gets sent.
 		/// </summary>
-		public void SetParameter(Smp.AdiParamCode code, Enum value)
+		public void SetParameter(SmpAdiParamCode code, Enum value)
 		{
 			SetParameter(code, Convert.ToDecimal(value));
 		}
@@ -200,7 +203,7 @@ namespace Selvinex.SMP
 		/// </summary>
 		public void CalibrateSensors(out ushort a, out ushort b, out ushort c)
 		{
-			var command = Smp.CmdCode.CMD_CALIB_CUR;
+			var command = SmpCmdCode.CMD_CALIB_CUR;
 			Execute(command, (byte)0x02);
 			var start = DateTime.Now;
 			var deadline = start.AddSeconds(10.0);
@@ -216,7 +219,7 @@ namespace Selvinex.SMP
 						throw new ErrorInfo(Localizer.GetString(ErrorCode.ErrorResponse, Address, command,
 							(response as ErrorNotification).Error));
 					}
-					if (response.Command == Smp.CmdCode.CMD_CALIB_CUR)
+					if (response.Command == SmpCmdCode.CMD_CALIB_CUR)
 					{
 						// A calibration reply must carry exactly three UInt16 values (6 bytes);
 						// any other length is treated as a protocol violation, not skipped.
@@ -242,7 +245,7 @@ namespace Selvinex.SMP
 		/// </summary>
 		public void GetRawCurrent(out short a, out short b, out short c)
 		{
-			var response = HardwareTest(Smp.TestCode.TEST_RAWCURRENT_PTA62, 6);
+			var response = HardwareTest(SmpTestCode.TEST_RAWCURRENT_PTA62, 6);
 			a = BitConverter.ToInt16(response, 0);
 			b = BitConverter.ToInt16(response, 2);
 			c = BitConverter.ToInt16(response, 4);

@@ -5,6 +5,15 @@ namespace Selvinex.SMP
 {
     internal class RequestMessage : ProtocolMessage
     {
+        public RequestMessage(byte address, SmpCmdCode command, byte[] data)
+            : base(address, command, data, 0, data.Length)
+        {
+        }
+        public RequestMessage(byte address, SmpCmdCode command)
+            : this(address, command, new byte[0])
+        {
+        }
+
         public int Processing
         {
             get
@@ -55,6 +64,11 @@ namespace Selvinex.SMP
 
     internal class ResponseMessage : ProtocolMessage
     {
+        public ResponseMessage(byte address, SmpCmdCode command, byte[] data, int offset, int length)
+            : base(address, command, data, offset, length)
+        {
+        }
+
         public static ResponseMessage Interpret(byte address, SmpCmdCode command, byte[] data, int offset, int length)
         {
             ResponseMessage message;

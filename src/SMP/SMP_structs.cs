@@ -377,6 +377,55 @@ namespace Selvinex.SMP
         public UInt16 DistFromIndex;
     }
 
+    /// <summary>
+    /// Serial numbers and controller gains of the device settings.
+    /// </summary>
+    internal struct PtaConfigurationControllerSettings
+    {
+        public UInt32 DeviceSerNo;
+        public UInt32 MotorSerNo;
+        public UInt32 GearSerNo;
+        public UInt32 BrakeSerNo;
+        public UInt32 PosSystemSerNo;
+        public float KrCurrent;
+        public float TnCurrent;
+        public float TdCurrent;
+        public float KcCurrent;
+        public float KrSpeed;
+        public float TnSpeed;
+        public float TdSpeed;
+        public float KcSpeed;
+        public float KrPos;
+        public float TnPos;
+        public float DeltaPos;
+        public float SpeedWindow;
+        public float MotorConstant;
+    }
+
+    internal struct PtaConfigurationGearSettings
+    {
+        public float Ratio;
+        public float Ratio1;
+    }
+
+    internal struct PtaConfigurationBrakeSettings
+    {
+        public SmpBrakeType Type;
+        public SmpBrakeUsageType Usage;
+        public float BrakeTimeout;
+        public UInt16 Dummy;
+        public UInt16 Crc;
+    }
+
+    internal struct PtaConfigurationMasterSlaveMotorSettings
+    {
+        public UInt16 Mode;
+        public UInt16 Dummy;
+        public float Ratio;
+        public UInt16 SingleBit;
+        public UInt16 MultiBit;
+    }
+
     #endregion
 
     internal struct PtaConfigurationSingleSetting

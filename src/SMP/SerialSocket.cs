@@ -52,6 +52,12 @@ namespace Selvinex.SMP
             public RequestMessage Request { get; private set; }
             public int Counter { get; private set; }
 
+            public RequestRepeatEvent(object sender, RequestMessage request, int counter) : base(sender)
+            {
+                Request = request;
+                Counter = counter;
+            }
+
             public override string ToString()
             {
                 return Strings.WordSequence(base.ToString(), Request, Counter);
@@ -85,7 +91,7 @@ namespace Selvinex.SMP
                 foreach (byte address in addresses)
                     if (!members.Contains(address))
                     {
-                        (Port as SerialPort).Send(Smp.SerializeMessage(new RequestMessage(address, command)));
+                        (Port as SerialPort).Send(SmpProtocol.SerializeMessage(new RequestMessage(address, command)));
                         // Leaves about ten character times for a reply before reading.
                         System.Threading.Thread.Sleep((Port as SerialPort).TransferTime(10) + 1);
                         byte[] bytes;
@@ -98,7 +104,7 @@ namespace Selvinex.SMP
 
                             int iIndex;
                             ProtocolMessage message;
-                            if (Smp.DeserializeMessage(buffer, 0, iOffset, out iIndex, out message))
+                            if (SmpProtocol.DeserializeMessage(buffer, 0, iOffset, out iIndex, out message))
                             {
                                 // Skips past the decoded frame, which is the payload plus 6 bytes,
                                 // and moves the rest to the front.

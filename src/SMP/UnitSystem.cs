@@ -14,6 +14,11 @@ namespace Selvinex.SMP
     {
         public const SmpAdiParamCode PARAMETER_CODE = SmpAdiParamCode.UnitSystem;
 
+        public UnitSystem(ParameterDescriptor descriptor, ModuleConfiguration configuration)
+            : base(descriptor, configuration)
+        {
+        }
+
         public SmpUnitType Type
         {
             // The value is truncated to int before the enum cast. No range check is made here, so

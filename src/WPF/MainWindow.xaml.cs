@@ -17,6 +17,11 @@ namespace Selvinex.WPF
     /// </summary>
     internal class WpfTextBoxTextChanged : TimeEvent
     {
+        public WpfTextBoxTextChanged(object sender, string text) : base(sender)
+        {
+            Text = text;
+        }
+
         public string Text { get; private set; }
 
         public override string ToString()

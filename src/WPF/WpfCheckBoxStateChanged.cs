@@ -4,6 +4,9 @@ namespace Selvinex.WPF {
     /// </summary>
     class WpfCheckBoxStateChanged: Selvinex.Common.TimeEvent {
         bool                        check;
+        public                      WpfCheckBoxStateChanged(object sender, bool check) : base(sender) {
+            this.Check      = check;
+        }
         public bool                 Check {
             get {
                 return this.check;

@@ -12,6 +12,14 @@ namespace Selvinex.WPF
     /// </summary>
     internal class WpfComboBoxSelectionChanged:TimeEvent
     {
+        #region  [Constructors]
+            public WpfComboBoxSelectionChanged(object sender, int index, object item) : base(sender)
+            {
+                Index = index;
+                Item = item;
+            }
+        #endregion
+
         #region  [Properties]
             /// <summary>
             /// Gets the index.

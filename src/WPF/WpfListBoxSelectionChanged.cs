@@ -10,6 +10,12 @@ namespace Selvinex.WPF
     /// </summary>
     class WpfListBoxSelectionChanged : TimeEvent
     {
+        public WpfListBoxSelectionChanged(object sender, int index, object item) : base(sender)
+        {
+            Index = index;
+            Item = item;
+        }
+
         public int Index { get; private set; }
         public object Item { get; private set; }
 

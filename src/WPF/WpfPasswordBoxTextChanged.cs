@@ -2,6 +2,11 @@ namespace Selvinex.WPF
 {
 	internal class WpfPasswordBoxTextChanged : Selvinex.Common.TimeEvent
 	{
+		public WpfPasswordBoxTextChanged(object sender, string password) : base(sender)
+		{
+			Password = password;
+		}
+
 		public string Password { get; private set; }
 
 		/// <summary>

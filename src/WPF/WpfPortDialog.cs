@@ -144,6 +144,11 @@ namespace Selvinex.WPF
 
 	internal class WpfPortDialogItem
 	{
+		public WpfPortDialogItem(Selvinex.IO.CommunicationPort port)
+		{
+			Port = port;
+		}
+
 		public Selvinex.IO.CommunicationPort Port { get; private set; }
 
 		public bool IsDefault

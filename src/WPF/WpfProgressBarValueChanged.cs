@@ -11,6 +11,7 @@ namespace Selvinex.WPF
    internal class WpfProgressBarValueChanged : TimeEvent
       {
       double _value = 0;
+      public WpfProgressBarValueChanged(object sender, double value) : base(sender) { Value = value; }
       public double Value { get { return _value;  } private set { _value = value; } }
 
       public override string ToString()

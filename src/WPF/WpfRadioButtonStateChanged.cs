@@ -1,7 +1,6 @@
 using System.Windows.Controls;
 using System.Windows;
 using System.Windows.Controls.Primitives;
-using Selvinex.UnderlyingToggle;
 
 namespace Selvinex.WPF
 {
@@ -12,6 +11,10 @@ namespace Selvinex.WPF
     class WpfRadioButtonStateChanged : Common.TimeEvent
     {                
         private bool _Check = false;
+        public WpfRadioButtonStateChanged(object sender, bool check) : base(sender)
+        {
+            Check = check;
+        }
         public bool Check
         {
             get

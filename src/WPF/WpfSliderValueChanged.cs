@@ -8,6 +8,11 @@ namespace Selvinex.WPF
 {
     class WpfSliderValueChanged : TimeEvent 
     {
+        public WpfSliderValueChanged(object sender, double value) : base(sender)
+        {
+            Value = value;
+        }
+
         public double Value
         { 
             get;

@@ -5,6 +5,198 @@ using Selvinex.Common;
 
 namespace Selvinex.Wrapping {
 
+	#region Enumerations
+
+	/// <summary>
+	/// XLstatus; XL_SUCCESS is 0.
+	/// </summary>
+	enum VxlapiReturnCode : short {
+		Ok = 0
+	}
+
+	/// <summary>
+	/// XL_BUS_TYPE_*.
+	/// </summary>
+	enum VxlapiBusType : uint {
+		None = 0x00000000,
+		Can = 0x00000001
+	}
+
+	/// <summary>
+	/// XL_HWTYPE_*; Virtual is the driver's simulated channel.
+	/// </summary>
+	enum VxlapiHardwareType : byte {
+		None = 0,
+		Virtual = 1
+	}
+
+	/// <summary>
+	/// XLeventTag values of the events used.
+	/// </summary>
+	enum VxlapiMessageType : byte {
+		ReceiveMessage = 1,
+		ChipState = 4,
+		TransmitMessage = 10
+	}
+
+	/// <summary>
+	/// XL_CAN_MSG_FLAG_*.
+	/// </summary>
+	[Flags]
+	enum VxlapiCanFlags : ushort {
+		None = 0x0000,
+		ErrorFrame = 0x0001,
+		Overrun = 0x0002,
+		RemoteFrame = 0x0010,
+		TransmitCompleted = 0x0040
+	}
+
+	/// <summary>
+	/// XL_CHIPSTAT_* in the busStatus byte of a chip state event.
+	/// </summary>
+	enum VxlapiBusState : byte {
+		Off = 0x01,
+		Passive = 0x02,
+		Warning = 0x04,
+		Active = 0x08
+	}
+
+	#endregion
+
+	#region Structures
+
+	/// <summary>
+	/// XLbusParams with the CAN member of its 28-byte union.
+	/// </summary>
+	[StructLayout(LayoutKind.Sequential, Pack = 1)]
+	struct VxlapiBusParameters {
+		public VxlapiBusType Bus;
+		public uint Bitrate;
+		public byte Sjw;
+		public byte Tseg1;
+		public byte Tseg2;
+		public byte Sam;
+		public byte OutputMode;
+		[MarshalAs(UnmanagedType.ByValArray, SizeConst = 7)]
+		public byte[] Reserved;
+		public byte CanOpMode;
+		[MarshalAs(UnmanagedType.ByValArray, SizeConst = 11)]
+		public byte[] Raw;
+	}
+
+	/// <summary>
+	/// XLchannelConfig (packed to 1 in vxlapi.h).
+	/// </summary>
+	[StructLayout(LayoutKind.Sequential, Pack = 1, CharSet = CharSet.Ansi)]
+	struct VxlapiChannelConfiguration {
+		[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 32)]
+		public string Name;
+		public VxlapiHardwareType ChannelType;
+		public byte HardwareIndex;
+		public byte HardwareChannel;
+		public ushort TransceiverType;
+		public ushort TransceiverState;
+		public ushort ConfigError;
+		public byte ChannelIndex;
+		public ulong ChannelMask;
+		public uint ChannelCapabilities;
+		public uint ChannelBusCapabilities;
+		public byte IsOnBus;
+		public uint ConnectedBusType;
+		public VxlapiBusParameters BusOptions;
+		public uint DoNotUse;
+		public uint DriverVersion;
+		public uint InterfaceVersion;
+		[MarshalAs(UnmanagedType.ByValArray, SizeConst = 10)]
+		public uint[] RawData;
+		public uint SerialNumber;
+		public uint ArticleNumber;
+		[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 32)]
+		public string TransceiverName;
+		public uint SpecialCabFlags;
+		public uint DominantTimeout;
+		public byte DominantRecessiveDelay;
+		public byte RecessiveDominantDelay;
+		public byte ConnectionInfo;
+		public byte CurrentlyAvailableTimestamps;
+		public ushort MinimalSupplyVoltage;
+		public ushort MaximalSupplyVoltage;
+		public uint MaximalBaudrate;
+		public byte FpgaCoreCapabilities;
+		public byte SpecialDeviceStatus;
+		public ushort ChannelBusActiveCapabilities;
+		public ushort BreakOffset;
+		public ushort DelimiterOffset;
+		[MarshalAs(UnmanagedType.ByValArray, SizeConst = 3)]
+		public uint[] Reserved;
+	}
+
+	/// <summary>
+	/// XLdriverConfig with room for XL_CONFIG_MAX_CHANNELS (64) channels.
+	/// </summary>
+	[StructLayout(LayoutKind.Sequential, Pack = 1)]
+	struct VxlapiDriverConfiguration {
+		public uint DllVersion;
+		public uint ChannelCount;
+		[MarshalAs(UnmanagedType.ByValArray, SizeConst = 10)]
+		public uint[] Reserved;
+		[MarshalAs(UnmanagedType.ByValArray, SizeConst = 64)]
+		public VxlapiChannelConfiguration[] Channels;
+	}
+
+	/// <summary>
+	/// s_xl_can_msg: identifier, flags, DLC and the eight data bytes in Frame. The 16-bit DLC is
+	/// read and written as an int through Length.
+	/// </summary>
+	[StructLayout(LayoutKind.Sequential)]
+	struct VxlapiCanMessage {
+		public uint Identifier;
+		public VxlapiCanFlags Flags;
+		private ushort dlc;
+		public int Length { get { return dlc; } set { dlc = (ushort)value; } }
+		public ulong Reserved1;
+		public ulong Frame;
+		public ulong Reserved2;
+	}
+
+	/// <summary>
+	/// s_xl_chip_state.
+	/// </summary>
+	[StructLayout(LayoutKind.Sequential)]
+	struct VxlapiChipState {
+		public VxlapiBusState State;
+		public byte TransmitErrorCounter;
+		public byte ReceiveErrorCounter;
+	}
+
+	/// <summary>
+	/// The 32-byte tag data union of an event.
+	/// </summary>
+	[StructLayout(LayoutKind.Explicit, Size = 32)]
+	struct VxlapiBusMessageData {
+		[FieldOffset(0)]
+		public VxlapiCanMessage Can;
+		[FieldOffset(0)]
+		public VxlapiChipState Chip;
+	}
+
+	/// <summary>
+	/// XLevent (48 bytes).
+	/// </summary>
+	[StructLayout(LayoutKind.Sequential)]
+	struct VxlapiBusMessage {
+		public VxlapiMessageType Type;
+		public byte ChannelIndex;
+		public ushort TransactionId;
+		public ushort PortHandle;
+		public byte Flags;
+		public byte Reserved;
+		public ulong TimeStamp;
+		public VxlapiBusMessageData Data;
+	}
+
+	#endregion
+
 	/// <summary>
 	/// P/Invoke declarations for the Vector XL driver. Each entry returns a VxlapiReturnCode
 	/// instead of throwing, so every result has to be checked, for example through Assert.

@@ -118,7 +118,7 @@ namespace Selvinex.SMP.Legacy
         {
             get
             {
-                return Smp.FormatVersion(this.Value);
+                return SmpProtocol.FormatVersion(this.Value);
             }
             set
             {

@@ -11,6 +11,13 @@ namespace Selvinex.SMP.Legacy
         public ProtocolSocket Socket { get; private set; }
         public ProtocolModuleSummary Summary { get; protected set; }
 
+        protected ProtocolModule(byte address, ProtocolSocket socket, ProtocolModuleSummary summary)
+        {
+            Address = address;
+            Socket = socket;
+            Summary = summary;
+        }
+
         public abstract ProtocolModuleSummary RefreshSummary();
 
         /// <summary>

@@ -5,7 +5,9 @@ using System.Linq;
 using System.Text;
 using Selvinex.Common;
 using Selvinex.Flash;
-using Smp;
+using AdiParamCode = Selvinex.SMP.SmpAdiParamCode;
+using ErrorCode = Selvinex.SMP.SmpErrorCode;
+using SwType = Selvinex.SMP.SmpSwType;
 
 namespace Selvinex.SMP.Parametrization
 {
@@ -336,7 +338,7 @@ namespace Selvinex.SMP.Parametrization
 		/// <param name="software">Firmware version of the device configuration.</param>
 		/// <param name="hardware">Hardware version of the device configuration.</param>
 		/// <param name="parameters">Configuration parameter to write to the file.</param>
-		public static void Save(String file, Smp.SwType release, UInt16 format, UInt16 software, UInt16 hardware, ConfigurationParameter[] parameters)
+		public static void Save(String file, SwType release, UInt16 format, UInt16 software, UInt16 hardware, ConfigurationParameter[] parameters)
 		{
 			// A null password means no encrypted password block is written.
 			Save(file, release, format, software, hardware, parameters, null, 0);

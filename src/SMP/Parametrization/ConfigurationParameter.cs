@@ -1,11 +1,15 @@
 using System;
 using Selvinex.Common;
-using Smp;
 
 namespace Selvinex.SMP.Parametrization
 {
 	abstract partial class ConfigurationParameter
 	{
+		protected ConfigurationParameter(SmpDataType type, SmpAdiParamCode code, SmpUserType read, SmpUserType write, Enum group)
+		{
+			Type = type; Code = code; Read = read; Write = write; Group = group;
+		}
+
 		/// <summary>
 		/// Configuration parameter validity.
 		/// </summary>
@@ -32,28 +36,28 @@ namespace Selvinex.SMP.Parametrization
 		/// <summary>
 		/// Configuration standard.
 		/// </summary>
-		public Smp.DataType Type
+		public SmpDataType Type
 		{
 			get; private set;
 		}
 		/// <summary>
 		/// Configuration parameter code used in the controller.
 		/// </summary>
-		public Smp.AdiParamCode Code
+		public SmpAdiParamCode Code
 		{
 			get; private set;
 		}
 		/// <summary>
 		/// Lowest allowed read user level.
 		/// </summary>
-		public Smp.UserType Read
+		public SmpUserType Read
 		{
 			get; private set;
 		}
 		/// <summary>
 		/// Lowest allowed write user level.
 		/// </summary>
-		public Smp.UserType Write
+		public SmpUserType Write
 		{
 			get; private set;
 		}

@@ -1,6 +1,5 @@
 using System;
 using Selvinex.Common;
-using Smp;
 
 namespace Selvinex.SMP.Parametrization
 {
@@ -34,7 +33,7 @@ namespace Selvinex.SMP.Parametrization
 		/// </summary>
 		public ValueKey[] Keys { get; protected set; }
 
-		protected KeyParameter(Smp.DataType type, Smp.AdiParamCode code, Smp.UserType read, Smp.UserType write, Enum group, params Enum[] items) : base(type, code, read, write, group) {
+		protected KeyParameter(SmpDataType type, SmpAdiParamCode code, SmpUserType read, SmpUserType write, Enum group, params Enum[] items) : base(type, code, read, write, group) {
 			var list = new System.Collections.Generic.List<ValueKey>();
 			// Each enum item becomes a key: its numeric value, paired with its localized name.
 			foreach (Enum i in items) list.Add(new ValueKey(Convert.ToDecimal(i), Localizer.GetString(i)));

@@ -1,5 +1,4 @@
 using System;
-using Smp;
 
 namespace Selvinex.SMP.Parametrization
 {
@@ -8,6 +7,8 @@ namespace Selvinex.SMP.Parametrization
 	/// </summary>
 	internal partial class ParameterAsciiString : ConfigurationParameter
 	{
+		public ParameterAsciiString(SmpAdiParamCode code, SmpUserType read, SmpUserType write, Enum group) : base(SmpDataType.DT_STRING, code, read, write, group) { }
+
 		/// <summary>
 		/// Gets or sets the value as text.
 		/// </summary>

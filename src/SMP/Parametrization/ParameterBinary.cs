@@ -1,6 +1,5 @@
 using System;
 using Selvinex.Common;
-using Smp;
 
 namespace Selvinex.SMP.Parametrization
 {
@@ -9,6 +8,8 @@ namespace Selvinex.SMP.Parametrization
 	/// </summary>
 	internal partial class ParameterBinary : ConfigurationParameter
 	{
+		public ParameterBinary(SmpAdiParamCode code, SmpUserType read, SmpUserType write, Enum group) : base(SmpDataType.DT_BINARY, code, read, write, group) { }
+
 		/// <summary>
 		/// Gets or sets the value as text.
 		/// </summary>

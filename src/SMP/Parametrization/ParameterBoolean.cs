@@ -4,6 +4,8 @@ namespace Selvinex.SMP.Parametrization
 {
   internal partial class ParameterBoolean : KeyParameter
   {
+    public ParameterBoolean(SmpAdiParamCode code, SmpUserType read, SmpUserType write, Enum group) : base(SmpDataType.DT_BOOL, code, read, write, group, ParameterBooleanValueCode.No, ParameterBooleanValueCode.Yes) { }
+
     /// <summary>
     /// Reads only the first byte: any nonzero byte reads as true. The setter always stores a single
     /// byte, 1 or 0.

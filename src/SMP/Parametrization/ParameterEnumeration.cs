@@ -4,6 +4,8 @@ namespace Selvinex.SMP.Parametrization
 {
   internal partial class ParameterEnumeration : KeyParameter
   {
+    public ParameterEnumeration(SmpAdiParamCode code, SmpUserType read, SmpUserType write, Enum group, params Enum[] items) : base(SmpDataType.DT_UINT16, code, read, write, group, items) { }
+
     protected override int Length
     {
       get

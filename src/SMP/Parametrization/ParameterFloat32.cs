@@ -5,6 +5,9 @@ namespace Selvinex.SMP.Parametrization
 {
   internal partial class ParameterFloat32 : ConfigurationParameter, INumericValue
   {
+    public ParameterFloat32(SmpAdiParamCode code, SmpUserType read, SmpUserType write, Enum group) : this(code, read, write, group, -1) { }
+    public ParameterFloat32(SmpAdiParamCode code, SmpUserType read, SmpUserType write, Enum group, int decimals) : base(SmpDataType.DT_FLOAT, code, read, write, group) { Decimals = decimals; }
+
     private int decimals;
 
     public int Decimals

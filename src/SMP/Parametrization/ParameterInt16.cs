@@ -4,6 +4,8 @@ namespace Selvinex.SMP.Parametrization
 {
   internal partial class ParameterInt16 : ConfigurationParameter, INumericValue
   {
+    public ParameterInt16(SmpAdiParamCode code, SmpUserType read, SmpUserType write, Enum group) : base(SmpDataType.DT_INT16, code, read, write, group) { }
+
     /// <summary>
     /// Two bytes in machine byte order. Reading with fewer than two bytes throws; check Validity
     /// first.

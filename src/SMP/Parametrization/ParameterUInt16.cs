@@ -4,6 +4,8 @@ namespace Selvinex.SMP.Parametrization
 {
   internal partial class ParameterUInt16 : ConfigurationParameter, INumericValue
   {
+    public ParameterUInt16(SmpAdiParamCode code, SmpUserType read, SmpUserType write, Enum group) : base(SmpDataType.DT_UINT16, code, read, write, group) { }
+
     /// <summary>
     /// Two bytes in machine byte order; also the base for the hex and version views.
     /// </summary>

@@ -5,6 +5,8 @@ namespace Selvinex.SMP.Parametrization
 {
   internal partial class ParameterUInt16Hex : ParameterUInt16
   {
+    public ParameterUInt16Hex(SmpAdiParamCode code, SmpUserType read, SmpUserType write, Enum group) : base(code, read, write, group) { }
+
     public override string Text
     {
       get

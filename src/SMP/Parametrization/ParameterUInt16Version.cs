@@ -4,11 +4,13 @@ namespace Selvinex.SMP.Parametrization
 {
   internal partial class ParameterUInt16Version : ParameterUInt16
   {
+    public ParameterUInt16Version(SmpAdiParamCode code, SmpUserType read, SmpUserType write, Enum group) : base(code, read, write, group) { }
+
     public override string Text
     {
       get
       {
-        return Smp.FormatVersion(this.Value);
+        return SmpProtocol.FormatVersion(this.Value);
       }
       set
       {

@@ -4,6 +4,8 @@ namespace Selvinex.SMP.Parametrization
 {
   internal partial class ParameterUInt32 : ConfigurationParameter, INumericValue
   {
+    public ParameterUInt32(SmpAdiParamCode code, SmpUserType read, SmpUserType write, Enum group) : base(SmpDataType.DT_UINT32, code, read, write, group) { }
+
     /// <summary>
     /// Four bytes in machine byte order; the date and time views reinterpret the same bytes.
     /// </summary>

@@ -4,6 +4,8 @@ namespace Selvinex.SMP.Parametrization
 {
   internal partial class ParameterUInt32Date : ParameterUInt32
   {
+    public ParameterUInt32Date(SmpAdiParamCode code, SmpUserType read, SmpUserType write, Enum group) : base(code, read, write, group) { }
+
     /// <summary>
     /// Byte 0 holds the century and byte 1 the year within it, e.g. 19 and 87 give 1987.
     /// </summary>

@@ -4,6 +4,8 @@ namespace Selvinex.SMP.Parametrization
 {
   internal partial class ParameterUInt32Time : ParameterUInt32
   {
+    public ParameterUInt32Time(SmpAdiParamCode code, SmpUserType read, SmpUserType write, Enum group) : base(code, read, write, group) { }
+
     /// <summary>
     /// Byte 0 is not read; the Time setter always writes it as zero.
     /// </summary>

@@ -4,6 +4,8 @@ namespace Selvinex.SMP.Parametrization
 {
   internal partial class ParameterUInt64 : ConfigurationParameter, INumericValue
   {
+    public ParameterUInt64(SmpAdiParamCode code, SmpUserType read, SmpUserType write, Enum group) : base(SmpDataType.DT_UINT64, code, read, write, group) { }
+
     /// <summary>
     /// Eight bytes in machine byte order; reading with fewer throws.
     /// </summary>

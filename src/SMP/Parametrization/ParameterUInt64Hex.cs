@@ -7,6 +7,8 @@ namespace Selvinex.SMP.Parametrization
     /// </summary>
     class ParameterUInt64Hex : ParameterUInt64
     {
+        public ParameterUInt64Hex(SmpAdiParamCode code, SmpUserType read, SmpUserType write, Enum group) : base(code, read, write, group) { }
+
         public override string Text
         {
             get { return String.Format("{0:x16}", Value); }

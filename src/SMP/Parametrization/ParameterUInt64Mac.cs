@@ -5,6 +5,8 @@ namespace Selvinex.SMP.Parametrization
 {
     class ParameterUInt64Mac : ParameterUInt64
     {
+        public ParameterUInt64Mac(SmpAdiParamCode code, SmpUserType read, SmpUserType write, Enum group) : base(code, read, write, group) { }
+
         public PhysicalAddress Mac
         {
             get

@@ -1,10 +1,11 @@
 using System;
-using Smp;
 
 namespace Selvinex.SMP.Parametrization
 {
     class ParameterUInt8 : ConfigurationParameter, INumericValue
     {
+        public ParameterUInt8(SmpAdiParamCode code, SmpUserType read, SmpUserType write, Enum group) : base(SmpDataType.DT_UINT8, code, read, write, group) { }
+
         public Byte Value
         {
             get { return Data[0]; }

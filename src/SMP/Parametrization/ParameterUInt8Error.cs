@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
-using Smp;
+using AdiParamCode = Selvinex.SMP.SmpAdiParamCode;
+using DataType = Selvinex.SMP.SmpDataType;
+using ErrorCode = Selvinex.SMP.SmpErrorCode;
+using UserType = Selvinex.SMP.SmpUserType;
 
 namespace Selvinex.SMP.Parametrization
 {

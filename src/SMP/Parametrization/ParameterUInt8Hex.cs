@@ -4,6 +4,8 @@ namespace Selvinex.SMP.Parametrization
 {
     class ParameterUInt8Hex : ParameterUInt8
     {
+        public ParameterUInt8Hex(SmpAdiParamCode code, SmpUserType read, SmpUserType write, Enum group) : base(code, read, write, group) { }
+
         public override string Text
         {
             // Always two lowercase hex digits, e.g. 10 shows as "0a".

@@ -1,6 +1,23 @@
 using System;
 using System.Collections.Generic;
-using Smp;
+using AdiParamCode = Selvinex.SMP.SmpAdiParamCode;
+using BrakeType = Selvinex.SMP.SmpBrakeType;
+using BrakeUsageType = Selvinex.SMP.SmpBrakeUsageType;
+using CanBaud = Selvinex.SMP.SmpCanBaud;
+using CommModeType = Selvinex.SMP.SmpCommModeType;
+using ControllerType = Selvinex.SMP.SmpControllerType;
+using DigitalInType = Selvinex.SMP.SmpDigitalInType;
+using DigitalOutType = Selvinex.SMP.SmpDigitalOutType;
+using MotorType = Selvinex.SMP.SmpMotorType;
+using PosMount = Selvinex.SMP.SmpPosMount;
+using PosType = Selvinex.SMP.SmpPosType;
+using RampModeType = Selvinex.SMP.SmpRampModeType;
+using ReferenceType = Selvinex.SMP.SmpReferenceType;
+using ResolverFreq = Selvinex.SMP.SmpResolverFreq;
+using Rs232Baud = Selvinex.SMP.SmpRs232Baud;
+using SwType = Selvinex.SMP.SmpSwType;
+using UnitType = Selvinex.SMP.SmpUnitType;
+using UserType = Selvinex.SMP.SmpUserType;
 
 namespace Selvinex.SMP.Parametrization
 {

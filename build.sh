@@ -1,0 +1,46 @@
+#!/usr/bin/env bash
+# Builds Firmware Manager, its tests and the stand-ins in stubs/, then runs the tests or starts the program.
+#   bash build.sh test                          build everything and run the tests (needs $DISPLAY)
+#   bash build.sh start [/sm] [/language:de-DE]  build and start the program with the stand-in module
+set -euo pipefail
+cd "$(dirname "$0")"
+root=$(pwd)
+out=$root/build
+mkdir -p "$out"
+
+build_stubs() {
+	gcc -shared -fPIC -O2 -o "$out/libftd2xx.so" stubs/ftd2xx/*.c
+	gcc -shared -fPIC -O2 -o "$out/libselvinexgdi.so" stubs/gdi32/*.c
+}
+
+# Puts the stand-ins beside an exe or test assembly: the D2XX library and mono's dllmap for gdi32.
+place_stubs() {
+	cp "$out/libftd2xx.so" "$out/libselvinexgdi.so" "$1/"
+	cp stubs/gdi32/FirmwareManager.exe.config "$1/"
+}
+
+case "${1:-}" in
+	test)
+		build_stubs
+		dotnet build tests/FirmwareManager.Tests -c Release -nologo -v q
+		bin=tests/FirmwareManager.Tests/bin/Release/net48
+		place_stubs "$bin"
+		# the tests use their own module files and registry (HOME) so they leave the user's alone
+		export HOME=$out/testhome FTD2XX_MODULE_FILE=$out/testhome/module.bin
+		mkdir -p "$HOME"
+		mono ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe "$bin/FirmwareManager.Tests.dll" -parallel none
+		;;
+	start)
+		shift
+		build_stubs
+		dotnet build src -c Release -nologo -v q
+		bin=src/bin/Release/net48
+		place_stubs "$bin"
+		export FTD2XX_MODULE_FILE=${FTD2XX_MODULE_FILE:-$out/module.bin}
+		exec mono "$bin/FirmwareManager.exe" "$@"
+		;;
+	*)
+		echo "usage: bash build.sh test | start [/sm] [/language:de-DE]" >&2
+		exit 2
+		;;
+esac

@@ -1,0 +1,13 @@
+namespace Selvinex.IO
+{
+    /// <summary>
+    /// Failures of cyclic and acyclic slave data transfer.
+    /// </summary>
+    internal enum CyclicPortErrorCode
+    {
+        SendFailed,
+        ReceiveFailed,
+        WriteFailed,
+        ReadFailed
+    }
+}

@@ -1,0 +1,11 @@
+namespace Selvinex.IO
+{
+    /// <summary>
+    /// Failures of raw data streaming through a flow port.
+    /// </summary>
+    internal enum FlowPortErrorCode
+    {
+        SendFailed,
+        ReceiveFailed
+    }
+}

@@ -1,0 +1,16 @@
+using System.Windows.Controls;
+
+namespace Selvinex.WPF
+{
+	/// <summary>
+	/// Group box whose header is the Text.
+	/// </summary>
+	internal class WpfGroupBox : GroupBox
+	{
+		public string Text
+		{
+			get { return Header as string; }
+			set { Header = value; }
+		}
+	}
+}
