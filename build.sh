@@ -25,10 +25,11 @@ case "${1:-}" in
 		dotnet build tests/FirmwareManager.Tests -c Release -nologo -v q
 		bin=tests/FirmwareManager.Tests/bin/Release/net48
 		place_stubs "$bin"
-		# the tests use their own module files and registry (HOME) so they leave the user's alone
+		runner=~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe
+		# the tests use their own module file and registry (HOME) so they leave the user's alone
 		export HOME=$out/testhome FTD2XX_MODULE_FILE=$out/testhome/module.bin
 		mkdir -p "$HOME"
-		mono ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe "$bin/FirmwareManager.Tests.dll" -parallel none
+		mono "$runner" "$bin/FirmwareManager.Tests.dll" -parallel none -noshadow
 		;;
 	start)
 		shift
@@ -36,7 +37,9 @@ case "${1:-}" in
 		dotnet build src -c Release -nologo -v q
 		bin=src/bin/Release/net48
 		place_stubs "$bin"
+		# the stand-in module's flash: a new, empty file is a blank (raw) module
 		export FTD2XX_MODULE_FILE=${FTD2XX_MODULE_FILE:-$out/module.bin}
+		[ -e "$FTD2XX_MODULE_FILE" ] || : > "$FTD2XX_MODULE_FILE"
 		exec mono "$bin/FirmwareManager.exe" "$@"
 		;;
 	*)

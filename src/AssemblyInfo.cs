@@ -18,6 +18,9 @@ using System.Runtime.InteropServices;
 // COM aus zugreifen müssen, sollten Sie für diesen Typ das ComVisible-Attribut auf TRUE festlegen.
 [assembly: ComVisible(false)]
 
+// The test project reaches the program's internal classes.
+[assembly: InternalsVisibleTo("FirmwareManager.Tests")]
+
 //Mit dem folgenden GUID-Element wird die ID typelib festgelegt, falls dieses Projekt für COM verfügbar gemacht wird
 [assembly: Guid("f54624bb-1f3b-46b8-9c9e-143d1f82ec0e")]
 
