@@ -259,7 +259,7 @@ namespace Selvinex.SMP {
                 // encrypted with the derived key.
                 byte[] n = new byte[16];
                 Strings.ToNullTerminated(password, n);
-                j = Bytes.Combine(new byte[][] { j, Encoding.ASCII.GetBytes(string.Format("P{0:X}", (ushort)0x7DDA)), new Aes16(m).Encrypt(n), BitConverter.GetBytes(i) });
+                j = Bytes.Combine(new byte[][] { j, Encoding.ASCII.GetBytes(string.Format("0x{0:X}", (ushort)0x7DDA)), new Aes16(m).Encrypt(n), BitConverter.GetBytes(i) });
             }
             // Parameters are written in the order of the array given. Callers that need device
             // writing order should pass the result of GetParameters(true).
@@ -284,6 +284,7 @@ namespace Selvinex.SMP {
                     } else {
                         n = o.TextValue;
                     }
+                    // "0x", code, two spaces, value, then the nickname behind a tab: the layout ReadData splits.
                     j = Bytes.Combine(new byte[][] { j, Encoding.ASCII.GetBytes(string.Format("P{0:X}={1}  \t  {2}", (ushort)o.Descriptor.Code, n, o.Descriptor.Nickname)), BitConverter.GetBytes(i) });
                 }
             }

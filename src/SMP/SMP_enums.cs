@@ -121,7 +121,7 @@ namespace Selvinex.SMP
     /// </summary>
     public enum SmpAdiParamCode : ushort
     {
-        User,
+        User = 1,
         UnitSystem,
         Ratio0,
         Ratio1,
@@ -256,8 +256,8 @@ namespace Selvinex.SMP
         SwVersionMain,
         DateSWOptionConnect,
         TimeSWOptionConnect,
-        HwVersionOptionConnect,
-        SwVersionOptionConnect,
+        HwVersionOptionConnect = 32057,
+        SwVersionOptionConnect = 32056,
         SerialOptionConnect,
         DateSWOption0,
         TimeSWOption0,
@@ -306,8 +306,8 @@ namespace Selvinex.SMP
         SmpParam3Rec,
         SmpMsgCountRec,
         SmpStateRec,
-        SwType,
-        Crypt
+        SwType = 32117,
+        Crypt = 0x7DDA
     }
 
     /// <summary>

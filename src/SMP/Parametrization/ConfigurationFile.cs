@@ -128,10 +128,11 @@ namespace Selvinex.SMP.Parametrization
 					// The leading "0x" is skipped, so the text starts at the hex parameter code.
 					// Reading stops at the first zero byte.
 					String text = Strings.FromNullTerminated(line, 2, (line.Length - 2));
-					// Any of these markers separates the code from the value and from an optional
-					// error field. For example, "FFF0.0,7DDA" has none of them, so it gives one
-					// piece and is skipped below.
-					String[] values = text.Split(new String[] { " BIT", ".BIT, 0x", " , 0x" }, StringSplitOptions.None);
+					// ".0," separates the code from the value and "," the value from the message
+					// field, as Save writes them: "5E.0,12,msg=Id" gives "5E", "12", "msg=Id". The
+					// password line "FFF0.0,7DDA" gives a code that is not in the database and is
+					// skipped below.
+					String[] values = text.Split(new String[] { ".0,", "," }, StringSplitOptions.None);
 					if (values.Length < 2)
 						continue;
 
