@@ -15,7 +15,7 @@ namespace Selvinex.SMP
             // Only a real change between two positive ratios rescales dependants, and not while
             // the unit system is internal.
             if (IsValid && NumericValue > 0 && value > 0 && NumericValue != value && !IsIrrelevant)
-                if (true) AdjustParameters(NumericValue, value);
+                if (!(Configuration != null && Configuration.UnitSystem.IsValid && Configuration.UnitSystem.Type == SmpUnitType.UNIT_INTERN)) AdjustParameters(NumericValue, value);
             base.SetNumericValue(value);
         }
         private void AdjustParameters(double before, double after)

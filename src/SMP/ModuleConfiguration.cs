@@ -285,7 +285,7 @@ namespace Selvinex.SMP {
                         n = o.TextValue;
                     }
                     // "0x", code, two spaces, value, then the nickname behind a tab: the layout ReadData splits.
-                    j = Bytes.Combine(new byte[][] { j, Encoding.ASCII.GetBytes(string.Format("P{0:X}={1}  \t  {2}", (ushort)o.Descriptor.Code, n, o.Descriptor.Nickname)), BitConverter.GetBytes(i) });
+                    j = Bytes.Combine(new byte[][] { j, Encoding.ASCII.GetBytes(string.Format("0x{0:X}  {1}  \t  {2}", (ushort)o.Descriptor.Code, n, o.Descriptor.Nickname)), BitConverter.GetBytes(i) });
                 }
             }
             ModuleConfigurationFileHeader q = new ModuleConfigurationFileHeader();

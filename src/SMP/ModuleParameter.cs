@@ -155,7 +155,7 @@ namespace Selvinex.SMP
 			// without MAC format accept any length.
 			if (Descriptor.Type == SmpDataType.DT_UINT8 && Data.Length != sizeof(byte) ||
 				Descriptor.Type == SmpDataType.DT_INT8 && Data.Length != sizeof(sbyte) ||
-				Descriptor.Type == SmpDataType.DT_UINT16 && Data.Length < sizeof(ushort) ||
+				Descriptor.Type == SmpDataType.DT_UINT16 && Data.Length != sizeof(ushort) ||
 				Descriptor.Type == SmpDataType.DT_INT16 && Data.Length != sizeof(short) ||
 				Descriptor.Type == SmpDataType.DT_UINT32 && Data.Length != sizeof(uint) ||
 				Descriptor.Type == SmpDataType.DT_INT32 && Data.Length != sizeof(int) ||

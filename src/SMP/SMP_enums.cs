@@ -258,7 +258,7 @@ namespace Selvinex.SMP
         TimeSWOptionConnect,
         HwVersionOptionConnect = 32057,
         SwVersionOptionConnect = 32056,
-        SerialOptionConnect,
+        SerialOptionConnect = 32058,
         DateSWOption0,
         TimeSWOption0,
         HwVersionOption0,

@@ -115,7 +115,7 @@ namespace Selvinex.SMP
                     // The first factor-of-1000 case covers a step to a unit one prefix smaller:
                     // Ampere to MilliAmpere, MegaHertz to KiloHertz, and so on. For example, 1.5 A
                     // becomes 1500 mA.
-                    value *= 100.0;
+                    value *= 1000.0;
                 }
                 else if ( ( from == SmpParamUnitFormat.Ampere && to == SmpParamUnitFormat.MicroAmpere )
                     || ( from == SmpParamUnitFormat.Second && to == SmpParamUnitFormat.MicroSecond )

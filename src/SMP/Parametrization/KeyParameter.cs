@@ -52,7 +52,7 @@ namespace Selvinex.SMP.Parametrization
 				// The localized key text is matched case-insensitively first. Otherwise the value
 				// is parsed as a decimal number, which throws on non-numeric input; Load catches
 				// that.
-				if (Array.Exists(Keys, i => i.Text.Equals(value)))
+				if (Array.Exists(Keys, i => i.Text.Equals(value, StringComparison.InvariantCultureIgnoreCase)))
 					Number = Array.Find(Keys, i => i.Text.Equals(value, StringComparison.InvariantCultureIgnoreCase)).Number;
 				else
 					Number = Decimal.Parse(value);

@@ -66,7 +66,7 @@ namespace Selvinex.SMP.Parametrization
         if (this.Data.Length != 4)
           return ConfigurationParameter.DataValidity.WrongLength;
         // NaN and either infinity are rejected, so stored values are always finite.
-        if (float.IsInfinity(this.Value) || float.IsPositiveInfinity(this.Value) || float.IsNegativeInfinity(this.Value))
+        if (float.IsNaN(this.Value) || float.IsInfinity(this.Value) || float.IsPositiveInfinity(this.Value) || float.IsNegativeInfinity(this.Value))
           return ConfigurationParameter.DataValidity.InvalidValue;
         return ConfigurationParameter.DataValidity.Ok;
       }

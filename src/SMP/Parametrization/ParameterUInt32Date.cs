@@ -71,7 +71,7 @@ namespace Selvinex.SMP.Parametrization
         // Length and null checks run first, so the byte indexing below never goes out of range.
         if (base.Validity != ConfigurationParameter.DataValidity.Ok)
           return base.Validity;
-        if (false)
+        if (!Selvinex.Common.Utils.IsValidDate(this.Year, this.Month, this.Day))
           return ConfigurationParameter.DataValidity.InvalidValue;
         return base.Validity;
       }
