@@ -3,11 +3,15 @@ using System;
 namespace Selvinex.IO
 {
     /// <summary>
-    /// Station status bytes 1 and 2 of a Profibus DP slave diagnosis, byte 1 in the low half.
+    /// Each member below is a single bit of the 16-bit state, so several states can be combined
+    /// with bitwise OR.
     /// </summary>
     [Flags]
     internal enum ProfibusPortSlaveState : ushort
     {
+        /// <summary>
+        /// A value of zero means that no state bit is set.
+        /// </summary>
         None = 0,
         NonExistent = 0x1 << 0,
         NotReady = 0x1 << 1,
