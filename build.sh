@@ -22,7 +22,7 @@ place_stubs() {
 case "${1:-}" in
 	test)
 		build_stubs
-		dotnet build tests/FirmwareManager.Tests -c Release -nologo -v q
+		dotnet build tests/FirmwareManager.Tests/FirmwareManager.Tests.csproj -c Release -nologo -v q
 		bin=tests/FirmwareManager.Tests/bin/Release/net48
 		place_stubs "$bin"
 		runner=~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe
@@ -34,7 +34,7 @@ case "${1:-}" in
 	start)
 		shift
 		build_stubs
-		dotnet build src -c Release -nologo -v q
+		dotnet build src/FirmwareManager.csproj -c Release -nologo -v q
 		bin=src/bin/Release/net48
 		place_stubs "$bin"
 		# the stand-in module's flash: a new, empty file is a blank (raw) module
