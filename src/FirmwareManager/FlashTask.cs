@@ -141,7 +141,7 @@ namespace FirmwareManager
         else
         {
           byte[] oldOtp;
-          // Reads 50 bytes at the processor's OTP address to show the stored flash timestamp.
+          // Reads 50 words (100 bytes) at the processor's OTP address to show the stored flash timestamp.
           if ((flash.GetMemory(FlashProgram.GetOtpAddress(processor), 50, out oldOtp) & FlashProtocolCommandResult.RequestSuccess)
             != FlashProtocolCommandResult.RequestSuccess)
             throw new ErrorInfo(Localizer.GetString(FlashTaskMessage.ReadOtpFailed));
