@@ -39,26 +39,6 @@ namespace Selvinex.Common {
       private set { this.italic = value; }
     }
 
-    public TextReportItem(string text, int indent, int argb, bool bold, bool italic) {
-      this.Text = text;
-      this.Indent = indent;
-      this.Argb = argb;
-      this.Bold = bold;
-      this.Italic = italic;
-    }
-
-    public TextReportItem(string text, int indent, int argb) : this(text, indent, argb, false, false) {
-    }
-
-    /// <summary>
-    /// The default colour is opaque black (alpha 0xFF), not 0, which would draw nothing.
-    /// </summary>
-    public TextReportItem(string text, int indent) : this(text, indent, unchecked((int)0xFF000000)) {
-    }
-
-    public TextReportItem(string text) : this(text, 0) {
-    }
-
   }
 
 }

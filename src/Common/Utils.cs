@@ -35,10 +35,6 @@ namespace Selvinex.Common {
 			return String.Format("{0} - {1}", GetAppCaption(), file);
 		}
 
-		public static String GetAppCompany() {
-			return GetAttribute<AssemblyCompanyAttribute>().Company;
-		}
-
 		public static Icon GetAppIcon() {
 			return SystemIcons.Application;
 		}
@@ -47,7 +43,7 @@ namespace Selvinex.Common {
 		/// The HKEY_CURRENT_USER subkey of the application: Software\company\product.
 		/// </summary>
 		public static String GetSelvinexRegistry() {
-			return String.Format(@"Software\{0}\{1}", GetAppCompany(), GetAttribute<AssemblyProductAttribute>().Product);
+			return String.Format(@"Software\{0}\{1}", GetAttribute<AssemblyCompanyAttribute>().Company, GetAttribute<AssemblyProductAttribute>().Product);
 		}
 
 		private static T GetAttribute<T>() where T : Attribute {

@@ -45,12 +45,6 @@ namespace Selvinex.GUI
       graphics.DrawText(e.Header.Text, SelvinexColor.TextColor(true, true), ContentAlignment.MiddleLeft, new RectangleF(e.Bounds.X + 2, e.Bounds.Y, e.Bounds.Width - 4, e.Bounds.Height), false);
     }
 
-    protected override void OnDrawItem(DrawListViewItemEventArgs e)
-    {
-      // Details rows are drawn per sub-item in OnDrawSubItem.
-      if(View != View.Details) { e.DrawDefault = true; }
-    }
-
     protected override void OnDrawSubItem(DrawListViewSubItemEventArgs e)
     {
       SelvinexGraphics graphics = new SelvinexGraphics(e.Graphics);

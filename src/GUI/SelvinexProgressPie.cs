@@ -1,4 +1,3 @@
-using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
@@ -9,25 +8,8 @@ namespace Selvinex.GUI
   /// A round progress display: a LayoutLavender disc filled clockwise from the top in PrimaryCyan100
   /// by ProgressValue percent.
   /// </summary>
-  internal class SelvinexProgressPie : Control
+  internal class SelvinexProgressPie : SelvinexProgressBar
   {
-    private int progressValue;
-
-    public SelvinexProgressPie()
-    {
-      SetStyle(ControlStyles.UserPaint | ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer | ControlStyles.ResizeRedraw, true);
-      Size = new Size(48, 48);
-    }
-
-    /// <summary>
-    /// Percent, clamped to 0..100.
-    /// </summary>
-    public int ProgressValue
-    {
-      get { return progressValue; }
-      set { progressValue = Math.Max(0, Math.Min(100, value)); Invalidate(); }
-    }
-
     protected override void OnPaint(PaintEventArgs e)
     {
       Rectangle rectangle = new Rectangle(0, 0, Width - 1, Height - 1);
@@ -35,10 +17,10 @@ namespace Selvinex.GUI
       e.Graphics.SmoothingMode = SmoothingMode.AntiAlias;
       using(SolidBrush back = new SolidBrush(new SelvinexColor(SelvinexColorBrandDye.LayoutLavender, Enabled).Color))
         e.Graphics.FillEllipse(back, rectangle);
-      if(progressValue > 0)
+      if(ProgressValue > 0)
       {
         using(SolidBrush fill = new SolidBrush(new SelvinexColor(SelvinexColorBrandDye.PrimaryCyan100, Enabled).Color))
-          e.Graphics.FillPie(fill, rectangle, -90f, 360f * progressValue / 100f);
+          e.Graphics.FillPie(fill, rectangle, -90f, 360f * ProgressValue / 100f);
       }
       using(Pen pen = new Pen(new SelvinexColor(SelvinexColorBrandDye.SecondaryDarkGray, Enabled).Color))
         e.Graphics.DrawEllipse(pen, rectangle);

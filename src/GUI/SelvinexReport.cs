@@ -38,12 +38,12 @@ namespace Selvinex.GUI {
           SelvinexReportRow.RowType.Header, items));
     }
 
-    public void AddHeader(string text, int indent, SelvinexColorBrandDye dye, bool bold, bool italic) {
+    public void AddHeader(string text, int indent, SelvinexColor.BrandDye dye, bool bold, bool italic) {
       this.AddHeader(new
         SelvinexReportItem(text, indent, dye, bold, italic));
     }
 
-    public void AddHeader(string text, int indent, SelvinexColorBrandDye dye) {
+    public void AddHeader(string text, int indent, SelvinexColor.BrandDye dye) {
       this.AddHeader(new
         SelvinexReportItem(text, indent, dye));
     }
@@ -53,7 +53,7 @@ namespace Selvinex.GUI {
         SelvinexReportItem(text, indent));
     }
 
-    public void AddHeader(string text, SelvinexColorBrandDye dye) {
+    public void AddHeader(string text, SelvinexColor.BrandDye dye) {
       this.AddHeader(new
         SelvinexReportItem(text, dye));
     }
@@ -70,12 +70,12 @@ namespace Selvinex.GUI {
           SelvinexReportRow.RowType.First, items));
     }
 
-    public void AddFirst(string text, int indent, SelvinexColorBrandDye dye, bool bold, bool italic) {
+    public void AddFirst(string text, int indent, SelvinexColor.BrandDye dye, bool bold, bool italic) {
       this.AddFirst(new
         SelvinexReportItem(text, indent, dye, bold, italic));
     }
 
-    public void AddFirst(string text, int indent, SelvinexColorBrandDye dye) {
+    public void AddFirst(string text, int indent, SelvinexColor.BrandDye dye) {
       this.AddFirst(new
         SelvinexReportItem(text, indent, dye));
     }
@@ -85,7 +85,7 @@ namespace Selvinex.GUI {
         SelvinexReportItem(text, indent));
     }
 
-    public void AddFirst(string text, SelvinexColorBrandDye dye) {
+    public void AddFirst(string text, SelvinexColor.BrandDye dye) {
       this.AddFirst(new
         SelvinexReportItem(text, dye));
     }
@@ -102,12 +102,12 @@ namespace Selvinex.GUI {
           SelvinexReportRow.RowType.Next, items));
     }
 
-    public void AddNext(string text, int indent, SelvinexColorBrandDye dye, bool bold, bool italic) {
+    public void AddNext(string text, int indent, SelvinexColor.BrandDye dye, bool bold, bool italic) {
       this.AddNext(new
         SelvinexReportItem(text, indent, dye, bold, italic));
     }
 
-    public void AddNext(string text, int indent, SelvinexColorBrandDye dye) {
+    public void AddNext(string text, int indent, SelvinexColor.BrandDye dye) {
       this.AddNext(new
         SelvinexReportItem(text, indent, dye));
     }
@@ -117,7 +117,7 @@ namespace Selvinex.GUI {
         SelvinexReportItem(text, indent));
     }
 
-    public void AddNext(string text, SelvinexColorBrandDye dye) {
+    public void AddNext(string text, SelvinexColor.BrandDye dye) {
       this.AddNext(new
         SelvinexReportItem(text, dye));
     }
@@ -182,7 +182,7 @@ namespace Selvinex.GUI {
       for (int i = 0, j = 0; i < breaks.Count; i++) {
         PdfPage page = new PdfPage(document);
         PdfContents contents = new PdfContents(page);
-        SelvinexColor dye = new SelvinexColor(SelvinexColorBrandDye.LayoutText);
+        SelvinexColor dye = new SelvinexColor(SelvinexColor.BrandDye.LayoutText);
         Color color = dye.Color;
         contents.SetColorStroking(color);
 
@@ -303,36 +303,16 @@ namespace Selvinex.GUI {
     /// <summary>
     /// Dye used when an item is created without an explicit one.
     /// </summary>
-    public const SelvinexColorBrandDye DEFAULT_DYE = SelvinexColorBrandDye.LayoutText;
+    public const SelvinexColor.BrandDye DEFAULT_DYE = SelvinexColor.BrandDye.LayoutText;
 
     public string Text { get; private set; }
     /// <summary>
     /// Horizontal offset as a percentage of the content width, not points.
     /// </summary>
     public int Indent { get; private set; }
-    public SelvinexColorBrandDye Dye { get; private set; }
+    public SelvinexColor.BrandDye Dye { get; private set; }
     public bool Bold { get; private set; }
     public bool Italic { get; private set; }
-
-    public SelvinexReportItem(string text, int indent, SelvinexColorBrandDye dye, bool bold, bool italic) {
-      this.Text = text;
-      this.Indent = indent;
-      this.Dye = dye;
-      this.Bold = bold;
-      this.Italic = italic;
-    }
-
-    public SelvinexReportItem(string text, int indent, SelvinexColorBrandDye dye) : this(text, indent, dye, false, false) {
-    }
-
-    public SelvinexReportItem(string text, int indent) : this(text, indent, DEFAULT_DYE) {
-    }
-
-    public SelvinexReportItem(string text, SelvinexColorBrandDye dye) : this(text, 0, dye) {
-    }
-
-    public SelvinexReportItem(string text) : this(text, 0, DEFAULT_DYE) {
-    }
   }
 
   internal class SelvinexReportRow {

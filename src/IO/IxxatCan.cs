@@ -94,7 +94,7 @@ namespace Selvinex.IO
 			if (frame is RemoteFrame)
 				message.Flags |= Vcinpl.FLAG_RTR;
 			else
-				Buffer.BlockCopy(frame.Data, 0, message.Data, 0, Math.Min(frame.Data.Length, message.Data.Length));
+				Buffer.BlockCopy(frame.Data, 0, message.Data, 0, frame.Data.Length);
 			Vcinpl.Assert(Vcinpl.canChannelPostMessage(channel, ref message));
 		}
 
@@ -135,23 +135,10 @@ namespace Selvinex.IO
 		/// <summary>Finds the VCI identifiers of the IXXAT devices present.</summary>
 		public static long[] Find()
 		{
-			IxxatCanScan scan = new IxxatCanScan();
-			scan.Launch();
-			scan.Terminate(3000);
-			return scan.Result;
-		}
-	}
-
-	internal class IxxatCanScan : TaskThread
-	{
-		public long[] Result = new long[0];
-
-		protected override void ExecuteTask()
-		{
-			Result = GetAvailable();
+			return CanPortScan<long>.Find(GetAvailable);
 		}
 
-		public static long[] GetAvailable()
+		private static long[] GetAvailable()
 		{
 			List<long> result = new List<long>();
 			IntPtr handle;

@@ -31,14 +31,8 @@ namespace Selvinex.IO
         public MultiUsbPort(MultiUsbPortInterfaceChannel channel)
             : base(MultiUsbPort.INTERFACE_TYPE, MultiUsbPort.INTERFACE_VENDOR, channel.ToString())
         {
-            InterfaceChannel = channel;
             Ports = new SingleUsbPort[0];
         }
-
-        /// <summary>
-        /// Device family served by this port.
-        /// </summary>
-        public MultiUsbPortInterfaceChannel InterfaceChannel { get; private set; }
 
         /// <summary>
         /// Convert a string representation of an instance to its object form.
@@ -56,7 +50,7 @@ namespace Selvinex.IO
             if (words.Length == 3 &&
                 words[0] == MultiUsbPort.INTERFACE_TYPE.ToString() &&
                 words[1] == MultiUsbPort.INTERFACE_VENDOR.ToString() &&
-                Enum.TryParse(words[2], out channel) && Enum.IsDefined(typeof(MultiUsbPortInterfaceChannel), channel))
+                Enum.TryParse(words[2], out channel))
             {
                 result = new MultiUsbPort(channel);
             }
@@ -65,26 +59,17 @@ namespace Selvinex.IO
         }
 
         /// <summary>
-        /// Opens a port on each device of the family present now; a device that fails to open
-        /// closes the ones opened before it.
+        /// Opens a port on each device of the family present now.
         /// </summary>
         protected override void OpenPort()
         {
             List<SingleUsbPort> ports = new List<SingleUsbPort>();
 
-            try
+            for (int i = 0; i < Utils.ListDevices(SelvinexUsb.CLASS_GUID, true).Length; i++)
             {
-                for (int i = 0; i < Utils.ListDevices(SelvinexUsb.CLASS_GUID, true).Length && i <= byte.MaxValue; i++)
-                {
-                    SelvinexUsb port = new SelvinexUsb((byte)i);
-                    port.Open();
-                    ports.Add(port);
-                }
-            }
-            catch
-            {
-                ports.ForEach(i => i.Close());
-                throw;
+                SelvinexUsb port = new SelvinexUsb((byte)i);
+                port.Open();
+                ports.Add(port);
             }
 
             Ports = ports.ToArray();

@@ -30,7 +30,7 @@ namespace Selvinex.IO
 			if (words.Length == 4
 				&& words[0] == INTERFACE_TYPE.ToString()
 				&& words[1] == INTERFACE_VENDOR.ToString()
-				&& Enum.TryParse(words[2], out device) && Enum.IsDefined(typeof(PcanbasicCanDevice), device)
+				&& Enum.TryParse(words[2], out device)
 				&& words[3].StartsWith(BAUD_PREFIX) && Enum.TryParse(words[3].Substring(BAUD_PREFIX.Length), out rate))
 			{
 				result = new PeakCan(device, rate);
@@ -74,7 +74,7 @@ namespace Selvinex.IO
 			if (frame is RemoteFrame)
 				message.Type |= PcanbasicMessageType.Rtr;
 			else
-				Buffer.BlockCopy(frame.Data, 0, message.Data, 0, Math.Min(frame.Data.Length, message.Data.Length));
+				Buffer.BlockCopy(frame.Data, 0, message.Data, 0, frame.Data.Length);
 			Pcanbasic.Assert(Pcanbasic.CAN_Write(Device, ref message));
 		}
 
@@ -109,23 +109,10 @@ namespace Selvinex.IO
 		/// <summary>Finds the PCAN-Basic channels that report themselves available.</summary>
 		public static PcanbasicCanDevice[] Find()
 		{
-			PeakCanScan scan = new PeakCanScan();
-			scan.Launch();
-			scan.Terminate(3000);
-			return scan.Result;
-		}
-	}
-
-	internal class PeakCanScan : TaskThread
-	{
-		public PcanbasicCanDevice[] Result = new PcanbasicCanDevice[0];
-
-		protected override void ExecuteTask()
-		{
-			Result = GetAvailable();
+			return CanPortScan<PcanbasicCanDevice>.Find(GetAvailable);
 		}
 
-		public static PcanbasicCanDevice[] GetAvailable()
+		private static PcanbasicCanDevice[] GetAvailable()
 		{
 			List<PcanbasicCanDevice> result = new List<PcanbasicCanDevice>();
 			foreach (PcanbasicCanDevice device in Enum.GetValues(typeof(PcanbasicCanDevice)))

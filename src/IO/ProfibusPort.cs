@@ -1,5 +1,3 @@
-using Selvinex.Common;
-
 namespace Selvinex.IO
 {
     /// <summary>

@@ -1,5 +1,3 @@
-using Selvinex.Common;
-
 namespace Selvinex.IO
 {
     /// <summary>
@@ -32,15 +30,6 @@ namespace Selvinex.IO
                 result = hilscher;
 
             return (null != result);
-        }
-
-        /// <summary>
-        /// Finds the Profinet cards currently available in the system.
-        /// </summary>
-        /// <returns>Card numbers.</returns>
-        public static byte[] Find()
-        {
-            return HilscherProfinet.Find();
         }
     }
 }

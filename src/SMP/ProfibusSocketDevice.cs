@@ -25,7 +25,6 @@ namespace Selvinex.SMP
 		{
 			Slave = slave;
 			Fragments = new List<Byte[]>();
-			Expiration = DateTime.MaxValue;
 		}
 	}
 }

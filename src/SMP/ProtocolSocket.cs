@@ -451,6 +451,47 @@ namespace Selvinex.SMP
             OnQuery -= listener.OnEvent;
             OnSearch -= listener.OnEvent;
         }
+
+        /// <summary>
+        /// Query of the sockets that send once (USB, TCP): waits max(Processing, 1000) ms for a
+        /// reply the request accepts.
+        /// </summary>
+        protected void QueryOnce(RequestMessage request, out ResponseMessage response)
+        {
+            Send(request);
+            DateTime timeout = DateTime.Now.AddMilliseconds(Math.Max(request.Processing, 1000));
+            while (timeout > DateTime.Now)
+            {
+                if (Receive(out response))
+                    if (request.CanTrigger(response))
+                        return;
+                System.Threading.Thread.Sleep(1);
+            }
+            response = null;
+        }
+
+        /// <summary>
+        /// Search of the sockets that send once (USB, TCP): sends the command to every address and
+        /// collects the addresses that answer within one second, in ascending order.
+        /// </summary>
+        protected byte[] SearchAll(SmpCmdCode command)
+        {
+            var members = new System.Collections.Generic.List<byte>();
+            for (int address = 0; address <= byte.MaxValue; ++address)
+                SendRequest(new RequestMessage((byte)address, command));
+            DateTime timeout = DateTime.Now.AddSeconds(1.0);
+            while (timeout > DateTime.Now)
+            {
+                ResponseMessage response;
+                ReceiveResponse(out response);
+                if (response == null)
+                    System.Threading.Thread.Sleep(1);
+                else if (!members.Contains(response.Address))
+                    members.Add(response.Address);
+            }
+            members.Sort();
+            return members.ToArray();
+        }
     }
 
     /// <summary>

@@ -111,7 +111,6 @@ namespace Selvinex.SMP
         DT_STRING,
         DT_BINARY,
         DT_VAR32,
-        DT_UNKNOWN,
         FLOAT,
         UINT_32
     }
@@ -306,8 +305,7 @@ namespace Selvinex.SMP
         SmpParam3Rec,
         SmpMsgCountRec,
         SmpStateRec,
-        SwType = 32117,
-        Crypt = 0x7DDA
+        SwType = 32117
     }
 
     /// <summary>
@@ -549,10 +547,7 @@ namespace Selvinex.SMP
         OTP,
         Positioning,
         Referencing,
-        Voltage,
-        Info,
-        Special,
-        Cyclic
+        Voltage
     }
 
     /// <summary>
@@ -564,7 +559,6 @@ namespace Selvinex.SMP
         Decimals0,
         Decimals1,
         Default,
-        Hex,
         HexFull,
         HexShort,
         IP,
@@ -841,15 +835,5 @@ namespace Selvinex.SMP
         Controller,
         Gear,
         Brake
-    }
-
-    /// <summary>
-    /// Number format strings of the legacy parameters (Localizer keys).
-    /// </summary>
-    public enum SmpFormatStrings
-    {
-        D,
-        F,
-        X4
     }
 }

@@ -1,5 +1,3 @@
-using System;
-using System.Collections.Generic;
 using Selvinex.IO;
 
 namespace Selvinex.SMP
@@ -14,44 +12,13 @@ namespace Selvinex.SMP
         {
         }
 
-        /// <summary>
-        /// Sends once and waits max(Processing, 1000) ms for a reply the request accepts.
-        /// </summary>
         protected override void QueryCommand(RequestMessage request, out ResponseMessage response)
         {
-            Send(request);
-            DateTime timeout = DateTime.Now.AddMilliseconds(Math.Max(request.Processing, 1000));
-            while (timeout > DateTime.Now)
-            {
-                if (Receive(out response))
-                    if (request.CanTrigger(response))
-                        return;
-                System.Threading.Thread.Sleep(1);
-            }
-            response = null;
+            QueryOnce(request, out response);
         }
-
-        /// <summary>
-        /// Sends the command to every address and collects the addresses that answer within one
-        /// second, in ascending order.
-        /// </summary>
         protected override byte[] SearchMembers(SmpCmdCode command)
         {
-            List<byte> members = new List<byte>();
-            for (int address = 0; address <= byte.MaxValue; ++address)
-                SendRequest(new RequestMessage((byte)address, command));
-            DateTime timeout = DateTime.Now.AddSeconds(1.0);
-            while (timeout > DateTime.Now)
-            {
-                ResponseMessage response;
-                ReceiveResponse(out response);
-                if (response == null)
-                    System.Threading.Thread.Sleep(1);
-                else if (!members.Contains(response.Address))
-                    members.Add(response.Address);
-            }
-            members.Sort();
-            return members.ToArray();
+            return SearchAll(command);
         }
     }
 }

@@ -45,7 +45,6 @@ namespace Selvinex.WPF
 
 		public object SelectedItem
 		{
-			get { return core.SelectedItem; }
 			set { core.SelectedItem = value; }
 		}
 

@@ -9,7 +9,6 @@ namespace Selvinex.WPF
 	{
 		public string Text
 		{
-			get { return Header as string; }
 			set { Header = value; }
 		}
 	}

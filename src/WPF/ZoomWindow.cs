@@ -10,12 +10,6 @@ namespace Selvinex.WPF
 		/// <summary>
 		/// The dialogs divide by it, so it starts at 1.
 		/// </summary>
-		public static readonly DependencyProperty ContentZoomProperty = DependencyProperty.Register("ContentZoom", typeof(double), typeof(ZoomWindow), new PropertyMetadata(1.0));
-
-		public double ContentZoom
-		{
-			get { return (double)GetValue(ContentZoomProperty); }
-			set { SetValue(ContentZoomProperty, value); }
-		}
+		public double ContentZoom { get; set; } = 1.0;
 	}
 }

@@ -10,7 +10,6 @@ namespace Selvinex.Wrapping {
 	/// DAQNavi ErrorCode: 0 is success, 0xA... values are warnings, 0xE... values are errors.
 	/// </summary>
 	enum BiodaqReturnCode : uint {
-		Success = 0x00000000,
 		ErrorFunctionNotSupported = 0xE0000008
 	}
 
@@ -18,7 +17,6 @@ namespace Selvinex.Wrapping {
 	/// AccessMode of AdxDeviceOpen.
 	/// </summary>
 	enum BiodaqAccessMode : int {
-		Read = 0,
 		Write = 1,
 		WriteWithReset = 2
 	}

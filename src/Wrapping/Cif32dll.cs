@@ -17,7 +17,6 @@ namespace Selvinex.Wrapping {
 	/// Host state of DevSetHostState.
 	/// </summary>
 	enum Cif32dllHostState : ushort {
-		NotReady = 0,
 		Ready = 1
 	}
 
@@ -33,18 +32,13 @@ namespace Selvinex.Wrapping {
 	/// Start mode of DevReset.
 	/// </summary>
 	enum Cif32dllResetMode : ushort {
-		Cold = 2,
-		Warm = 3,
-		Boot = 4
+		Warm = 3
 	}
 
 	/// <summary>
 	/// Master state in the task state field (bDPM_state).
 	/// </summary>
 	enum Cif32dllOperationMode : byte {
-		Offline = 0x00,
-		Stop = 0x40,
-		Clear = 0x80,
 		Operate = 0xC0
 	}
 
@@ -59,8 +53,7 @@ namespace Selvinex.Wrapping {
 	/// usAvailable of a board in the board information.
 	/// </summary>
 	enum Cif32dllBoardAvailability : ushort {
-		NotAvailable = 0,
-		Available = 1
+		NotAvailable = 0
 	}
 
 	#endregion
@@ -116,8 +109,8 @@ namespace Selvinex.Wrapping {
 		public Cif32dllBoardMessage(byte[] header, byte[] data) {
 			Header = new byte[8];
 			Data = new byte[255];
-			Buffer.BlockCopy(header, 0, Header, 0, Math.Min(header.Length, Header.Length));
-			Buffer.BlockCopy(data, 0, Data, 0, Math.Min(data.Length, Data.Length));
+			Buffer.BlockCopy(header, 0, Header, 0, header.Length);
+			Buffer.BlockCopy(data, 0, Data, 0, data.Length);
 		}
 	}
 

@@ -89,7 +89,7 @@ namespace Selvinex.Wrapping {
 			Command = command;
 			DataLength = data.Length;
 			Data = new byte[1556];
-			Buffer.BlockCopy(data, 0, Data, 0, Math.Min(data.Length, Data.Length));
+			Buffer.BlockCopy(data, 0, Data, 0, data.Length);
 		}
 	}
 

@@ -96,7 +96,7 @@ namespace Selvinex.Wrapping {
 		/// A write of data.
 		/// </summary>
 		public DpbaseAcyclicMessage(ushort id, uint reference, byte slot, byte index, byte[] data) : this(id, reference, slot, index, (byte)data.Length) {
-			Buffer.BlockCopy(data, 0, Data, 0, Math.Min(data.Length, Data.Length));
+			Buffer.BlockCopy(data, 0, Data, 0, data.Length);
 		}
 
 		/// <summary>

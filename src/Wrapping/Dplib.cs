@@ -36,9 +36,6 @@ namespace Selvinex.Wrapping {
 	/// Master state reported in an exchange buffer.
 	/// </summary>
 	enum DplibMasterState : byte {
-		Offline = 0x00,
-		Stop = 0x40,
-		Clear = 0x80,
 		Operate = 0xC0
 	}
 

@@ -20,9 +20,7 @@ namespace Selvinex.Wrapping {
 	/// </summary>
 	[Flags]
 	enum FileShare : uint {
-		None = 0x00000000,
-		Read = 0x00000001,
-		Write = 0x00000002
+		None = 0x00000000
 	}
 
 	/// <summary>
@@ -37,7 +35,6 @@ namespace Selvinex.Wrapping {
 	/// </summary>
 	[Flags]
 	enum FileAttributes : uint {
-		Normal = 0x00000080,
 		Overlapped = 0x40000000
 	}
 

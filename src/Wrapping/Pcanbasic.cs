@@ -71,8 +71,7 @@ namespace Selvinex.Wrapping {
 	/// TPCANMode of CAN_FilterMessages.
 	/// </summary>
 	enum PcanbasicFilterMode : byte {
-		Standard = 0x00,
-		Extended = 0x01
+		Standard = 0x00
 	}
 
 	#endregion

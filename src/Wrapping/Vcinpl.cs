@@ -19,8 +19,6 @@ namespace Selvinex.Wrapping {
 	/// </summary>
 	enum VcinplMessageType : byte {
 		Data = 0,
-		Info = 1,
-		Error = 2,
 		Status = 3
 	}
 
@@ -29,11 +27,8 @@ namespace Selvinex.Wrapping {
 	/// </summary>
 	[Flags]
 	enum VcinplCanStatus : byte {
-		TransmitPending = 0x01,
-		Overrun = 0x02,
 		ErrorLimit = 0x04,
-		BusOff = 0x08,
-		InInit = 0x10
+		BusOff = 0x08
 	}
 
 	#endregion

@@ -18,7 +18,6 @@ namespace Selvinex.Wrapping {
 	/// XL_BUS_TYPE_*.
 	/// </summary>
 	enum VxlapiBusType : uint {
-		None = 0x00000000,
 		Can = 0x00000001
 	}
 
@@ -26,7 +25,6 @@ namespace Selvinex.Wrapping {
 	/// XL_HWTYPE_*; Virtual is the driver's simulated channel.
 	/// </summary>
 	enum VxlapiHardwareType : byte {
-		None = 0,
 		Virtual = 1
 	}
 
@@ -45,10 +43,7 @@ namespace Selvinex.Wrapping {
 	[Flags]
 	enum VxlapiCanFlags : ushort {
 		None = 0x0000,
-		ErrorFrame = 0x0001,
-		Overrun = 0x0002,
-		RemoteFrame = 0x0010,
-		TransmitCompleted = 0x0040
+		RemoteFrame = 0x0010
 	}
 
 	/// <summary>

@@ -11,10 +11,6 @@ namespace Selvinex.Wrapping {
 	/// </summary>
 	[Flags]
 	enum WinscardProtocol : uint {
-		Undefined = 0x00000000,
-		T0 = 0x00000001,
-		T1 = 0x00000002,
-		Raw = 0x00010000
 	}
 
 	/// <summary>
@@ -28,47 +24,30 @@ namespace Selvinex.Wrapping {
 	/// SCARD_SCOPE_*.
 	/// </summary>
 	enum WinscardContextScope : uint {
-		User = 0,
-		System = 2
 	}
 
 	/// <summary>
 	/// SCARD_SHARE_*.
 	/// </summary>
 	enum WinscardShareMode : uint {
-		Exclusive = 1,
-		Shared = 2,
-		Direct = 3
 	}
 
 	/// <summary>
 	/// SCARD_LEAVE_CARD, SCARD_RESET_CARD, SCARD_UNPOWER_CARD, SCARD_EJECT_CARD.
 	/// </summary>
 	enum WinscardDispositionAction : uint {
-		Leave = 0,
-		Reset = 1,
-		Unpower = 2,
-		Eject = 3
 	}
 
 	/// <summary>
 	/// Card state reported by SCardStatus (SCARD_UNKNOWN to SCARD_SPECIFIC).
 	/// </summary>
 	enum WinscardState : uint {
-		Unknown = 0,
-		Absent = 1,
-		Present = 2,
-		Swallowed = 3,
-		Powered = 4,
-		Negotiable = 5,
-		Specific = 6
 	}
 
 	/// <summary>
 	/// SCARD_ATTR_* identifiers of SCardGetAttrib.
 	/// </summary>
 	enum WinscardAttribute : uint {
-		AtrString = 0x00090303
 	}
 
 	#endregion

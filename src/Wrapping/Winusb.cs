@@ -17,10 +17,7 @@ namespace Selvinex.Wrapping {
 	/// USBD_PIPE_TYPE.
 	/// </summary>
 	enum WinusbPipeType : int {
-		Control = 0,
-		Isochronous = 1,
-		Bulk = 2,
-		Interrupt = 3
+		Bulk = 2
 	}
 
 	/// <summary>

@@ -13,8 +13,6 @@
                           little-endian. The module restarts (runs its firmware) when the file was
                           changed by someone else, or a variable changed.
      FTD2XX_MODULE_CPU    F281x (default) or F28035: sector table, CPU type and revision.
-     FTD2XX_MODULE_OTP    "blank": the OTP area starts blank whatever the file holds (raw board).
-     FTD2XX_MODULE_TRACE  set: one line per module event on stderr.
 
    States. Firmware (at start and after Abort): the host's bytes go to smp_input() (smp_module.c),
    except a write of the lone autobaud byte 'S', which resets the module into its boot ROM (as the
@@ -25,7 +23,6 @@
    (framing: src/Flash/FlashProtocol.cs). module_enter_bootloader() (CMD_FLASH_MODE_SWITCH) enters
    the boot ROM. A lone 'S' written to the bootloader between commands also restarts the boot ROM.
    Bytes of a frame that stay incomplete for over a second are dropped. */
-#include <stdarg.h>
 #include <stdio.h>
 #include <stdlib.h>
 #include <string.h>
@@ -49,8 +46,6 @@ enum { CMD_ERASE = 1, CMD_PROGRAM, CMD_ABORT, CMD_GET_MEMORY, CMD_GET_CPU_TYPE, 
 	CMD_GET_VERSION_TI, CMD_GET_ERROR_INFO, CMD_GET_HARDWARE_ID, CMD_GET_CPU_COUNT };
 
 enum state { ABSENT, FIRMWARE, ROM_AUTOBAUD, ROM_TABLE, BOOT_AUTOBAUD, BOOT_COMMAND, BOOT_DATA };
-static const char *state_names[] = { "absent", "firmware", "boot ROM autobaud", "boot ROM table",
-	"bootloader autobaud", "bootloader", "bootloader program data" };
 
 /* sector tables of src/Flash/FlashProgram.cs: address, length in words (sector A first) */
 static const unsigned int sectors_f281x[][2] = {
@@ -65,7 +60,7 @@ static struct {
 	enum state state;
 	/* configuration it was loaded with */
 	char file[4096];
-	int f28035, otp_blank;
+	int f28035;
 	struct stat seen;	/* the file as last read or written (st_size -1: absent) */
 	/* processor */
 	const unsigned int (*sectors)[2];
@@ -87,22 +82,6 @@ static struct {
 	unsigned short sequence;	/* of the next data block, 1 when the bootloader starts */
 } m;
 
-static int tracing = -1;
-
-void edrive_trace(const char *format, ...)
-{
-	va_list args;
-	if (tracing < 0)
-		tracing = getenv("FTD2XX_MODULE_TRACE") && *getenv("FTD2XX_MODULE_TRACE");
-	if (!tracing)
-		return;
-	fprintf(stderr, "[module] ");
-	va_start(args, format);
-	vfprintf(stderr, format, args);
-	va_end(args);
-	fprintf(stderr, "\n");
-}
-
 static long long now_ms(void)
 {
 	struct timespec t;
@@ -112,8 +91,6 @@ static long long now_ms(void)
 
 static void enter(enum state state)
 {
-	if (state != m.state)
-		edrive_trace("%s -> %s", state_names[m.state], state_names[state]);
 	m.state = state;
 	m.frame_length = 0;
 	m.table_bytes = 0;
@@ -124,7 +101,7 @@ static void enter(enum state state)
 }
 
 /* CRC-16/CCITT-FALSE, as Bytes.Crc16 */
-static unsigned short crc16(const unsigned char *data, int length)
+STUB_INTERNAL unsigned short module_crc16(const unsigned char *data, int length)
 {
 	unsigned short crc = 0xFFFF;
 	int i, bit;
@@ -193,24 +170,21 @@ static void save(void)
 	FILE *f = fopen(m.file, "wb");
 	unsigned char pair[2];
 	unsigned int i;
-	if (!f) {
-		edrive_trace("cannot write %s", m.file);
+	if (!f)
 		return;
-	}
 	for (i = 0; i < m.flash_words + OTP_WORDS; i++) {
 		put16(pair, i < m.flash_words ? m.flash[i] : m.otp[i - m.flash_words]);
 		fwrite(pair, 1, 2, f);
 	}
 	fclose(f);
 	stat_file(&m.seen);
-	edrive_trace("flash written to %s", m.file);
 }
 
 static void load(void)
 {
 	FILE *f;
 	unsigned char pair[2];
-	unsigned int i, words = 0;
+	unsigned int i;
 	m.sectors = m.f28035 ? sectors_f28035 : sectors_f281x;
 	m.sector_count = m.f28035 ? 8 : 10;
 	m.flash_base = m.sectors[m.sector_count - 1][0];
@@ -223,52 +197,38 @@ static void load(void)
 		m.otp[i] = 0xFFFF;
 	f = fopen(m.file, "rb");
 	if (f) {
-		for (i = 0; i < m.flash_words + OTP_WORDS && fread(pair, 1, 2, f) == 2; i++, words++)
+		for (i = 0; i < m.flash_words + OTP_WORDS && fread(pair, 1, 2, f) == 2; i++)
 			*(i < m.flash_words ? &m.flash[i] : &m.otp[i - m.flash_words]) = get16(pair);
 		fclose(f);
 	}
-	if (m.otp_blank)
-		for (i = 0; i < OTP_WORDS; i++)
-			m.otp[i] = 0xFFFF;
 	stat_file(&m.seen);
-	m.state = ABSENT;
 	enter(FIRMWARE);
-	edrive_trace("%s module, %u words from %s, OTP %s", m.f28035 ? "F28035" : "F281x", words, m.file,
-		otp_programmed() ? "programmed" : "blank");
 }
 
 void edrive_power(void)
 {
 	const char *file = getenv("FTD2XX_MODULE_FILE");
 	const char *cpu = getenv("FTD2XX_MODULE_CPU");
-	const char *otp = getenv("FTD2XX_MODULE_OTP");
 	int f28035 = cpu && strcasecmp(cpu, "F28035") == 0;
-	int otp_blank = otp && strcasecmp(otp, "blank") == 0;
 	struct stat now;
 	snprintf(m.file, sizeof(m.file), "%s", file ? file : "");
 	stat_file(&now);
 	if (now.st_size < 0) {
-		if (m.state != ABSENT)
-			edrive_trace("no module: FTD2XX_MODULE_FILE unset or missing");
 		m.state = ABSENT;
 		return;
 	}
-	if (m.state != ABSENT && f28035 == m.f28035 && otp_blank == m.otp_blank && same_file(&now, &m.seen))
+	if (m.state != ABSENT && f28035 == m.f28035 && same_file(&now, &m.seen))
 		return;
 	m.f28035 = f28035;
-	m.otp_blank = otp_blank;
 	load();
 }
 
 static void autobaud(void)
 {
-	if (otp_programmed()) {
+	if (otp_programmed())
 		module_send((const unsigned char *)"S", 1);
-		edrive_trace("autobaud: echo");
-	} else {
+	else
 		module_send((const unsigned char *)"SELVINEX", 8);
-		edrive_trace("autobaud: banner (OTP blank)");
-	}
 }
 
 /* one byte of the TI SCI boot table (8-bit, words LSB first); the ROM echoes each byte */
@@ -283,7 +243,6 @@ static void table_byte(unsigned char byte)
 	switch (m.field) {
 	case 0:	/* key */
 		if (m.word != 0x08AA) {
-			edrive_trace("boot table: bad key 0x%04X", m.word);
 			enter(FIRMWARE);
 			return;
 		}
@@ -302,7 +261,6 @@ static void table_byte(unsigned char byte)
 		break;
 	case 3:	/* block size in words, 0 ends the table */
 		if (m.word == 0) {
-			edrive_trace("boot table: %ld bytes loaded, bootloader started", m.table_bytes);
 			enter(BOOT_AUTOBAUD);
 			return;
 		}
@@ -333,7 +291,7 @@ static void answer(unsigned int code, unsigned int count, const unsigned char *p
 	put16(reply + 2, count);
 	put16(reply + 4, ACK);
 	memcpy(reply + 6, payload, length);
-	put16(reply + 6 + length, crc16(payload, length));
+	put16(reply + 6 + length, module_crc16(payload, length));
 	module_send(reply, 6 + length + 2);
 	free(reply);
 }
@@ -343,15 +301,13 @@ static void header(const unsigned char *frame)
 	unsigned int code = get16(frame), count = get16(frame + 6), i;
 	unsigned int argument = get16(frame + 2) | (unsigned int)get16(frame + 4) << 16;
 	unsigned char payload[4], *memory;
-	if (crc16(frame, 8) != get16(frame + 8)) {
-		edrive_trace("header 0x%04X: CRC error, NAK", code);
+	if (module_crc16(frame, 8) != get16(frame + 8)) {
 		acknowledge(code, count, NAK);
 		return;
 	}
 	switch (code) {
 	case CMD_ERASE:
 		if (argument == 0 || (argument >> m.sector_count) != 0 || count != 0) {
-			edrive_trace("erase 0x%X: no such sectors, NAK", argument);
 			acknowledge(code, count, NAK);
 			return;
 		}
@@ -361,19 +317,16 @@ static void header(const unsigned char *frame)
 				unsigned int w;
 				for (w = 0; w < m.sectors[i][1]; w++)
 					*cell(m.sectors[i][0] + w) = 0xFFFF;
-				edrive_trace("erase sector %c", 'A' + i);
 			}
 		save();
 		acknowledge(code, count, ACK);
 		return;
 	case CMD_PROGRAM:
 		if (!range_valid(argument, count)) {
-			edrive_trace("program %u words at 0x%06X: outside flash and OTP, NAK", count, argument);
 			acknowledge(code, count, NAK);
 			return;
 		}
 		acknowledge(code, count, ACK);
-		edrive_trace("program %u words at 0x%06X", count, argument);
 		m.program_address = argument;
 		m.program_words = count;
 		m.program_done = 0;
@@ -384,12 +337,10 @@ static void header(const unsigned char *frame)
 			enter(BOOT_DATA);
 		return;
 	case CMD_ABORT:
-		edrive_trace("abort: bootloader left without acknowledgement");
 		enter(FIRMWARE);
 		return;
 	case CMD_GET_MEMORY:
 		if (!range_valid(argument, count)) {
-			edrive_trace("read %u words at 0x%06X: outside flash and OTP, NAK", count, argument);
 			acknowledge(code, count, NAK);
 			return;
 		}
@@ -398,7 +349,6 @@ static void header(const unsigned char *frame)
 			put16(memory + 2 * i, *cell(argument + i));
 		answer(code, count, memory, 2 * count);
 		free(memory);
-		edrive_trace("read %u words at 0x%06X", count, argument);
 		return;
 	case CMD_GET_CPU_TYPE:
 		put16(payload, m.f28035 ? 191 : 2);
@@ -419,7 +369,6 @@ static void header(const unsigned char *frame)
 		answer(code, count, payload, 2);
 		return;
 	default:
-		edrive_trace("header 0x%04X: unknown command, NAK", code);
 		acknowledge(code, count, NAK);
 		return;
 	}
@@ -430,9 +379,7 @@ static void block(const unsigned char *frame, int length)
 {
 	unsigned short sequence = get16(frame);
 	int words = (length - 4) / 2, i;
-	if (crc16(frame, length - 2) != get16(frame + length - 2) || sequence != m.sequence) {
-		edrive_trace("data block %u (expected %u): %s, NAK", sequence, m.sequence,
-			sequence != m.sequence ? "sequence error" : "CRC error");
+	if (module_crc16(frame, length - 2) != get16(frame + length - 2) || sequence != m.sequence) {
 		acknowledge(CMD_PROGRAM, sequence, NAK);
 		if (m.program_done)
 			save();
@@ -451,8 +398,6 @@ static void block(const unsigned char *frame, int length)
 	acknowledge(CMD_PROGRAM, sequence, ACK);
 	if (m.program_done == m.program_words) {
 		save();
-		edrive_trace("programmed %u words at 0x%06X: %s", m.program_words, m.program_address,
-			m.program_ok ? "verified" : "verify failed (not erased)");
 		acknowledge(CMD_PROGRAM, m.program_words, m.program_ok ? ACK : NAK);
 		enter(BOOT_COMMAND);
 	}
@@ -465,8 +410,6 @@ void edrive_receive(const unsigned char *data, int length)
 	if (m.state == ABSENT || length <= 0)
 		return;
 	if (now - m.last_byte > 1000) {
-		if (m.frame_length)
-			edrive_trace("%d bytes of an incomplete frame dropped", m.frame_length);
 		if (m.state == BOOT_DATA)
 			enter(BOOT_COMMAND);
 		else if (m.state == ROM_TABLE && m.table_bytes)
@@ -480,7 +423,6 @@ void edrive_receive(const unsigned char *data, int length)
 		case BOOT_COMMAND:
 			if (m.frame_length)
 				break;
-			edrive_trace("lone autobaud byte: reset into the boot ROM");
 			/* fall through */
 		case ROM_AUTOBAUD:
 			enter(ROM_TABLE);
@@ -543,7 +485,6 @@ STUB_INTERNAL unsigned short module_flash_word(unsigned int word_address)
 STUB_INTERNAL void module_enter_bootloader(void)
 {
 	stub_lock();
-	edrive_trace("firmware: flash mode switch");
 	if (m.state != ABSENT)
 		enter(ROM_AUTOBAUD);
 	stub_unlock();

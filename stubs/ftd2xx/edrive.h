@@ -15,7 +15,5 @@ STUB_INTERNAL void cable_queue(const unsigned char *data, int length);
 STUB_INTERNAL void edrive_power(void);
 /* edrive.c: bytes the host wrote in one FT_Write */
 STUB_INTERNAL void edrive_receive(const unsigned char *data, int length);
-/* edrive.c: trace line to stderr when FTD2XX_MODULE_TRACE is set */
-STUB_INTERNAL void edrive_trace(const char *format, ...);
 
 #endif

@@ -118,7 +118,7 @@ namespace Selvinex.SMP.Legacy
         {
             get
             {
-                return SmpProtocol.FormatVersion(this.Value);
+                return Smp.FormatVersion(this.Value);
             }
             set
             {

@@ -26,14 +26,15 @@ namespace FirmwareManager.Tests.FlashJob
 				Assert.Equal(new SelvinexSerial(SelvinexSerial.Find()[0], SerialPortBaudRate.Baud9600).Name, Find("selvinexDropDownListPort").Text);
 
 				((Button)Find("selvinexButtonExecute")).PerformClick();
-				string last = FlashTaskMessage.CheckBaudRate.GetString();
-				for (DateTime limit = DateTime.Now.AddSeconds(10); DateTime.Now < limit && !log.Lines.Any(l => l.EndsWith(last)); Thread.Sleep(20))
+				string[] checks = new[] { FlashTaskMessage.CheckJumper, FlashTaskMessage.CheckModule, FlashTaskMessage.CheckPortNumber,
+					FlashTaskMessage.CheckPortOpen, FlashTaskMessage.CheckBaudRate }.Select(n => n.GetString()).ToArray();
+				for (DateTime limit = DateTime.Now.AddSeconds(10); DateTime.Now < limit && !log.Lines.Any(l => l.EndsWith(checks[4])); Thread.Sleep(20))
 					Application.DoEvents();
 
 				string[] lines = log.Lines.Select(l => l.Substring(l.IndexOf(']') + 2)).ToArray();
 				Assert.Equal(FlashFormMessage.PortOpened.GetString(port), lines[0]);
 				Assert.Contains(FlashTaskMessage.FlashModeFailed1.GetString(), lines);
-				Assert.Equal(last, lines.Last());
+				Assert.Equal(checks, lines.Skip(lines.Length - 5));
 				form.Close();
 			}
 		}

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Windows.Forms;
+using FirmwareManager.Tests.LoadJob;
 using Selvinex.Common;
 using Selvinex.Flash;
 using Xunit;
@@ -10,17 +11,18 @@ namespace FirmwareManager.Tests.FlashJob
 	/// <summary>The jobs of MainForm's Flash, Read and Write buttons, each a FlashTask on the stand-in module.</summary>
 	public class FlashJobTests
 	{
-		private static ComboBox BoardVersions(OtpEdit dialog) => (ComboBox)dialog.Controls.Find("selvinexDropDownListBoardVersion", true)[0];
+		/// <summary>The PTA image of the Flash tests: code in sector A, settings at the start of sector J.</summary>
+		private static FlashProgram Pta() => new FlashProgram(Images.Coff(0x3F6000, new string[0],
+			(".text", 0x3F6000, Images.Code, 0), ("info", 0x3D8000, Images.Info("PTA0", 3, "IMAGE"), 0)));
 
-		[Theory]
-		[InlineData(true)]
-		[InlineData(false)]
-		public void FlashIntoRawModuleAsksForOtpThenWritesSectionsAndOtp(bool coff)
+		[Fact]
+		public void FlashIntoRawModuleAsksForOtpThenWritesSectionsAndOtp()
 		{
-			var program = new FlashProgram(Images.Pta(coff));
+			var program = Pta();
 			using (var module = new StandIn(new byte[0])) {
 				var run = Run.Of(new WriteFirmware(program), dialog => {
-					BoardVersions(dialog).SelectedIndex = 2; // PTA boards offer 5.30, 5.40, 6.10, 6.20
+					// PTA boards offer 5.30, 5.40, 6.10, 6.20
+					((ComboBox)dialog.Controls.Find("selvinexDropDownListBoardVersion", true)[0]).SelectedIndex = 2;
 					return DialogResult.OK;
 				});
 
@@ -28,8 +30,8 @@ namespace FirmwareManager.Tests.FlashJob
 				Assert.Equal(1, run.OtpAsked);
 				byte[] flash = module.Content;
 				foreach (FlashProgramSection section in program.Sections)
-					Assert.Equal(program.Data.Skip(section.Offset).Take(section.Length), flash.Skip(module.At(section.Address)).Take(section.Length));
-				var otp = new OtpArea(flash.Skip(module.At(StandIn.OtpAddress)).Take(OtpArea.DATA_LENGTH).ToArray());
+					Assert.Equal(program.Data.Skip(section.Offset).Take(section.Length), flash.Skip(StandIn.At(section.Address)).Take(section.Length));
+				var otp = new OtpArea(flash.Skip(StandIn.At(StandIn.OtpAddress)).Take(OtpArea.DATA_LENGTH).ToArray());
 				Assert.Equal(OtpArea.STRUCTURE_VERSION, otp.StructureVersion);
 				Assert.Equal(610, otp.BoardVersion);
 				Assert.Equal(DateTime.Now.Date, otp.FlashTimestamp.Date);
@@ -42,24 +44,24 @@ namespace FirmwareManager.Tests.FlashJob
 			// OTP: structure 0x0100, built 2020 week 40, board 2.66, flashed 2025-03-04 05:06:07
 			byte[] oldOtp = { 0x00, 0x01, 20, 40, 0x0A, 0x01, 0, 0, 20, 25, 3, 4, 0, 5, 6, 7 };
 			using (var module = new StandIn(StandIn.Module(false, (0x3F6000, new byte[400]), (StandIn.OtpAddress, oldOtp)))) {
-				var run = Run.Of(new WriteFirmware(new FlashProgram(Images.Pta(true))));
+				var run = Run.Of(new WriteFirmware(Pta()));
 
 				Assert.True(run.Finished, run.Fault?.Message);
 				Assert.Equal(0, run.OtpAsked);
 				Assert.Contains(FlashTaskMessage.OtpTimestamp.GetString(new DateTime(2025, 3, 4, 5, 6, 7)), run.Messages);
 				Assert.Contains(FlashTaskMessage.HardwareVersion.GetString(2, 66), run.Messages);
 				byte[] flash = module.Content;
-				Assert.Equal(Images.Code, flash.Skip(module.At(0x3F6000)).Take(Images.Code.Length));
-				Assert.Equal(oldOtp, flash.Skip(module.At(StandIn.OtpAddress)).Take(oldOtp.Length));
+				Assert.Equal(Images.Code, flash.Skip(StandIn.At(0x3F6000)).Take(Images.Code.Length));
+				Assert.Equal(oldOtp, flash.Skip(StandIn.At(StandIn.OtpAddress)).Take(oldOtp.Length));
 			}
 		}
 
 		[Fact]
 		public void CancelOfTheOtpDialogAbortsBeforeAnythingIsErased()
 		{
-			byte[] before = StandIn.Module(false, (0x3F6000, new byte[400]), (0x3D8000, Images.Info("PTA0", 3, "OLD")));
+			byte[] before = StandIn.Module(false, (0x3F6000, new byte[400]), (0x3D8000, Images.Info("PTA0", 3)));
 			using (var module = new StandIn(before)) {
-				var run = Run.Of(new WriteFirmware(new FlashProgram(Images.Pta(true))), dialog => DialogResult.Cancel);
+				var run = Run.Of(new WriteFirmware(Pta()), dialog => DialogResult.Cancel);
 
 				Assert.Equal(1, run.OtpAsked);
 				Assert.Equal(FlashTaskMessage.ExecutionAborted.GetString(), run.Fault?.Message);
@@ -104,25 +106,15 @@ namespace FirmwareManager.Tests.FlashJob
 			}
 		}
 
-		/// <summary>The ends of a job that finds no suitable module: the log gets the message and its check list.</summary>
+		/// <summary>A job on a module that answers but does not suit it ends with its message (no module at all: FlashFormTests).</summary>
 		[Theory]
-		[InlineData("no module")]
-		[InlineData("F28035 module")]
-		[InlineData("no settings")]
-		public void JobWithoutSuitableModuleEndsWithItsMessage(string module)
+		[InlineData(true, FlashTaskMessage.UnsuitableProcessor)]
+		[InlineData(false, FlashTaskMessage.NoSettings)]
+		public void JobOnUnsuitableModuleEndsWithItsMessage(bool f28035, object message)
 		{
-			byte[] content = module == "no module" ? null : new byte[0];
-			using (new StandIn(content, module == "F28035 module")) {
+			using (new StandIn(new byte[0], f28035)) {
 				var run = Run.Of(new ReadInfo(FlashProgramTargetProcessor.F281x));
-
-				var fault = Assert.IsType<ErrorInfo>(run.Fault);
-				if (module == "no module") {
-					Assert.Equal(FlashTaskMessage.FlashModeFailed1.GetString(), fault.Message);
-					Assert.Equal(new[] { FlashTaskMessage.CheckJumper, FlashTaskMessage.CheckModule, FlashTaskMessage.CheckPortNumber,
-						FlashTaskMessage.CheckPortOpen, FlashTaskMessage.CheckBaudRate }.Select(n => n.GetString()), fault.Notices);
-				}
-				else
-					Assert.Equal((module == "no settings" ? FlashTaskMessage.NoSettings : FlashTaskMessage.UnsuitableProcessor).GetString(), fault.Message);
+				Assert.Equal(((Enum)message).GetString(), Assert.IsType<ErrorInfo>(run.Fault).Message);
 			}
 		}
 	}

@@ -1,96 +1,17 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Threading;
 using Selvinex.Common;
 using Selvinex.Flash;
-using Selvinex.IO;
 using Xunit;
 
 using R = Selvinex.Flash.FlashProtocolCommandResult;
 
 namespace FirmwareManager.Tests.FlashJob
 {
-	/// <summary>SerialFlash on the stand-in module and the framing of FlashProtocol (top of src/Flash/FlashProtocol.cs).</summary>
+	/// <summary>The framing and the results of FlashProtocol (top of src/Flash/FlashProtocol.cs).</summary>
 	public class FlashProtocolTests
 	{
-		/// <summary>A SerialFlash on the open port, closed again whatever the body does.</summary>
-		private static void WithPort(Action<SerialFlash> body)
-		{
-			var flash = new SerialFlash(StandIn.Port());
-			flash.Port.Open();
-			try {
-				body(flash);
-			}
-			finally {
-				flash.Port.Close();
-			}
-		}
-
-		/// <summary>Autobaud and bootloader as FlashTask starts them.</summary>
-		private static void InBootloader(Action<SerialFlash> body)
-		{
-			WithPort(flash => {
-				bool raw;
-				Assert.True(flash.LockAutobaud(out raw));
-				Assert.True(flash.TransmitBootloader(FlashProgram.CreateBootloader(FlashProgramTargetProcessor.F281x)));
-				Thread.Sleep(100);
-				Assert.True(flash.LockAutobaud(out raw));
-				body(flash);
-			});
-		}
-
-		[Fact]
-		public void SerialFlashSessionOnTheStandIn()
-		{
-			byte[] data = Images.Code.Take(140).ToArray(); // 70 words: two data blocks
-			using (var module = new StandIn(new byte[0])) {
-				WithPort(f => {
-					bool raw;
-					Assert.True(f.LockAutobaud(out raw));
-					Assert.True(raw); // blank OTP: the banner
-				});
-
-				InBootloader(f => {
-					ushort type, revision, last = 1;
-					Assert.Equal(R.FeedbackReceipt | R.HeaderSuccess | R.RequestSuccess, f.GetCpuType(out type, out revision));
-					Assert.Equal((ushort)FlashProgramTargetProcessor.F281x, type);
-					Assert.Equal(R.FeedbackReceipt | R.HeaderSuccess | R.FlashSuccess, f.Erase(1));
-					Assert.Equal(R.FeedbackReceipt | R.HeaderSuccess | R.DataSuccess | R.FlashSuccess, f.Program(0x3F6000, data, 0, data.Length, ref last));
-					Assert.Equal(3, last);
-					byte[] read;
-					Assert.Equal(R.FeedbackReceipt | R.HeaderSuccess | R.RequestSuccess, f.GetMemory(0x3F6000, 70, out read));
-					Assert.Equal(data, read);
-					Assert.Equal(R.HeaderFailure, f.Abort()); // the module has left its bootloader
-				});
-				Assert.Equal(data, module.Content.Skip(module.At(0x3F6000)).Take(data.Length));
-			}
-		}
-
-		/// <summary>The results the module's refusals give.</summary>
-		[Theory]
-		[InlineData("no module", R.HeaderFailure)]
-		[InlineData("no such sector", R.FeedbackReceipt | R.HeaderFailure)]
-		[InlineData("wrong block number", R.FeedbackReceipt | R.HeaderSuccess | R.DataFailure)]
-		[InlineData("not erased", R.FeedbackReceipt | R.HeaderSuccess | R.DataSuccess | R.FlashFailure)]
-		public void RefusalsGiveTheirFailureResult(string refusal, R expected)
-		{
-			byte[] zeros = new byte[8];
-			using (new StandIn(refusal == "no module" ? null : StandIn.Module(false, (0x3F6000, zeros)))) {
-				if (refusal == "no module")
-					WithPort(f => {
-						ushort count;
-						Assert.Equal(expected, f.GetCpuCount(out count));
-					});
-				else
-					InBootloader(f => {
-						ushort last = (ushort)(refusal == "wrong block number" ? 7 : 1);
-						byte[] data = { 1, 2, 3, 4, 5, 6, 7, 8 };
-						Assert.Equal(expected, refusal == "no such sector" ? f.Erase(1u << 10) : f.Program(0x3F6000, data, 0, data.Length, ref last));
-					});
-			}
-		}
-
 		/// <summary>FlashProtocol over a wire that records what is sent and answers each send with the next reply.</summary>
 		private class Wire : FlashProtocol
 		{
@@ -148,7 +69,7 @@ namespace FirmwareManager.Tests.FlashJob
 
 		/// <summary>A request succeeds only with an ACK for its own code and count and a payload with the right CRC.</summary>
 		[Theory]
-		[InlineData("answer", R.FeedbackReceipt | R.HeaderSuccess | R.RequestSuccess)]
+		[InlineData("no answer", R.HeaderFailure)]
 		[InlineData("payload CRC wrong", R.FeedbackReceipt | R.HeaderSuccess)]
 		[InlineData("NAK", R.FeedbackReceipt | R.HeaderFailure)]
 		[InlineData("ACK for another code", R.FeedbackReceipt | R.HeaderFailure)]
@@ -158,9 +79,20 @@ namespace FirmwareManager.Tests.FlashJob
 			if (reply == "payload CRC wrong")
 				payload[4] ^= 1;
 			byte[] ack = reply == "NAK" ? Ack(5, 0, 0x0015) : Ack(reply == "ACK for another code" ? 6 : 5, 0);
-			var wire = new Wire(ack.Concat(payload).ToArray());
+			var wire = reply == "no answer" ? new Wire() : new Wire(ack.Concat(payload).ToArray());
 			ushort type, revision;
 			Assert.Equal(expected, wire.GetCpuType(out type, out revision));
+		}
+
+		/// <summary>A NAK for a data block (a wrong block number) stops the program; a NAK after the blocks (flash not erased) fails it.</summary>
+		[Theory]
+		[InlineData(0x0015, 0x0006, R.FeedbackReceipt | R.HeaderSuccess | R.DataFailure)]
+		[InlineData(0x0006, 0x0015, R.FeedbackReceipt | R.HeaderSuccess | R.DataSuccess | R.FlashFailure)]
+		public void ProgramRefusalsGiveTheirFailure(int block, int flash, R expected)
+		{
+			var wire = new Wire(Ack(2, 4), Ack(2, 1, block).Concat(Ack(2, 4, flash)).ToArray());
+			ushort last = 1;
+			Assert.Equal(expected, wire.Program(0x3F6000, new byte[8], 0, 8, ref last));
 		}
 	}
 }

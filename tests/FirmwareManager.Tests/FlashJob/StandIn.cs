@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 using Selvinex.Common;
@@ -18,40 +17,38 @@ namespace FirmwareManager.Tests.FlashJob
 	/// </summary>
 	internal sealed class StandIn : IDisposable
 	{
-		public const uint F281xBase = 0x3D8000, F28035Base = 0x3E8000, OtpAddress = 0x3D7800;
+		public const uint OtpAddress = 0x3D7800;
 		private readonly string folder = Path.Combine(Path.GetTempPath(), "flashjob-" + Guid.NewGuid().ToString("N"));
 		private readonly string oldFile = Environment.GetEnvironmentVariable("FTD2XX_MODULE_FILE");
 		private readonly string oldCpu = Environment.GetEnvironmentVariable("FTD2XX_MODULE_CPU");
-		private readonly uint flashBase;
+		private readonly string file;
 
 		/// <summary>content null: no module file (no module answers); empty: a blank raw module.</summary>
 		public StandIn(byte[] content, bool f28035 = false)
 		{
 			Directory.CreateDirectory(folder);
-			File = Path.Combine(folder, "module.bin");
-			flashBase = f28035 ? F28035Base : F281xBase;
+			file = Path.Combine(folder, "module.bin");
 			if (content != null)
-				System.IO.File.WriteAllBytes(File, content);
-			Environment.SetEnvironmentVariable("FTD2XX_MODULE_FILE", File);
+				File.WriteAllBytes(file, content);
+			Environment.SetEnvironmentVariable("FTD2XX_MODULE_FILE", file);
 			Environment.SetEnvironmentVariable("FTD2XX_MODULE_CPU", f28035 ? "F28035" : null);
 		}
 
-		public string File { get; }
+		public byte[] Content => File.ReadAllBytes(file);
 
-		public byte[] Content => System.IO.File.ReadAllBytes(File);
-
-		/// <summary>Byte position of a word address in the module file (flash from its base, then OTP).</summary>
-		public int At(uint address) => address >= flashBase ? (int)(address - flashBase) * 2 : FlashBytes + (int)(address - OtpAddress) * 2;
-
-		public int FlashBytes => (int)(0x3F8000 - flashBase) * 2;
+		/// <summary>Byte position of a word address in a module file: the flash from its lowest sector up to 0x3F8000, then 1024 OTP words.</summary>
+		public static int At(uint address, bool f28035 = false)
+		{
+			uint flash = f28035 ? 0x3E8000u : 0x3D8000u;
+			return (int)(address >= flash ? address - flash : 0x3F8000 - flash + address - OtpAddress) * 2;
+		}
 
 		/// <summary>A module file: erased flash and OTP with the given bytes at word addresses.</summary>
 		public static byte[] Module(bool f28035, params (uint address, byte[] data)[] parts)
 		{
-			uint start = f28035 ? F28035Base : F281xBase;
-			byte[] file = Enumerable.Repeat((byte)0xFF, (int)(0x3F8000 - start) * 2 + 2048).ToArray();
+			byte[] file = Enumerable.Repeat((byte)0xFF, At(OtpAddress + 1024, f28035)).ToArray();
 			foreach (var part in parts)
-				part.data.CopyTo(file, part.address >= start ? (int)(part.address - start) * 2 : (int)(0x3F8000 - start) * 2 + (int)(part.address - OtpAddress) * 2);
+				part.data.CopyTo(file, At(part.address, f28035));
 			return file;
 		}
 
@@ -63,59 +60,6 @@ namespace FirmwareManager.Tests.FlashJob
 			Environment.SetEnvironmentVariable("FTD2XX_MODULE_CPU", oldCpu);
 			Directory.Delete(folder, true);
 		}
-	}
-
-	/// <summary>Images for the jobs: a settings block, a TI COFF file and a raw F281x image.</summary>
-	internal static class Images
-	{
-		public static readonly byte[] Code = Enumerable.Range(0, 400).Select(i => (byte)(i * 7 + 3)).ToArray();
-
-		/// <summary>START_SIGN and the 214 bytes; the identifier's bytes 150..153 are read as 152, 153, 150, 151.</summary>
-		public static byte[] Info(string id, ushort protocol, string name)
-		{
-			byte[] block = new byte[InfoView.START_SIGN.Length + InfoView.DATA_LENGTH];
-			Encoding.ASCII.GetBytes(InfoView.START_SIGN).CopyTo(block, 0);
-			int o = InfoView.START_SIGN.Length;
-			BitConverter.GetBytes(protocol).CopyTo(block, o + 4);
-			Encoding.ASCII.GetBytes(name).CopyTo(block, o + 26);
-			block[o + 152] = (byte)id[0]; block[o + 153] = (byte)id[1]; block[o + 150] = (byte)id[2]; block[o + 151] = (byte)id[3];
-			return block;
-		}
-
-		/// <summary>COFF with one section per part (word address, bytes); stab strings make a processor guess.</summary>
-		public static byte[] Coff(string[] strings, params (uint address, byte[] data)[] sections)
-		{
-			var output = new MemoryStream();
-			var w = new BinaryWriter(output);
-			int raw = 22 + 28 + 48 * sections.Length, body = sections.Sum(s => s.data.Length);
-			w.Write((ushort)0xC2); w.Write((ushort)sections.Length); w.Write(0); w.Write(strings.Length > 0 ? raw + body : 0); w.Write(0);
-			w.Write((ushort)0x1C); w.Write((ushort)0x0103); w.Write((ushort)0x9D);
-			w.Write((ushort)0x108); w.Write((ushort)0); w.Write(1); w.Write(0); w.Write(0); w.Write(0x3F6000u); w.Write(0x3F6000u); w.Write(0);
-			foreach (var s in sections) {
-				w.Write(Encoding.ASCII.GetBytes(".sect\0\0\0")); w.Write(s.address); w.Write(s.address); w.Write(s.data.Length / 2);
-				w.Write(raw); w.Write(0); w.Write(0); w.Write(0); w.Write(0); w.Write(0x20); w.Write((ushort)0); w.Write((ushort)0);
-				raw += s.data.Length;
-			}
-			foreach (var s in sections)
-				w.Write(s.data);
-			if (strings.Length > 0) {
-				byte[] table = Encoding.ASCII.GetBytes(string.Concat(strings.Select(x => x + "\0")));
-				w.Write(4 + table.Length); w.Write(table);
-			}
-			return output.ToArray();
-		}
-
-		/// <summary>A raw F281x image (all 256 KiB of flash from 0x3D8000) with the given bytes at word addresses.</summary>
-		public static byte[] Raw(params (uint address, byte[] data)[] parts)
-		{
-			byte[] image = StandIn.Module(false, parts);
-			return image.Take(image.Length - 2048).ToArray();
-		}
-
-		/// <summary>The PTA image of the Flash tests: code in sector A, settings at the start of sector J.</summary>
-		public static byte[] Pta(bool coff) => coff
-			? Coff(new string[0], (0x3F6000, Code), (0x3D8000, Info("PTA0", 3, "IMAGE")))
-			: Raw((0x3F6000, Code), (0x3D8020, Info("PTA0", 3, "IMAGE")));
 	}
 
 	/// <summary>Runs a flash task on a port as FlashForm does and collects what it reports.</summary>

@@ -6,20 +6,23 @@ using Selvinex.Flash;
 
 namespace FirmwareManager.Tests.LoadJob
 {
-	/// <summary>Small builders for the firmware images the program loads: a raw F281x image and a TI COFF file.</summary>
+	/// <summary>Small builders for the firmware images the program loads (a raw F281x image and a TI COFF file), and
+	/// for the settings block the jobs read from a module.</summary>
 	internal static class Images
 	{
 		private const FlashProgramTargetProcessor F281x = FlashProgramTargetProcessor.F281x;
 
-		/// <summary>An info block: START_SIGN, then DATA_LENGTH bytes with the firmware and protocol version and the
+		public static readonly byte[] Code = Enumerable.Range(0, 512).Select(i => (byte) i).ToArray();
+
+		/// <summary>An info block: START_SIGN, then DATA_LENGTH bytes with the protocol version, the module name and the
 		/// identifier (read from bytes 152, 153, 150, 151, so "PTA0" is stored as "A0PT").</summary>
-		public static byte[] Info(string identifier, ushort protocol, ushort firmware = 123)
+		public static byte[] Info(string identifier, ushort protocol, string name = "")
 		{
 			var block = new byte[InfoView.START_SIGN.Length + InfoView.DATA_LENGTH];
 			Encoding.ASCII.GetBytes(InfoView.START_SIGN).CopyTo(block, 0);
 			int o = InfoView.START_SIGN.Length;
-			BitConverter.GetBytes(firmware).CopyTo(block, o + 2);
 			BitConverter.GetBytes(protocol).CopyTo(block, o + 4);
+			Encoding.ASCII.GetBytes(name).CopyTo(block, o + 26);
 			Encoding.ASCII.GetBytes(identifier.Substring(2, 2) + identifier.Substring(0, 2)).CopyTo(block, o + 150);
 			return block;
 		}

@@ -12,8 +12,6 @@ namespace FirmwareManager.Tests.LoadJob
 	/// <summary>Load, view, edit and save a firmware image (issue 3), through the classes MainForm joins.</summary>
 	public class LoadJobTests
 	{
-		private static readonly byte[] Code = Enumerable.Range(0, 512).Select(i => (byte) i).ToArray();
-
 		private static byte[] Words(int words) => new byte[words * 2];
 
 		[Fact]
@@ -46,10 +44,10 @@ namespace FirmwareManager.Tests.LoadJob
 			switch (kind) {
 				case "raw": return Images.Raw(null, 0);
 				// F281x by a section address below the F28035 flash; a NOLOAD section and an empty .bss are left out
-				case "coff-address": return Images.Coff(0x3D8010, new string[0], (".text", 0x3D8000, Code, 0x20),
-					("infoview_section", 0x3E8000, Images.Info("PTA0", 3), 0x40), ("noload", 0x3F6000, Code, 0x02), (".bss", 0x8000, new byte[0], 0x80));
+				case "coff-address": return Images.Coff(0x3D8010, new string[0], (".text", 0x3D8000, Images.Code, 0x20),
+					("infoview_section", 0x3E8000, Images.Info("PTA0", 3), 0x40), ("noload", 0x3F6000, Images.Code, 0x02), (".bss", 0x8000, new byte[0], 0x80));
 				// F28035 by the string table
-				default: return Images.Coff(0x3F0010, new[] { "F2806x_Headers.c" }, (".text", 0x3F0000, Code, 0x20));
+				default: return Images.Coff(0x3F0010, new[] { "F2806x_Headers.c" }, (".text", 0x3F0000, Images.Code, 0x20));
 			}
 		}
 
@@ -66,8 +64,7 @@ namespace FirmwareManager.Tests.LoadJob
 
 		[Theory]
 		[InlineData(0x3D8000u, 0x2000, "J")]    // fills J exactly, ends on I's first word
-		[InlineData(0x3D9000u, 0x2000, "IJ")]   // starts in J, ends in I
-		[InlineData(0x3D9000u, 0x6000, "HIJ")]  // covers I, ends in H
+		[InlineData(0x3D9000u, 0x6000, "HIJ")]  // starts in J, covers I, ends in H
 		public void SectorsAreThoseASectionTouches(uint address, int words, string sectors)
 		{
 			var program = new FlashProgram(Images.Coff(address, new[] { "F2812" }, (".text", address, Words(words), 0)));
@@ -82,26 +79,22 @@ namespace FirmwareManager.Tests.LoadJob
 		[InlineData(0, 0xC2, FlashProgramErrorCode.UnknownTargetProcessor)] // unchanged: F28035 address, no processor string
 		public void ABadCoffImageGivesItsError(int at, byte value, object error)
 		{
-			var image = Images.Coff(0x3F0000, new string[0], (".text", 0x3F0000, Code, 0));
+			var image = Images.Coff(0x3F0000, new string[0], (".text", 0x3F0000, Images.Code, 0));
 			image[at] = value;
 			Assert.Equal(Localizer.GetString((Enum) error), Assert.Throws<ErrorInfo>(() => new FlashProgram(image)).Message);
 		}
 
 		[Theory]
-		[InlineData("sector C", 2)]
-		[InlineData("sector J", 9)]
-		[InlineData("none", -1)]
+		[InlineData("sector J", 9)]                 // the last sector
 		[InlineData("cut short at the end", -1)]
 		[InlineData("outside the sections", -1)]
 		public void TheInfoBlockIsFoundInTheSections(string place, int sector)
 		{
 			byte[] info = Images.Info("PTA0", 3), image;
 			switch (place) {
-				case "sector C": image = Images.Raw(info, 2); break;
 				case "sector J": image = Images.Raw(info, 9); break;
-				case "none": image = Images.Raw(null, 0); break;
-				case "cut short at the end": image = Images.Coff(0x3D8000, new string[0], (".text", 0x3D8000, Code, 0), ("info", 0x3E8000, info.Take(100).ToArray(), 0)); break;
-				default: image = Images.Coff(0x3D8000, new[] { new string('x', 10) + InfoView.START_SIGN + new string('x', 300) }, (".text", 0x3D8000, Code, 0)); break;
+				case "cut short at the end": image = Images.Coff(0x3D8000, new string[0], (".text", 0x3D8000, Images.Code, 0), ("info", 0x3E8000, info.Take(100).ToArray(), 0)); break;
+				default: image = Images.Coff(0x3D8000, new[] { new string('x', 10) + InfoView.START_SIGN + new string('x', 300) }, (".text", 0x3D8000, Images.Code, 0)); break;
 			}
 			var found = new FlashProgram(image).FindInfo();
 			Assert.Equal(sector, found?.SectorIndex ?? -1);

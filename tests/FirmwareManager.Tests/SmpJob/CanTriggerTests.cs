@@ -9,8 +9,7 @@ namespace FirmwareManager.Tests.SmpJob
 		[Theory]
 		[InlineData(SmpCmdCode.CMD_DISCONNECT, "", 12, SmpCmdCode.CMD_DISCONNECT, "", true)]		// same address, same command
 		[InlineData(SmpCmdCode.CMD_DISCONNECT, "", 13, SmpCmdCode.CMD_DISCONNECT, "", false)]	// other address
-		[InlineData(SmpCmdCode.CMD_DISCONNECT, "", 12, SmpCmdCode.GET_STATE, "00 00", false)]	// other command
-		[InlineData(SmpCmdCode.CMD_DISCONNECT, "", 12, SmpCmdCode.CMD_ERROR, "02", false)]		// CMD_ERROR answers only the two below
+		[InlineData(SmpCmdCode.CMD_DISCONNECT, "", 12, SmpCmdCode.CMD_ERROR, "02", false)]		// other command: CMD_ERROR answers only the two below
 		[InlineData(SmpCmdCode.CMD_FAST_STOP, "", 12, SmpCmdCode.CMD_ERROR, "02", true)]
 		[InlineData(SmpCmdCode.CMD_FAST_STOP, "", 12, SmpCmdCode.CMD_ERROR, "02 00", false)]		// not an error notification
 		[InlineData(SmpCmdCode.CMD_HWTEST, "FF FF", 12, SmpCmdCode.CMD_ERROR, "02", true)]

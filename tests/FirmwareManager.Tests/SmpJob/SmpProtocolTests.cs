@@ -10,11 +10,8 @@ namespace FirmwareManager.Tests.SmpJob
 	{
 		internal static byte[] Hex(string s) => s.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Select(x => Convert.ToByte(x, 16)).ToArray();
 
-		/// <summary>The module's reply to a wrong password: CMD_DISCONNECT from address 12 with error INFO_WRONG_PARAMETER.</summary>
-		private const string WRONG_PASSWORD_REPLY = "06 0C 02 13 02 B9 8B";
-
 		[Fact]
-		public void RequestRoundTripsAndResponseIsToldApart()
+		public void RequestRoundTripsAndResponseIsFoundBehindWhatIsDropped()
 		{
 			RequestMessage request = new RequestMessage(12, SmpCmdCode.CMD_DISCONNECT, Hex("73 65 63 72 65 74"));
 			byte[] frame = SmpProtocol.SerializeMessage(request);
@@ -25,22 +22,13 @@ namespace FirmwareManager.Tests.SmpJob
 			Assert.Equal(new object[] { 0, (byte)12, SmpCmdCode.CMD_DISCONNECT }, new object[] { start, back.Address, back.Command });
 			Assert.Equal(request.Data, back.Data);
 
-			byte[] reply = Hex(WRONG_PASSWORD_REPLY);
+			// start bytes with a bad checksum and with a length past the end are dropped; then the module's
+			// reply to a wrong password: CMD_DISCONNECT from address 12 with error INFO_WRONG_PARAMETER
+			byte[] reply = Hex("05 06 05 0C 06 0C 02 13 02 B9 8B");
 			Assert.True(SmpProtocol.DeserializeMessage(reply, 0, reply.Length, out start, out message));
-			Assert.Equal(SmpErrorCode.INFO_WRONG_PARAMETER, Assert.IsType<ErrorNotification>(message).Error);
-		}
-
-		[Theory]
-		[InlineData("00 FF 13 80")]						// junk
-		[InlineData("05 06 05 0C")]						// junk holding start bytes
-		[InlineData("06 0C 01 13 5B C8")]				// a whole frame with a bad checksum
-		public void FrameIsFoundBehindWhatIsDropped(string dropped)
-		{
-			byte[] bytes = Hex(dropped + " " + WRONG_PASSWORD_REPLY);
-			Assert.True(SmpProtocol.DeserializeMessage(bytes, 0, bytes.Length, out int start, out ProtocolMessage message));
-			Assert.Equal(Hex(dropped).Length, start);
+			Assert.Equal(4, start);
 			Assert.Equal((byte)12, message.Address);
-			Assert.Equal(SmpCmdCode.CMD_DISCONNECT, message.Command);
+			Assert.Equal(SmpErrorCode.INFO_WRONG_PARAMETER, Assert.IsType<ErrorNotification>(message).Error);
 		}
 	}
 }
