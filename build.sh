@@ -26,10 +26,11 @@ case "${1:-}" in
 		bin=tests/FirmwareManager.Tests/bin/Release/net48
 		place_stubs "$bin"
 		runner=~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe
-		# the tests use their own module file and registry (HOME) so they leave the user's alone
+		# the tests use their own module file and registry (HOME) so they leave the user's alone;
+		# they run in the runner's own AppDomain, as mono can hang unloading a second one
 		export HOME=$out/testhome FTD2XX_MODULE_FILE=$out/testhome/module.bin
 		mkdir -p "$HOME"
-		mono "$runner" "$bin/FirmwareManager.Tests.dll" -parallel none -noshadow
+		mono "$runner" "$bin/FirmwareManager.Tests.dll" -parallel none -noshadow -appdomains denied
 		;;
 	start)
 		shift
