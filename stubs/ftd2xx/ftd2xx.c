@@ -1,8 +1,10 @@
 /* Stand-in for FTDI's D2XX driver library (ftd2xx.dll; mono maps [DllImport("ftd2xx.dll")] to
    libftd2xx.so beside the exe or on LD_LIBRARY_PATH). It presents one SELVINEX cable (FT232R,
-   VID 0x0403, PID 41537 = 0xA241) with the simulated E-Drive module of edrive.c behind it, and
-   exports only the FT_* entry points src/IO/FtdiDevice.cs calls. The module is configured by
-   environment variables, see edrive.c.
+   VID 0x0403, PID 41537 = 0xA241) with the simulated E-Drive module of edrive.c behind it. It
+   exports the FT_* entry points of src/IO/FtdiDevice.cs that the jobs reach: FT_CreateDeviceInfoList,
+   FT_GetDeviceInfoList, FT_Open, FT_Close, FT_Purge, FT_Write, FT_GetQueueStatus, FT_Read,
+   FT_SetBaudRate, FT_SetDataCharacteristics and FT_SetTimeouts (not the EEPROM calls FT_EE_Read and
+   FT_EE_Program). The module is configured by environment variables, see edrive.c.
    Build: gcc -shared -fPIC -o libftd2xx.so followed by all C files in stubs/ftd2xx */
 #include <pthread.h>
 #include <stdlib.h>

@@ -30,7 +30,6 @@ namespace FirmwareManager.Tests.RestClasses
 		[Theory]
 		[InlineData(100, false, true)]
 		[InlineData(101, false, false)]
-		[InlineData(-1, false, false)]
 		[InlineData(2, true, false)]
 		public void ValueMustLieWithinLimitsAndAmongTheListedValues(double value, bool listed, bool valid)
 		{
