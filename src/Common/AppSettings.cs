@@ -65,7 +65,8 @@ namespace Selvinex.Common
 		public bool LoadFromXml(string file)
 		{
 			// Returns false when the file is missing or the name is null, rather than throwing.
-			return file != null && System.IO.File.Exists(file) ? LoadFromXml(System.IO.File.OpenRead(file)) : false;
+			if (file == null || !System.IO.File.Exists(file)) return false;
+			using (System.IO.Stream stream = System.IO.File.OpenRead(file)) { return LoadFromXml(stream); }
 		}
 		public void SaveToXml(string file)
 		{
