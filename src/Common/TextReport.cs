@@ -172,8 +172,9 @@ namespace Selvinex.Common {
         contents.SetColorStroking(Color.Black);
         dya = 0;
         foreach (TextReportRow header in headers) {
-          // Each header item moves down one step, so items in one header row are stacked, not
-          // placed side by side.
+          // Each header row moves down one step; its items share that line and differ only by
+          // indent.
+          dya += dy;
           foreach (TextReportItem item in header.Items) {
             Foreign.PdfFileWriter.PdfFont font = fonts[0];
             if (item.Bold && item.Italic) {
@@ -187,7 +188,7 @@ namespace Selvinex.Common {
             // 495*50/100 = 297.
             contents.DrawText(font, FONT_SIZE,
               textArea.X + textArea.Width * item.Indent / 100,
-              textArea.Bottom - (dya += dy), Color.FromArgb(item.Argb),
+              textArea.Bottom - dya, Color.FromArgb(item.Argb),
               this.ValidatePdfText(item.Text, font));
           }
         }
