@@ -36,11 +36,13 @@ namespace Selvinex.GUI
       // open on, which is the owner's screen or, without an owner, the screen under the cursor.
       Size size = TextRenderer.MeasureText(text, SelvinexGraphics.STANDARD_FONT, new Size((int)(screen.Bounds.Width * 0.6), int.MaxValue), TextFormatFlags.WordBreak);
       // Narrows the wrap width by a fifth per pass until the text block is at most 20 times as
-      // wide as it is tall, so short messages don't end up on one very long line. Integer division
-      // means a ratio like 20.9 still counts as 20 and passes. The Height > 0 test stops the loop
-      // from dividing by zero when the text measures empty.
-      while (size.Height > 0 && size.Width / size.Height > 20)
-        size = TextRenderer.MeasureText(text, SelvinexGraphics.STANDARD_FONT, new Size((int)(size.Width * 0.8), int.MaxValue), TextFormatFlags.WordBreak);
+      // wide as it is tall, or until the width stops shrinking, so short messages don't end up on
+      // one very long line. Integer division means a ratio like 20.9 still counts as 20 and
+      // passes. The Height > 0 test stops the loop from dividing by zero when the text measures
+      // empty.
+      int width = int.MaxValue;
+      while (size.Height > 0 && size.Width / size.Height > 20 && size.Width < width)
+        size = TextRenderer.MeasureText(text, SelvinexGraphics.STANDARD_FONT, new Size((int)((width = size.Width) * 0.8), int.MaxValue), TextFormatFlags.WordBreak);
       // Ensure space for picture and button
       size.Width += (picture == SelvinexDialogPicture.None ? 0 : (PICTURE + 12)) + 2 * 12;
       // The height is the taller of the icon and the text plus one line of slack, plus the button
