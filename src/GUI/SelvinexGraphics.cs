@@ -175,8 +175,8 @@ namespace Selvinex.GUI
       Gdi32.AddFontMemResourceEx(unmanagedPtr, (uint)fontData.Length, IntPtr.Zero, ref fontCount); 
       fontCollection.AddMemoryFont(unmanagedPtr, fontData.Length);
 
-      // Both calls copy the data, so the unmanaged block can be freed at once.
-      Marshal.FreeCoTaskMem(unmanagedPtr);
+      // The private font collection keeps reading from the unmanaged block, so it is not freed
+      // but kept for the life of the process.
 
       // The collection is never disposed, since the returned family must stay valid for the life
       // of the process.
