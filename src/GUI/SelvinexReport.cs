@@ -189,7 +189,8 @@ namespace Selvinex.GUI {
         // Running vertical offset from the top of the content area; it keeps growing through
         // headers, rule and body rows.
         double j1 = 0;
-        foreach (SelvinexReportRow row in headers)
+        foreach (SelvinexReportRow row in headers) {
+          j1 += lineSpacing;
           foreach (SelvinexReportItem item in row.Items) {
             PdfFont font = fonts[0];
             if (item.Bold && item.Italic)
@@ -205,10 +206,11 @@ namespace Selvinex.GUI {
               font,
               FONT_SIZE,
               rectangle.X + (rectangle.Width * item.Indent / 100),
-              rectangle.Bottom - (j1 += lineSpacing),
+              rectangle.Bottom - j1,
               new SelvinexColor(item.Dye).Color,
               this.ValidatePdfText(item.Text, font));
           }
+        }
 
         // The separator rule gets a blank line above and below and appears only when there are
         // headers.
