@@ -71,131 +71,145 @@ namespace Selvinex.IO
     protected override CyclicPortSlave[] OpenCyclicPort()
     {
       // open driver handle
+      chandle = IntPtr.Zero;
       Cifx32dll.Assert(Cifx32dll.xDriverOpen(out dhandle));
-
-      // enumerate the boards according to request
-      Cifx32dllChannelInfo channel;
-      Cifx32dll.Assert(Cifx32dll.xDriverEnumChannels(dhandle, Card, 0,
-                       Marshal.SizeOf(typeof(Cifx32dllChannelInfo)), out channel));
-      // Cards below firmware major version 3 are refused here, matching the filter applied by the
-      // card scan.
-      if (channel.FirmwareMajorVersion < 3)
+      try
       {
-        throw new ErrorInfo(HilscherProfinetErrorCode.UnsupportedFirmware.GetString());
-      }
-
-      // open channel now
-      Cifx32dll.Assert(Cifx32dll.xChannelOpen(dhandle, channel.BoardName, 0, out chandle));
-
-      // enumerate available remote submodules
-      List<HilscherProfinetSubmodule> submodules = new List<HilscherProfinetSubmodule>();
-      // Walks submodule indexes from 1 upward; the first reply with a non-positive device handle
-      // ends the list, so an empty configuration yields no submodules.
-      for (ushort di = 1; ; ++di)
-      {
-        HilscherProfinetSubmodule submodule = (HilscherProfinetSubmodule)
-          Bytes.ToStructure(AcyclicQuery(32, 37986, Bytes.Combine(new Byte[][] { BitConverter.GetBytes((UInt32)1),
-                                                                                 BitConverter.GetBytes(di) })), 0,
-          typeof(HilscherProfinetSubmodule));
-
-        if (submodule.DeviceHandle <= 0) break;
-        submodules.Add(submodule);
-      }
-
-      // loop and query for each configured slave protocol layer instance
-      List<HilscherProfinetSlave> slaves = new List<HilscherProfinetSlave>();
-
-      Byte[] count = AcyclicQuery(32, 12040, BitConverter.GetBytes((UInt32)1));
-      // The reply is read as 32-bit words and the first word is skipped, so fewer than two words
-      // means not a single slave entry.
-      if (count.Length / sizeof(UInt32) < 2)
-      {
-        throw new ErrorInfo(HilscherProfinetErrorCode.NoSlavesConfigured.GetString());
-      }
-
-      for (int j = 1; j < count.Length / sizeof(UInt32); ++j)
-      {
-        // Each entry after the first word carries a 16-bit slave handle in its low half; word j
-        // starts at byte j*4, e.g. j=2 reads bytes 8 and 9.
-        HilscherProfinetDevice device; UInt16 index = BitConverter.ToUInt16(count, j * sizeof(UInt32));
-        device = (HilscherProfinetDevice)
-          Bytes.ToStructure(AcyclicQuery(32, 37978, Bytes.Combine(new Byte[][] { BitConverter.GetBytes((UInt32)1),
-                                                                                 BitConverter.GetBytes(index) })), 0,
-          typeof(HilscherProfinetDevice));
-
-        UInt16 outOffset = 0, outLength = 0, inOffset = 0, inLength = 0;
-
-        // Find returns a default struct when nothing matches, so DataLengthInput is then zero and
-        // the input area stays at offset 0 and length 0.
-        HilscherProfinetSubmodule submodule = submodules.Find(delegate(HilscherProfinetSubmodule m)
+        // enumerate the boards according to request
+        Cifx32dllChannelInfo channel;
+        Cifx32dll.Assert(Cifx32dll.xDriverEnumChannels(dhandle, Card, 0,
+                         Marshal.SizeOf(typeof(Cifx32dllChannelInfo)), out channel));
+        // Cards below firmware major version 3 are refused here, matching the filter applied by the
+        // card scan.
+        if (channel.FirmwareMajorVersion < 3)
         {
-          return m.DeviceHandle == device.DeviceHandle && (m.Properties & (UInt16)HilscherProfinetSubmoduleProperty.HasInput) > 0;
-        });
-
-        if (submodule.DataLengthInput > 0)
-        {
-          inLength = submodule.DataLengthInput;
-          ushort offset = submodule.FrameOffsetInput;
-          // The absolute image offset is the submodule frame offset plus the 16-bit value at byte
-          // 40 of the IOCR reply, e.g. 6 + 64 gives 70; the ushort sum wraps past 65535.
-          offset += BitConverter.ToUInt16(AcyclicQuery(32, 37984, Bytes.Combine(new Byte[][] { BitConverter.GetBytes((UInt32)1),
-                                                                                               BitConverter.GetBytes(submodule.InputIocrHandle) })), 40);
-          inOffset = offset;
+          throw new ErrorInfo(HilscherProfinetErrorCode.UnsupportedFirmware.GetString());
         }
 
-        submodule = submodules.Find(delegate(HilscherProfinetSubmodule m)
-        {
-          return m.DeviceHandle == device.DeviceHandle && (m.Properties & (UInt16)HilscherProfinetSubmoduleProperty.HasOutput) > 0;
-        });
+        // open channel now
+        Cifx32dll.Assert(Cifx32dll.xChannelOpen(dhandle, channel.BoardName, 0, out chandle));
 
-        if (submodule.DataLengthOutput > 0)
+        // enumerate available remote submodules
+        List<HilscherProfinetSubmodule> submodules = new List<HilscherProfinetSubmodule>();
+        // Walks submodule indexes from 1 upward; the first reply with a non-positive device handle
+        // ends the list, so an empty configuration yields no submodules.
+        for (ushort di = 1; ; ++di)
         {
-          outLength = submodule.DataLengthOutput;
-          ushort offset = submodule.FrameOffsetOutput;
-          offset += BitConverter.ToUInt16(AcyclicQuery(32, 37984, Bytes.Combine(new Byte[][] { BitConverter.GetBytes((UInt32)1),
-                                                                                               BitConverter.GetBytes(submodule.OutputIocrHandle) })), 40);
-          outOffset = offset;
+          HilscherProfinetSubmodule submodule = (HilscherProfinetSubmodule)
+            Bytes.ToStructure(AcyclicQuery(32, 37986, Bytes.Combine(new Byte[][] { BitConverter.GetBytes((UInt32)1),
+                                                                                   BitConverter.GetBytes(di) })), 0,
+            typeof(HilscherProfinetSubmodule));
+
+          if (submodule.DeviceHandle <= 0) break;
+          submodules.Add(submodule);
         }
 
-        // The handle comes from the slot 0, subslot 1 submodule and is later used for parameter
-        // reads and writes; without a match it is zero.
-        ushort handle = submodules.Find(delegate(HilscherProfinetSubmodule m)
+        // loop and query for each configured slave protocol layer instance
+        List<HilscherProfinetSlave> slaves = new List<HilscherProfinetSlave>();
+
+        Byte[] count = AcyclicQuery(32, 12040, BitConverter.GetBytes((UInt32)1));
+        // The reply is read as 32-bit words and the first word is skipped, so fewer than two words
+        // means not a single slave entry.
+        if (count.Length / sizeof(UInt32) < 2)
         {
-          return m.DeviceHandle == device.DeviceHandle && m.Slot == 0 && m.Subslot == 1;
-        }).SubmoduleHandle;
+          throw new ErrorInfo(HilscherProfinetErrorCode.NoSlavesConfigured.GetString());
+        }
 
-        slaves.Add(new HilscherProfinetSlave(device.NameOfStation, device.VendorId, outLength, outOffset, inLength, inOffset, index, handle));
+        for (int j = 1; j < count.Length / sizeof(UInt32); ++j)
+        {
+          // Each entry after the first word carries a 16-bit slave handle in its low half; word j
+          // starts at byte j*4, e.g. j=2 reads bytes 8 and 9.
+          HilscherProfinetDevice device; UInt16 index = BitConverter.ToUInt16(count, j * sizeof(UInt32));
+          device = (HilscherProfinetDevice)
+            Bytes.ToStructure(AcyclicQuery(32, 37978, Bytes.Combine(new Byte[][] { BitConverter.GetBytes((UInt32)1),
+                                                                                   BitConverter.GetBytes(index) })), 0,
+            typeof(HilscherProfinetDevice));
+
+          UInt16 outOffset = 0, outLength = 0, inOffset = 0, inLength = 0;
+
+          // Find returns a default struct when nothing matches, so DataLengthInput is then zero and
+          // the input area stays at offset 0 and length 0.
+          HilscherProfinetSubmodule submodule = submodules.Find(delegate(HilscherProfinetSubmodule m)
+          {
+            return m.DeviceHandle == device.DeviceHandle && (m.Properties & (UInt16)HilscherProfinetSubmoduleProperty.HasInput) > 0;
+          });
+
+          if (submodule.DataLengthInput > 0)
+          {
+            inLength = submodule.DataLengthInput;
+            ushort offset = submodule.FrameOffsetInput;
+            // The absolute image offset is the submodule frame offset plus the 16-bit value at byte
+            // 40 of the IOCR reply, e.g. 6 + 64 gives 70; the ushort sum wraps past 65535.
+            offset += BitConverter.ToUInt16(AcyclicQuery(32, 37984, Bytes.Combine(new Byte[][] { BitConverter.GetBytes((UInt32)1),
+                                                                                                 BitConverter.GetBytes(submodule.InputIocrHandle) })), 40);
+            inOffset = offset;
+          }
+
+          submodule = submodules.Find(delegate(HilscherProfinetSubmodule m)
+          {
+            return m.DeviceHandle == device.DeviceHandle && (m.Properties & (UInt16)HilscherProfinetSubmoduleProperty.HasOutput) > 0;
+          });
+
+          if (submodule.DataLengthOutput > 0)
+          {
+            outLength = submodule.DataLengthOutput;
+            ushort offset = submodule.FrameOffsetOutput;
+            offset += BitConverter.ToUInt16(AcyclicQuery(32, 37984, Bytes.Combine(new Byte[][] { BitConverter.GetBytes((UInt32)1),
+                                                                                                 BitConverter.GetBytes(submodule.OutputIocrHandle) })), 40);
+            outOffset = offset;
+          }
+
+          // The handle comes from the slot 0, subslot 1 submodule and is later used for parameter
+          // reads and writes; without a match it is zero.
+          ushort handle = submodules.Find(delegate(HilscherProfinetSubmodule m)
+          {
+            return m.DeviceHandle == device.DeviceHandle && m.Slot == 0 && m.Subslot == 1;
+          }).SubmoduleHandle;
+
+          slaves.Add(new HilscherProfinetSlave(device.NameOfStation, device.VendorId, outLength, outOffset, inLength, inOffset, index, handle));
+        }
+
+        // start command sequence...
+        Int32 state;
+        // Order matters: host state on, configuration unlocked, channel reset, the configuration
+        // packet sent, then the lock set again before waiting for the bus.
+        Cifx32dll.Assert(Cifx32dll.xChannelHostState(chandle, 1, out state, 100));
+        Cifx32dll.Assert(Cifx32dll.xChannelConfigLock(chandle, 0, out state, 100));
+        Cifx32dll.Assert(Cifx32dll.xChannelReset(chandle, 1, 100));
+
+        AcyclicQuery(32, 37906, Bytes.Combine(new Byte[][] { BitConverter.GetBytes((UInt32)1),
+                                                             BitConverter.GetBytes((UInt32)4),
+                                                             BitConverter.GetBytes((UInt32)1),
+                                                             BitConverter.GetBytes((UInt32)4294967294),
+                                                           }));
+
+        Cifx32dll.Assert(Cifx32dll.xChannelConfigLock(chandle, 1, out state, 100));
+
+        // await the bus reachable....
+        var xstate = Cifx32dll.xChannelBusState(chandle, 1, out state, 6000);
+        // A missing communication flag after the 6000 ms wait is tolerated so the port still opens
+        // while the bus is not yet running; any other error throws.
+        if (xstate != Cifx32dllReturnCode.DevNoComFlag)
+        {
+          Cifx32dll.Assert(xstate);
+        }
+
+        // the Profinet slave protocol layer monitors remote devices...
+        AcyclicQuery(32, 12048);
+
+        return slaves.ToArray();
       }
-
-      // start command sequence...
-      Int32 state;
-      // Order matters: host state on, configuration unlocked, channel reset, the configuration
-      // packet sent, then the lock set again before waiting for the bus.
-      Cifx32dll.Assert(Cifx32dll.xChannelHostState(chandle, 1, out state, 100));
-      Cifx32dll.Assert(Cifx32dll.xChannelConfigLock(chandle, 0, out state, 100));
-      Cifx32dll.Assert(Cifx32dll.xChannelReset(chandle, 1, 100));
-
-      AcyclicQuery(32, 37906, Bytes.Combine(new Byte[][] { BitConverter.GetBytes((UInt32)1),
-                                                           BitConverter.GetBytes((UInt32)4),
-                                                           BitConverter.GetBytes((UInt32)1),
-                                                           BitConverter.GetBytes((UInt32)4294967294),
-                                                         }));
-
-      Cifx32dll.Assert(Cifx32dll.xChannelConfigLock(chandle, 1, out state, 100));
-
-      // await the bus reachable....
-      var xstate = Cifx32dll.xChannelBusState(chandle, 1, out state, 6000);
-      // A missing communication flag after the 6000 ms wait is tolerated so the port still opens
-      // while the bus is not yet running; any other error throws.
-      if (xstate != Cifx32dllReturnCode.DevNoComFlag)
+      catch
       {
-        Cifx32dll.Assert(xstate);
+        if (chandle != IntPtr.Zero)
+        {
+          Cifx32dll.xChannelClose(chandle);
+          chandle = IntPtr.Zero;
+        }
+        Cifx32dll.xDriverClose(dhandle);
+        dhandle = IntPtr.Zero;
+        throw;
       }
-
-      // the Profinet slave protocol layer monitors remote devices...
-      AcyclicQuery(32, 12048);
-
-      return slaves.ToArray();
     }
 
     /// <summary>
