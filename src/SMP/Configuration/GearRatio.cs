@@ -21,7 +21,7 @@ namespace Selvinex.SMP.Configuration
 			// Adjusting affected parameters only makes sense if the configuration does not use the internal unit system
 			// and if the ratio parameter had already been defined.
 			if (this.IsValid && this.NumericValue > 0 && value > 0 && this.NumericValue != value && !this.IsIrrelevant)
-				if (this.Configuration == null || !this.Configuration.UnitSystem.IsValid || this.Configuration.UnitSystem.Type != SmpUnitType.UNIT_INTERN)
+				if (this.Configuration != null && (!this.Configuration.UnitSystem.IsValid || this.Configuration.UnitSystem.Type != SmpUnitType.UNIT_INTERN))
 					this.AdjustParameters(this.NumericValue, value);
 
 			base.SetNumericValue(value);
