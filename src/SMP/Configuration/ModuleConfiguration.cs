@@ -192,7 +192,7 @@ namespace Selvinex.SMP.Configuration
 							else
 								parameter.TextValue = entry[1];
 						}
-						catch { }
+						catch { continue; }
 
 					// The raw split entry is kept so callers can still see fields that were not
 					// parsed.
