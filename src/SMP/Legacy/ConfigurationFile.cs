@@ -54,9 +54,9 @@ namespace Selvinex.SMP.Legacy
                                     // SerialOptionConnect maps to the largest unsigned value.
                                     try { parameter.Storage = parameter.Code == SmpAdiParamCode.SerialOptionConnect && split[1].Contains("unlimited") ? uint.MaxValue.ToString() : split[1].Trim(); }
                                     catch { }
-                                    // Assumes a third field exists; a line with only two fields
-                                    // would throw here.
-                                    if (split[2].IndexOf("null", StringComparison.InvariantCultureIgnoreCase) >= 0 && byte.TryParse(split[2].Substring(split[2].IndexOf("0x") + 2), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out error))
+                                    // A third field, when present, may carry a null marker with
+                                    // an error code.
+                                    if (split.Length >= 3 && split[2].IndexOf("null", StringComparison.InvariantCultureIgnoreCase) >= 0 && byte.TryParse(split[2].Substring(split[2].IndexOf("0x") + 2), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out error))
                                         parameter.Tag = ((SmpErrorCode)error).ToString();
                                     else
                                     {
