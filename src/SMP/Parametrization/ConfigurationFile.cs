@@ -123,7 +123,7 @@ namespace Selvinex.SMP.Parametrization
 			// it, so empty lines appear and must be tolerated.
 			Byte[] separator = new byte[] { 0x0D, 0x0A };
 			foreach (Byte[] line in Bytes.Split(data, separator, false))
-				if (line[0] == 0x30 && line[1] == 0x78) // 0x
+				if (line.Length >= 2 && line[0] == 0x30 && line[1] == 0x78) // 0x
 				{
 					// The leading "0x" is skipped, so the text starts at the hex parameter code.
 					// Reading stops at the first zero byte.
