@@ -32,8 +32,8 @@ namespace Selvinex.SMP.Parametrization
             get { return String.Format("{0:X2}:{1:X2}:{2:X2}:{3:X2}:{4:X2}:{5:X2}",
                 Data[7], Data[6], Data[5], Data[4], Data[3], Data[2]); }
             // Parse expects separators or plain hex digits as PhysicalAddress allows; "0x" is
-            // removed first.
-            set { Mac = PhysicalAddress.Parse(value.Replace("0x", String.Empty)); }
+            // removed and colons become dashes first.
+            set { Mac = PhysicalAddress.Parse(value.Replace("0x", String.Empty).Replace(':', '-')); }
         }
 
         public override string Storage
