@@ -103,18 +103,21 @@ namespace Selvinex.SMP {
 					if(packet[1]!=(byte)SmpCmdCode.FRAG_LAST) {
 						DateTime timeout=DateTime.Now.AddMilliseconds(500);
 						ResponseMessage acknowledge;
+						List<ResponseMessage> deferred=new List<ResponseMessage>();
 						do {
 							if(timeout>DateTime.Now) {
 								System.Threading.Thread.Sleep(1);
 								ReceiveResponse(out acknowledge);
-								if(acknowledge!=null&&acknowledge.Address!=device.Slave.Address) {
-									responses.Enqueue(acknowledge);
+								if(acknowledge!=null&&(acknowledge.Address!=device.Slave.Address||acknowledge.Command!=SmpCmdCode.FRAG_ACK)) {
+									deferred.Add(acknowledge);
 									acknowledge=null;
 								}
 							} else {
+								deferred.ForEach(responses.Enqueue);
 								throw new ErrorInfo(Localizer.GetString(ProfibusSocketErrorCode.NoAcknowledge));
 							}
 						} while(acknowledge==null||acknowledge.Data.Length!=1||acknowledge.Command!=SmpCmdCode.FRAG_ACK||acknowledge.Data[0]!=packet[0]);
+						deferred.ForEach(responses.Enqueue);
 					}
 				}
 			}
