@@ -64,9 +64,9 @@ namespace Selvinex.SMP
 						foreach(var item in this.pending.FindAll(i => i.State == ProtocolPipeQueryState.Pending))
 						{
 							// A pending query also completes when its counter differs from the
-							// current one, so a counter change resolves stale queries with this
-							// response.
-							if(item.CanTrigger(((ProtocolSocket.ReceiveEvent)e).Response) || item.Counter != this.counter)
+							// current one, as a counter change marks the module's answer, but only
+							// with a response from its own address.
+							if(item.CanTrigger(((ProtocolSocket.ReceiveEvent)e).Response) || (item.Counter != this.counter && ((ProtocolSocket.ReceiveEvent)e).Response.Address == item.Address))
 							{
 								item.Response = (((ProtocolSocket.ReceiveEvent)e).Response);
 								item.State = ProtocolPipeQueryState.Success;
