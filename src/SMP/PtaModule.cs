@@ -119,9 +119,8 @@ namespace Selvinex.SMP
 			byte[] request = Bytes.Combine(BitConverter.GetBytes((ushort)code), new byte[] { (byte)type }, value);
 			byte[] response = Execute(CmdCode.PARAM_SET, request, 4);
 
-			// The reply byte 2 is compared with the parameter code. Codes above 255 can never
-			// match a single byte, so setting one of them always throws.
-			if (response[2] != (int)code)
+			// The reply byte 2 is compared with the low byte of the parameter code.
+			if (response[2] != (byte)code)
 				throw new ErrorInfo(Localizer.GetString(ErrorCode.ErrorResponse, Address, code, (ParamList)response[2]));
 		}
 
