@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using System.Text;
@@ -78,6 +79,7 @@ namespace Selvinex.SMP
         {
             // Only valid parameters of type DT_VAR32 are touched. All other types keep their
             // stored data when the unit system changes.
+            var pending = new List<KeyValuePair<ModuleParameter, byte[]>>();
             foreach ( ModuleParameter param in Configuration.FindParameters( i => i.Descriptor.Type == SmpDataType.DT_VAR32 && i.IsValid ) )
             {
                 double value = param.NumericValue;
@@ -169,14 +171,19 @@ namespace Selvinex.SMP
                     value /= 1000000.0;
                 }
 
-                // Every valid 32-bit parameter is rewritten here, even one that matched no branch
+                // Every valid 32-bit parameter is re-encoded here, even one that matched no branch
                 // above, so its bytes always follow the encoding of the new unit system: a 32-bit
                 // integer when the new type is above UNIT_INTERN, otherwise a 32-bit float.
                 // Convert.ToInt32 rounds to the nearest integer, with halves going to the even one
                 // (2.5 becomes 2), and throws OverflowException when the scaled value falls
-                // outside the Int32 range. That exception would abort the loop with only some
-                // parameters rewritten. Convert.ToSingle keeps about seven significant digits.
-                param.Data = ( int )after > ( int )SmpUnitType.UNIT_INTERN ? BitConverter.GetBytes( Convert.ToInt32( value ) ) : BitConverter.GetBytes( Convert.ToSingle( value ) );
+                // outside the Int32 range. That exception aborts the change before any parameter
+                // is rewritten. Convert.ToSingle keeps about seven significant digits.
+                pending.Add( new KeyValuePair<ModuleParameter, byte[]>( param, ( int )after > ( int )SmpUnitType.UNIT_INTERN ? BitConverter.GetBytes( Convert.ToInt32( value ) ) : BitConverter.GetBytes( Convert.ToSingle( value ) ) ) );
+            }
+
+            foreach ( var item in pending )
+            {
+                item.Key.Data = item.Value;
             }
         }
 
