@@ -1470,6 +1470,8 @@ namespace Selvinex.WPF
         /// <inheritdoc />
         public override void OnApplyTemplate()
         {
+            base.OnApplyTemplate();
+
             // Each page's tab order is set to its position in Items, so the first page gets 0, the
             // second 1, and so on. With three pages the indices are 0, 1 and 2. The numbering runs
             // once per template application and reads Items as it stands at that moment. Pages
@@ -1477,7 +1479,11 @@ namespace Selvinex.WPF
             // template is applied again. An empty Items collection leaves the loop body unrun.
             for (int i = 0; i < this.Items.Count; i++)
             {
-                (this.Items[i] as TabItem).TabIndex = i;
+                TabItem tabItem = this.Items[i] as TabItem;
+                if (tabItem != null)
+                {
+                    tabItem.TabIndex = i;
+                }
             }
         }
     }
