@@ -116,9 +116,7 @@ namespace Selvinex.SMP.Configuration
 			byte[][] lines = Selvinex.Common.Bytes.Split(data, new byte[] { 0x0D, 0x0A }, false);
 			foreach (byte[] line in lines)
 			{
-				// Indexing line[1] assumes each line has at least two bytes; a shorter line would
-				// throw.
-				if (line[0] == 0x30 && line[1] == 0x78)
+				if (line.Length >= 2 && line[0] == 0x30 && line[1] == 0x78)
 				{
 					string text = Selvinex.Common.Strings.FromNullTerminated(line, 2, line.Length - 2).Trim();
 					// A value may itself hold a comma or colon, which would spread it over several

@@ -21,11 +21,9 @@ namespace Selvinex.SMP.Legacy
             stream.Position = 0; stream.Read(content, 0, content.Length);
             header = (ConfigurationFileHeader)Bytes.ToStructure(content, typeof(ConfigurationFileHeader));
             RobustConfiguration configuration = new RobustConfiguration();
-            // A line shorter than two bytes would throw here, since both leading bytes are read
-            // without a length check.
             foreach (byte[] line in Bytes.Split(content, new byte[] { 13, 10 }, false))
             {
-                if (line[0] == 0x30 && line[1] == 0x78)
+                if (line.Length >= 2 && line[0] == 0x30 && line[1] == 0x78)
                 {
                     string head = Strings.FromNullTerminated(line, 2, line.Length - 2);
                     // The separators allow both English and German wording between the code and
