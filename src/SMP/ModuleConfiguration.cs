@@ -127,7 +127,7 @@ namespace Selvinex.SMP {
             foreach (byte[] m in Bytes.Split(k, l, false)) {
                 // Only lines starting with the bytes 48 and 120 are treated as parameter lines.
                 // The text is taken after those two bytes.
-                if (m[0] == 48 && m[1] == 120) {
+                if (m.Length >= 2 && m[0] == 48 && m[1] == 120) {
                     string n = Strings.FromNullTerminated(m, 2, (m.Length - 2)).Trim();
                     // Code and value are separated by two spaces or a tab. Each field is trimmed
                     // afterwards, so padding around a separator does not end up in a value.
@@ -200,6 +200,7 @@ namespace Selvinex.SMP {
                                 m.TextValue = l[1];
                             }
                         } catch {
+                            continue;
                         }
                     }
                     // Tag keeps the raw split line so that callers can see the text as it was in
