@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Selvinex.Common;
 using Selvinex.ELVOVEX.Configuration;
 
@@ -224,6 +225,8 @@ namespace Selvinex.ELVOVEX.Configuration
     /// <param name="after">unit system after setting it.</param>
     void AdjustParameters(ElvovexUnitType before, ElvovexUnitType after)
     {
+      // New data of each parameter, set only once every value has converted.
+      List<KeyValuePair<ModuleParameter, byte[]>> converted = new List<KeyValuePair<ModuleParameter, byte[]>>();
       // Get every valid parameter of 32 bit variable data type.
       foreach (ModuleParameter parameter in Configuration.FindParameters(p => ((p.Descriptor.Type == ElvovexDataType.DT_VAR32) && p.IsValid)))
       {
@@ -330,9 +333,14 @@ namespace Selvinex.ELVOVEX.Configuration
           value /= 1E+6;
         }
 
-        // Set value by converting the expression to integer or single.
-        parameter.Data = ((int)after > (int)ElvovexUnitType.UNIT_INTERN) ? BitConverter.GetBytes(Convert.ToInt32(value)) : BitConverter.GetBytes(Convert.ToSingle(value));
+        // Convert the expression to integer or single; a value out of the Int32 range throws
+        // before any parameter is set.
+        converted.Add(new KeyValuePair<ModuleParameter, byte[]>(parameter, ((int)after > (int)ElvovexUnitType.UNIT_INTERN) ? BitConverter.GetBytes(Convert.ToInt32(value)) : BitConverter.GetBytes(Convert.ToSingle(value))));
       }
+
+      // Set the values.
+      foreach (KeyValuePair<ModuleParameter, byte[]> item in converted)
+        item.Key.Data = item.Value;
     }
   }
 }
