@@ -82,5 +82,23 @@ namespace FirmwareManager.Tests.RestClasses
 				File.Delete(file);
 			}
 		}
+
+		[Fact]
+		public void ModuleConfigurationFileLeavesOutAValueThatDoesNotParse()
+		{
+			var written = new ModuleParameter(new ParameterDescriptor(SmpAdiParamCode.MaxCur, SmpDataType.DT_STRING), null);
+			written.TextValue = "high";
+			var specification = new ConfigurationSpecification(new MemoryStream(System.Text.Encoding.ASCII.GetBytes("<meta/>")));
+			typeof(ConfigurationSpecification).GetProperty("Descriptors").SetValue(specification, new[] { new ParameterDescriptor(SmpAdiParamCode.MaxCur, SmpDataType.DT_FLOAT) });
+			var file = TempFile();
+			try {
+				ModuleConfiguration.SaveParameters(file, new[] { written }, SmpSwType.PTA, 205, 110, null);
+				// the module's current value is not overwritten with a default
+				Assert.Empty(ModuleConfiguration.LoadParameters(specification, file));
+			}
+			finally {
+				File.Delete(file);
+			}
+		}
 	}
 }

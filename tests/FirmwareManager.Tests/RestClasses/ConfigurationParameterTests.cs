@@ -79,6 +79,9 @@ namespace FirmwareManager.Tests.RestClasses
 			parameter.Text = "001122334455";
 			Assert.Equal("0x0011223344550000", parameter.Storage);
 			Assert.Equal("00:11:22:33:44:55", parameter.Text);
+			// the text it shows is taken back as it is
+			parameter.Text = parameter.Text;
+			Assert.Equal("0x0011223344550000", parameter.Storage);
 		}
 
 		[Fact]

@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Text;
 using Selvinex.Common;
@@ -61,6 +62,22 @@ namespace FirmwareManager.Tests.RestClasses
 
 			Assert.Equal(SmpDataType.DT_INT32, parameter.ContextualDataType);
 			Assert.Equal(after, parameter.NumericValue);
+		}
+
+		[Fact]
+		public void UnitSystemChangeThatOverflowsLeavesEveryValueAsItWas()
+		{
+			var configuration = Configuration(SmpUnitType.UNIT_MM);
+			configuration.AddParameter(Descriptor(SmpAdiParamCode.MinPosition, SmpDataType.DT_VAR32, floating: SmpParamUnitFormat.Range, integer: SmpParamUnitFormat.Range));
+			configuration.AddParameter(Descriptor(SmpAdiParamCode.MaxPosition, SmpDataType.DT_VAR32, floating: SmpParamUnitFormat.Range, integer: SmpParamUnitFormat.Range));
+			configuration.GetParameterByCode(SmpAdiParamCode.MinPosition).NumericValue = 2.5;
+			// 3,000,000 mm are 3e9 µm, beyond the Int32 range of the integer unit system
+			configuration.GetParameterByCode(SmpAdiParamCode.MaxPosition).NumericValue = 3000000;
+
+			Assert.ThrowsAny<OverflowException>(() => configuration.UnitSystem.Type = SmpUnitType.UNIT_MICRO_M_INTEGER);
+
+			Assert.Equal(SmpUnitType.UNIT_MM, configuration.UnitSystem.Type);
+			Assert.Equal(2.5, configuration.GetParameterByCode(SmpAdiParamCode.MinPosition).NumericValue);
 		}
 
 		[Theory]
