@@ -52,9 +52,9 @@ namespace Selvinex.SMP {
             // UnitSystem and both gear ratios get their own parameter types. Adding a second
             // UnitSystem descriptor replaces the UnitSystem property, but both stay in the list.
             if (descriptor.Code == SmpAdiParamCode.UnitSystem) {
-                UnitSystem i = new UnitSystem(descriptor, this);
-                this.UnitSystem = i;
-                this.parameters.Add(i);
+                UnitSystem parameter = new UnitSystem(descriptor, this);
+                this.UnitSystem = parameter;
+                this.parameters.Add(parameter);
             } else if (descriptor.Code == SmpAdiParamCode.Ratio0) {
                 this.parameters.Add(new GearRatio(descriptor, this));
             } else if (descriptor.Code == SmpAdiParamCode.Ratio1) {
@@ -65,9 +65,8 @@ namespace Selvinex.SMP {
         }
 
         public bool TryGetParameterByCode(SmpAdiParamCode code, out ModuleParameter parameter) {
-            ModuleParameter i = this.parameters.Find(delegate(ModuleParameter j) { return j.Descriptor.Code == code; });
-            parameter = i;
-            return i != null;
+            parameter = this.parameters.Find(delegate(ModuleParameter i) { return i.Descriptor.Code == code; });
+            return parameter != null;
         }
 
         public ModuleParameter GetParameterByCode(SmpAdiParamCode code) {
@@ -75,11 +74,11 @@ namespace Selvinex.SMP {
         }
 
         public ModuleParameter[] GetParameters(bool writing) {
-            ModuleParameter[] i = this.parameters.ToArray();
+            ModuleParameter[] result = this.parameters.ToArray();
             if (writing) {
-                Array.Sort(i, this.CompareByWritingOrder);
+                Array.Sort(result, this.CompareByWritingOrder);
             }
-            return i;
+            return result;
         }
 
         public ModuleParameter[] GetParameters() {
@@ -91,11 +90,11 @@ namespace Selvinex.SMP {
         }
 
         public ModuleParameter[] FindParameters(Predicate<ModuleParameter> match, bool writing) {
-            ModuleParameter[] i = this.parameters.FindAll(match).ToArray();
+            ModuleParameter[] result = this.parameters.FindAll(match).ToArray();
             if (writing) {
-                Array.Sort(i, this.CompareByWritingOrder);
+                Array.Sort(result, this.CompareByWritingOrder);
             }
-            return i;
+            return result;
         }
 
         public ModuleParameter[] FindParameters(Predicate<ModuleParameter> match) {
@@ -112,41 +111,40 @@ namespace Selvinex.SMP {
         /// checksum.
         /// </summary>
         public static string[][] ReadData(Stream stream, out ModuleConfigurationFileHeader header, out SixSettings flash, out uint checksum) {
-            byte[] i = new byte[stream.Length];
+            byte[] data = new byte[stream.Length];
             stream.Position = 0;
-            stream.Read(i, 0, i.Length);
-            header = (ModuleConfigurationFileHeader)Bytes.ToStructure(i, typeof(ModuleConfigurationFileHeader));
+            stream.Read(data, 0, data.Length);
+            header = (ModuleConfigurationFileHeader)Bytes.ToStructure(data, typeof(ModuleConfigurationFileHeader));
             // The flash settings block is read only when the file has at least 229 bytes and byte
             // 14 equals 214. It then starts at offset 15. Otherwise flash is null.
-            flash = (i.Length >= 229 && i[14] == 214) ? new SixSettings(i, 15) : null;
-            List<string[]> j = new List<string[]>();
-            byte[] k = i;
-            byte[] l = new byte[] { 13, 10 };
+            flash = (data.Length >= 229 && data[14] == 214) ? new SixSettings(data, 15) : null;
+            List<string[]> entries = new List<string[]>();
+            byte[] separator = new byte[] { 13, 10 };
             // Lines are split on the two-byte separator 13, 10, the same pair that SaveParameters
             // writes after every line.
-            foreach (byte[] m in Bytes.Split(k, l, false)) {
+            foreach (byte[] line in Bytes.Split(data, separator, false)) {
                 // Only lines starting with the bytes 48 and 120 are treated as parameter lines.
                 // The text is taken after those two bytes.
-                if (m.Length >= 2 && m[0] == 48 && m[1] == 120) {
-                    string n = Strings.FromNullTerminated(m, 2, (m.Length - 2)).Trim();
+                if (line.Length >= 2 && line[0] == 48 && line[1] == 120) {
+                    string text = Strings.FromNullTerminated(line, 2, (line.Length - 2)).Trim();
                     // Code and value are separated by two spaces or a tab. Each field is trimmed
                     // afterwards, so padding around a separator does not end up in a value.
-                    string[] o = n.Split(new string[] { "  ", "\t", "  " }, StringSplitOptions.None);
-                    int p;
-                    for (p = 0; p < o.Length; p++) {
-                        o[p] = o[p].Trim();
+                    string[] entry = text.Split(new string[] { "  ", "\t", "  " }, StringSplitOptions.None);
+                    int i;
+                    for (i = 0; i < entry.Length; i++) {
+                        entry[i] = entry[i].Trim();
                     }
-                    ushort q;
+                    ushort code;
                     // Lines with fewer than two fields, or whose first field is not a hex ushort,
                     // are dropped without error. LoadParameters relies on this when it indexes
-                    // l[1] and parses l[0] again.
-                    if (o.Length >= 2 && ushort.TryParse(o[0], NumberStyles.HexNumber, CultureInfo.InvariantCulture, out q)) {
+                    // entry[1] and parses entry[0] again.
+                    if (entry.Length >= 2 && ushort.TryParse(entry[0], NumberStyles.HexNumber, CultureInfo.InvariantCulture, out code)) {
                         // These three codes are moved to the front. Because each is inserted at
                         // index 0, they end up in reverse of their order in the file.
-                        if (q == 32117 || q == 32056 || q == 32057) {
-                            j.Insert(0, o);
+                        if (code == (ushort)SmpAdiParamCode.SwType || code == (ushort)SmpAdiParamCode.SwVersionOptionConnect || code == (ushort)SmpAdiParamCode.HwVersionOptionConnect) {
+                            entries.Insert(0, entry);
                         } else {
-                            j.Add(o);
+                            entries.Add(entry);
                         }
                     }
                 }
@@ -154,18 +152,16 @@ namespace Selvinex.SMP {
             // The checksum is a plain byte sum starting at offset 12. Bytes 0 to 11 are not
             // counted.
             checksum = 0;
-            for (int r = 12; r < i.Length; r++) {
-                checksum += i[r];
+            for (int i = 12; i < data.Length; i++) {
+                checksum += data[i];
             }
-            return j.ToArray();
+            return entries.ToArray();
         }
 
         public static string[][] ReadData(string file, out ModuleConfigurationFileHeader header, out SixSettings flash, out uint checksum) {
-            string[][] i;
-            using (Stream j = File.OpenRead(file)) {
-                i = ReadData(j, out header, out flash, out checksum);
+            using (Stream stream = File.OpenRead(file)) {
+                return ReadData(stream, out header, out flash, out checksum);
             }
-            return i;
         }
 
         /// <summary>
@@ -174,30 +170,29 @@ namespace Selvinex.SMP {
         /// same object holding the later value.
         /// </summary>
         public static ModuleParameter[] LoadParameters(ConfigurationSpecification specification, Stream stream, out ModuleConfigurationFileHeader header, out SixSettings flash, out uint checksum) {
-            List<ModuleParameter> i = new List<ModuleParameter>();
-            ModuleConfiguration j = new ModuleConfiguration(specification);
-            string[][] k = ReadData(stream, out header, out flash, out checksum);
-            foreach (string[] l in k) {
-                ModuleParameter m;
-                if (j.TryGetParameterByCode((SmpAdiParamCode)ushort.Parse(l[0], NumberStyles.HexNumber), out m) && m.Descriptor.Code != SmpAdiParamCode.User) {
+            List<ModuleParameter> list = new List<ModuleParameter>();
+            ModuleConfiguration configuration = new ModuleConfiguration(specification);
+            foreach (string[] entry in ReadData(stream, out header, out flash, out checksum)) {
+                ModuleParameter parameter;
+                if (configuration.TryGetParameterByCode((SmpAdiParamCode)ushort.Parse(entry[0], NumberStyles.HexNumber), out parameter) && parameter.Descriptor.Code != SmpAdiParamCode.User) {
                     // A BLOCKED_BY_USER value leaves the parameter at its default, but it is still
                     // returned and tagged.
-                    if (!l[1].Contains("BLOCKED_BY_USER")) {
+                    if (!entry[1].Contains("BLOCKED_BY_USER")) {
                         try {
                             // For SerialOptionConnect, a value containing RANDOM_QUALITY is stored
                             // as uint.MaxValue instead of being parsed.
-                            if (m.Descriptor.Code == SmpAdiParamCode.SerialOptionConnect && l[1].Contains("RANDOM_QUALITY")) {
-                                m.NumericValue = uint.MaxValue;
-                            } else if (m.Descriptor.Type == SmpDataType.DT_UINT64 || m.Descriptor.Type == SmpDataType.DT_INT64) {
+                            if (parameter.Descriptor.Code == SmpAdiParamCode.SerialOptionConnect && entry[1].Contains("RANDOM_QUALITY")) {
+                                parameter.NumericValue = uint.MaxValue;
+                            } else if (parameter.Descriptor.Type == SmpDataType.DT_UINT64 || parameter.Descriptor.Type == SmpDataType.DT_INT64) {
                                 // 64-bit values are hex text. The first two characters are skipped
                                 // as a prefix before parsing.
-                                m.Data = BitConverter.GetBytes(ulong.Parse(l[1].Substring(2), NumberStyles.HexNumber));
-                            } else if (m.IsNumeric && m.Descriptor.Type != SmpDataType.DT_BOOL) {
+                                parameter.Data = BitConverter.GetBytes(ulong.Parse(entry[1].Substring(2), NumberStyles.HexNumber));
+                            } else if (parameter.IsNumeric && parameter.Descriptor.Type != SmpDataType.DT_BOOL) {
                                 // Numbers are parsed with the invariant culture, to match the "R"
                                 // formatting used in SaveParameters.
-                                m.NumericValue = double.Parse(l[1], CultureInfo.InvariantCulture);
+                                parameter.NumericValue = double.Parse(entry[1], CultureInfo.InvariantCulture);
                             } else {
-                                m.TextValue = l[1];
+                                parameter.TextValue = entry[1];
                             }
                         } catch {
                             continue;
@@ -205,100 +200,98 @@ namespace Selvinex.SMP {
                     }
                     // Tag keeps the raw split line so that callers can see the text as it was in
                     // the file.
-                    m.Tag = l;
-                    i.Add(m);
+                    parameter.Tag = entry;
+                    list.Add(parameter);
                 }
             }
-            return i.ToArray();
+            return list.ToArray();
         }
 
         public static ModuleParameter[] LoadParameters(ConfigurationSpecification specification, Stream stream) {
-            ModuleConfigurationFileHeader i;
-            SixSettings j;
-            uint k;
-            return ModuleConfiguration.LoadParameters(specification, stream, out i, out j, out k);
+            ModuleConfigurationFileHeader header;
+            SixSettings flash;
+            uint checksum;
+            return ModuleConfiguration.LoadParameters(specification, stream, out header, out flash, out checksum);
         }
 
         public static ModuleParameter[] LoadParameters(ConfigurationSpecification specification, string file, out ModuleConfigurationFileHeader header, out SixSettings flash, out uint checksum) {
-            ModuleParameter[] i;
-            using (Stream j = File.OpenRead(file)) {
-                i = LoadParameters(specification, j, out header, out flash, out checksum);
+            using (Stream stream = File.OpenRead(file)) {
+                return LoadParameters(specification, stream, out header, out flash, out checksum);
             }
-            return i;
         }
 
         public static ModuleParameter[] LoadParameters(ConfigurationSpecification specification, string file) {
-            ModuleConfigurationFileHeader i;
-            SixSettings j;
-            uint k;
-            return ModuleConfiguration.LoadParameters(specification, file, out i, out j, out k);
+            ModuleConfigurationFileHeader header;
+            SixSettings flash;
+            uint checksum;
+            return ModuleConfiguration.LoadParameters(specification, file, out header, out flash, out checksum);
         }
 
         public static void SaveParameters(string file, ModuleParameter[] parameters, SmpSwType firmware, ushort software, ushort hardware, string password, uint serial) {
             // GetBytes(2573) gives the bytes 13, 10 on little-endian platforms. That is the line
             // separator ReadData splits on.
-            ushort i = 2573;
-            byte[] j = BitConverter.GetBytes(i);
+            ushort lineBreak = 2573;
+            byte[] content = BitConverter.GetBytes(lineBreak);
             // Low byte is 2 and high byte is the firmware type. For example, firmware 3 gives
             // 0x0302 = 770.
-            ushort k = (ushort)(2 | (((byte)firmware) << 8));
+            ushort type = (ushort)(2 | (((byte)firmware) << 8));
             if (!string.IsNullOrWhiteSpace(password)) {
                 // Hardware versions 110 to 119 and 130 to 139 are reduced by 10 for the key, so
                 // 115 becomes 105. All other values are used unchanged.
-                ushort l = (Utils.IsInRange(hardware, 110, 119) || Utils.IsInRange(hardware, 130, 139)) ? (ushort)(hardware - 10) : hardware;
-                // Key material is k, FORMAT_VERSION and the adjusted hardware version, each
+                ushort keyHardware = (Utils.IsInRange(hardware, 110, 119) || Utils.IsInRange(hardware, 130, 139)) ? (ushort)(hardware - 10) : hardware;
+                // Key material is type, FORMAT_VERSION and the adjusted hardware version, each
                 // little-endian, then the same three with their byte pairs swapped.
-                byte[] m = Bytes.Combine(new byte[][] { BitConverter.GetBytes(k), BitConverter.GetBytes(ModuleConfiguration.FORMAT_VERSION), BitConverter.GetBytes(l), Bytes.SwapPairs(BitConverter.GetBytes(k)), Bytes.SwapPairs(BitConverter.GetBytes(ModuleConfiguration.FORMAT_VERSION)), Bytes.SwapPairs(BitConverter.GetBytes(l)) });
-                // With no serial number, k and FORMAT_VERSION are appended again in its place.
+                byte[] key = Bytes.Combine(new byte[][] { BitConverter.GetBytes(type), BitConverter.GetBytes(ModuleConfiguration.FORMAT_VERSION), BitConverter.GetBytes(keyHardware), Bytes.SwapPairs(BitConverter.GetBytes(type)), Bytes.SwapPairs(BitConverter.GetBytes(ModuleConfiguration.FORMAT_VERSION)), Bytes.SwapPairs(BitConverter.GetBytes(keyHardware)) });
+                // With no serial number, type and FORMAT_VERSION are appended again in its place.
                 // Either way the key grows by four more bytes.
                 if (serial == 0) {
-                    m = Bytes.Combine(new byte[][] { m, BitConverter.GetBytes(k), BitConverter.GetBytes(ModuleConfiguration.FORMAT_VERSION) });
+                    key = Bytes.Combine(new byte[][] { key, BitConverter.GetBytes(type), BitConverter.GetBytes(ModuleConfiguration.FORMAT_VERSION) });
                 } else {
-                    m = Bytes.Combine(new byte[][] { m, BitConverter.GetBytes(serial) });
+                    key = Bytes.Combine(new byte[][] { key, BitConverter.GetBytes(serial) });
                 }
                 // The password is written null-terminated into a 16-byte block, which is then
                 // encrypted with the derived key.
-                byte[] n = new byte[16];
-                Strings.ToNullTerminated(password, n);
-                j = Bytes.Combine(new byte[][] { j, Encoding.ASCII.GetBytes(string.Format("0x{0:X}", (ushort)0x7DDA)), new Aes16(m).Encrypt(n), BitConverter.GetBytes(i) });
+                byte[] block = new byte[16];
+                Strings.ToNullTerminated(password, block);
+                content = Bytes.Combine(new byte[][] { content, Encoding.ASCII.GetBytes(string.Format("0x{0:X}", (ushort)0x7DDA)), new Aes16(key).Encrypt(block), BitConverter.GetBytes(lineBreak) });
             }
             // Parameters are written in the order of the array given. Callers that need device
             // writing order should pass the result of GetParameters(true).
-            foreach (ModuleParameter o in parameters) {
-                if (o.Descriptor.Code != SmpAdiParamCode.User) {
-                    string n;
+            foreach (ModuleParameter parameter in parameters) {
+                if (parameter.Descriptor.Code != SmpAdiParamCode.User) {
+                    string value;
                     // An invalid parameter is still written, with an empty value.
-                    if (!o.IsValid) {
-                        n = string.Empty;
-                    } else if (o.Descriptor.Type == SmpDataType.DT_BOOL) {
+                    if (!parameter.IsValid) {
+                        value = string.Empty;
+                    } else if (parameter.Descriptor.Type == SmpDataType.DT_BOOL) {
                         // Booleans are written as lowercase true or false. Any nonzero numeric
                         // value counts as true.
-                        bool p = !(o.NumericValue == 0);
-                        n = p.ToString().ToLower();
-                    } else if (o.IsNumeric) {
-                        double p = o.NumericValue;
+                        bool flag = !(parameter.NumericValue == 0);
+                        value = flag.ToString().ToLower();
+                    } else if (parameter.IsNumeric) {
+                        double number = parameter.NumericValue;
                         // The "R" format with the invariant culture keeps doubles round-trippable
                         // regardless of the machine's locale.
-                        n = p.ToString("R", CultureInfo.InvariantCulture);
-                    } else if (o.Descriptor.Type == SmpDataType.DT_BINARY) {
-                        n = BitConverter.ToString(o.Data);
+                        value = number.ToString("R", CultureInfo.InvariantCulture);
+                    } else if (parameter.Descriptor.Type == SmpDataType.DT_BINARY) {
+                        value = BitConverter.ToString(parameter.Data);
                     } else {
-                        n = o.TextValue;
+                        value = parameter.TextValue;
                     }
                     // "0x", code, two spaces, value, then the nickname behind a tab: the layout ReadData splits.
-                    j = Bytes.Combine(new byte[][] { j, Encoding.ASCII.GetBytes(string.Format("0x{0:X}  {1}  \t  {2}", (ushort)o.Descriptor.Code, n, o.Descriptor.Nickname)), BitConverter.GetBytes(i) });
+                    content = Bytes.Combine(new byte[][] { content, Encoding.ASCII.GetBytes(string.Format("0x{0:X}  {1}  \t  {2}", (ushort)parameter.Descriptor.Code, value, parameter.Descriptor.Nickname)), BitConverter.GetBytes(lineBreak) });
                 }
             }
-            ModuleConfigurationFileHeader q = new ModuleConfigurationFileHeader();
-            q.FileType = ModuleConfigurationFileType.SetConfig;
-            q.FirmwareType = firmware;
-            q.FormatVersion = ModuleConfiguration.FORMAT_VERSION;
-            q.SoftwareVersion = software;
-            q.HardwareVersion = hardware;
-            q.Checksum = 0;
-            // The header checksum covers only the body bytes in j, not the header itself.
-            Array.ForEach(j, delegate(byte r) { q.Checksum += r; });
-            File.WriteAllBytes(file, Bytes.Combine(new byte[][] { Bytes.FromStructure(q), j }));
+            ModuleConfigurationFileHeader header = new ModuleConfigurationFileHeader();
+            header.FileType = ModuleConfigurationFileType.SetConfig;
+            header.FirmwareType = firmware;
+            header.FormatVersion = ModuleConfiguration.FORMAT_VERSION;
+            header.SoftwareVersion = software;
+            header.HardwareVersion = hardware;
+            header.Checksum = 0;
+            // The header checksum covers only the body bytes in content, not the header itself.
+            Array.ForEach(content, delegate(byte i) { header.Checksum += i; });
+            File.WriteAllBytes(file, Bytes.Combine(new byte[][] { Bytes.FromStructure(header), content }));
         }
 
         public static void SaveParameters(string file, ModuleParameter[] parameters, SmpSwType firmware, ushort software, ushort hardware, string password) {
@@ -312,10 +305,10 @@ namespace Selvinex.SMP {
         public static void SaveParameters(string file, ModuleParameter[] parameters) {
             // Requires SwType, SwVersionOptionConnect and HwVersionOptionConnect to be present in
             // the array. If any is missing, Array.Find returns null and the dereference throws.
-            ModuleParameter i = Array.Find(parameters, delegate(ModuleParameter p) { return p.Descriptor.Code == SmpAdiParamCode.SwType; });
-            ModuleParameter j = Array.Find(parameters, delegate(ModuleParameter p) { return p.Descriptor.Code == SmpAdiParamCode.SwVersionOptionConnect; });
-            ModuleParameter k = Array.Find(parameters, delegate(ModuleParameter p) { return p.Descriptor.Code == SmpAdiParamCode.HwVersionOptionConnect; });
-            ModuleConfiguration.SaveParameters(file, parameters, (SmpSwType)(byte)i.NumericValue, (ushort)j.NumericValue, (ushort)k.NumericValue);
+            ModuleParameter firmware = Array.Find(parameters, delegate(ModuleParameter p) { return p.Descriptor.Code == SmpAdiParamCode.SwType; });
+            ModuleParameter software = Array.Find(parameters, delegate(ModuleParameter p) { return p.Descriptor.Code == SmpAdiParamCode.SwVersionOptionConnect; });
+            ModuleParameter hardware = Array.Find(parameters, delegate(ModuleParameter p) { return p.Descriptor.Code == SmpAdiParamCode.HwVersionOptionConnect; });
+            ModuleConfiguration.SaveParameters(file, parameters, (SmpSwType)(byte)firmware.NumericValue, (ushort)software.NumericValue, (ushort)hardware.NumericValue);
         }
 
         /// <summary>
@@ -323,15 +316,15 @@ namespace Selvinex.SMP {
         /// values copied. Data is cloned, so the two configurations never share a buffer.
         /// </summary>
         public int AcceptParameterValues(ModuleParameter[] parameters) {
-            int i = 0;
-            foreach (ModuleParameter j in parameters) {
-                ModuleParameter k;
-                if (this.TryGetParameterByCode(j.Descriptor.Code, out k) && k.Descriptor.Type == j.Descriptor.Type) {
-                    k.Data = (j.Data != null) ? (byte[])j.Data.Clone() : null;
-                    i++;
+            int count = 0;
+            foreach (ModuleParameter parameter in parameters) {
+                ModuleParameter target;
+                if (this.TryGetParameterByCode(parameter.Descriptor.Code, out target) && target.Descriptor.Type == parameter.Descriptor.Type) {
+                    target.Data = (parameter.Data != null) ? (byte[])parameter.Data.Clone() : null;
+                    count++;
                 }
             }
-            return i;
+            return count;
         }
 
         public int AcceptParameterValues(Stream stream) {
@@ -351,22 +344,22 @@ namespace Selvinex.SMP {
         /// last, in list order. All other codes are ordered by numeric code between them.
         /// </summary>
         public int CompareByWritingOrder(ModuleParameter parameter1, ModuleParameter parameter2) {
-            int i = Array.FindIndex(this.Specification.WritingOrderStart, delegate(SmpAdiParamCode m) { return m == parameter1.Descriptor.Code; });
-            int j = Array.FindIndex(this.Specification.WritingOrderStart, delegate(SmpAdiParamCode m) { return m == parameter2.Descriptor.Code; });
-            int k = Array.FindIndex(this.Specification.WritingOrderEnd, delegate(SmpAdiParamCode m) { return m == parameter1.Descriptor.Code; });
-            int l = Array.FindIndex(this.Specification.WritingOrderEnd, delegate(SmpAdiParamCode m) { return m == parameter2.Descriptor.Code; });
-            if (i >= 0 && j >= 0) {
-                return i.CompareTo(j);
+            int start1 = Array.FindIndex(this.Specification.WritingOrderStart, delegate(SmpAdiParamCode i) { return i == parameter1.Descriptor.Code; });
+            int start2 = Array.FindIndex(this.Specification.WritingOrderStart, delegate(SmpAdiParamCode i) { return i == parameter2.Descriptor.Code; });
+            int end1 = Array.FindIndex(this.Specification.WritingOrderEnd, delegate(SmpAdiParamCode i) { return i == parameter1.Descriptor.Code; });
+            int end2 = Array.FindIndex(this.Specification.WritingOrderEnd, delegate(SmpAdiParamCode i) { return i == parameter2.Descriptor.Code; });
+            if (start1 >= 0 && start2 >= 0) {
+                return start1.CompareTo(start2);
             }
-            if (k >= 0 && l >= 0) {
-                return k.CompareTo(l);
+            if (end1 >= 0 && end2 >= 0) {
+                return end1.CompareTo(end2);
             }
             // Reached when exactly one parameter is in one of the lists. If parameter1 is in the
             // start list or parameter2 is in the end list, parameter1 goes first.
-            if (i >= 0 || l >= 0) {
+            if (start1 >= 0 || end2 >= 0) {
                 return -1;
             }
-            if (j >= 0 || k >= 0) {
+            if (start2 >= 0 || end1 >= 0) {
                 return 1;
             }
             return parameter1.Descriptor.Code.CompareTo(parameter2.Descriptor.Code);
