@@ -9,7 +9,7 @@ using Xunit;
 
 namespace FirmwareManager.Tests.LoadJob
 {
-	/// <summary>Load, view, edit and save a firmware image (issue 3), through the classes MainForm joins.</summary>
+	/// <summary>Load, view, edit and save a firmware image through the classes MainForm joins.</summary>
 	public class LoadJobTests
 	{
 		private static byte[] Words(int words) => new byte[words * 2];

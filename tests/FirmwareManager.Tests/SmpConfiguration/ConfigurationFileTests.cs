@@ -7,12 +7,12 @@ using Selvinex.SMP.Configuration;
 using Selvinex.SMP.Parametrization;
 using Xunit;
 
-namespace FirmwareManager.Tests.RestClasses
+namespace FirmwareManager.Tests.SmpConfiguration
 {
 	/// <summary>The configuration files: what Save writes, Load reads back, values and checksum alike.</summary>
 	public class ConfigurationFileTests
 	{
-		private static string TempFile() => Path.Combine(Path.GetTempPath(), "rest2-" + Guid.NewGuid().ToString("N") + ".cfg");
+		private static string TempFile() => Path.Combine(Path.GetTempPath(), "configuration-" + Guid.NewGuid().ToString("N") + ".cfg");
 
 		[Fact]
 		public void ParametrizationFileReadsBackWhatSaveWrote()

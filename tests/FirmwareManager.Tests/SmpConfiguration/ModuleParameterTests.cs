@@ -6,7 +6,7 @@ using Selvinex.SMP;
 using Selvinex.SMP.Configuration;
 using Xunit;
 
-namespace FirmwareManager.Tests.RestClasses
+namespace FirmwareManager.Tests.SmpConfiguration
 {
 	/// <summary>The rules of the SMP module configuration: a parameter's range, the unit system conversion and the gear ratio.</summary>
 	public class ModuleParameterTests

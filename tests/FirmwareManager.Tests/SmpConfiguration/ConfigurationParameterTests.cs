@@ -7,7 +7,7 @@ using Selvinex.SMP.Parametrization;
 using Xunit;
 using DataValidity = Selvinex.SMP.Parametrization.ConfigurationParameter.DataValidity;
 
-namespace FirmwareManager.Tests.RestClasses
+namespace FirmwareManager.Tests.SmpConfiguration
 {
 	/// <summary>The range, length and format rules of the Parametrization parameters (as the RobustConfiguration catalogue builds them).</summary>
 	public class ConfigurationParameterTests
