@@ -167,7 +167,7 @@ namespace Selvinex.Flash {
 					for (Int32 i = 0; i < GetSectorCount(this.Processor); i++) {
 						UInt32 sectorAddress = GetSectorAddress(this.Processor, i);
 						UInt32 sectorLength  = GetSectorLength(this.Processor, i);
-						if ((section.Address + (index - section.Offset) / 2 >= sectorAddress) && ((section.Address + (index - section.Offset) / 2 + 107) <= (sectorAddress + sectorLength))) {
+						if ((section.Address + (index - section.Offset) / 2 >= sectorAddress) && ((section.Address + (index - section.Offset) / 2 + InfoView.DATA_LENGTH / 2) <= (sectorAddress + sectorLength))) {
 							return new InfoView(this.Data, index, i);
 						}
 					}

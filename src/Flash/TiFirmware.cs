@@ -299,8 +299,8 @@ namespace Selvinex.Flash
           for (int i = 0; i < this.Processor.GetNumberOfSectors(); i++)
           {
             // The signature's position is compared in bytes, with word addresses doubled, and the
-            // 214-byte block must fit inside one sector.
-            if ((section.Address * 2) + (signatureOffset - section.Offset) >= this.Processor.GetSectorAddress(i) * 2 && (section.Address * 2) + (signatureOffset - section.Offset) + 214 <= (this.Processor.GetSectorAddress(i) + this.Processor.GetSectorLength(i)) * 2)
+            // InfoView.DATA_LENGTH bytes of the block must fit inside one sector.
+            if ((section.Address * 2) + (signatureOffset - section.Offset) >= this.Processor.GetSectorAddress(i) * 2 && (section.Address * 2) + (signatureOffset - section.Offset) + InfoView.DATA_LENGTH <= (this.Processor.GetSectorAddress(i) + this.Processor.GetSectorLength(i)) * 2)
             {
               result = new InfoView(this.Data, signatureOffset, i);
               return true;
