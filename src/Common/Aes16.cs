@@ -30,7 +30,7 @@ namespace Selvinex.Common
 
 		public byte [] Encrypt(byte [] data)
 		{
-			if(data.Length == 16)
+			if(data.Length == DATA_LENGTH)
 			{
 				using(ICryptoTransform encryptor = aes.CreateEncryptor())
 				{
@@ -45,7 +45,7 @@ namespace Selvinex.Common
 
 		public byte [] Decrypt(byte [] data)
 		{
-			if(data.Length == 16)
+			if(data.Length == DATA_LENGTH)
 			{
 				using(ICryptoTransform decryptor = aes.CreateDecryptor())
 				{

@@ -251,7 +251,7 @@ namespace Selvinex.SMP {
                 }
                 // The password is written null-terminated into a 16-byte block, which is then
                 // encrypted with the derived key.
-                byte[] block = new byte[16];
+                byte[] block = new byte[Aes16.DATA_LENGTH];
                 Strings.ToNullTerminated(password, block);
                 content = Bytes.Combine(new byte[][] { content, Encoding.ASCII.GetBytes(string.Format("0x{0:X}", (ushort)0x7DDA)), new Aes16(key).Encrypt(block), BitConverter.GetBytes(lineBreak) });
             }

@@ -256,7 +256,7 @@ namespace Selvinex.SMP.Configuration
 			
 				// The password is written into a 16-byte buffer; whatever ToNullTerminated does
 				// with a longer password is not handled here.
-				byte[] key = new byte[16]; // key must have a size of 128 bit
+				byte[] key = new byte[Aes16.DATA_LENGTH]; // key must have a size of 128 bit
 				Selvinex.Common.Strings.ToNullTerminated(password, key);
 
 				// The encrypted block is raw binary data put straight after the Crypt line text,

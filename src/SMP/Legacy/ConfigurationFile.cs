@@ -113,7 +113,7 @@ namespace Selvinex.SMP.Legacy
                 else { serJobject = Bytes.Combine(new byte[][] { serJobject, BitConverter.GetBytes(version), BitConverter.GetBytes(format) }); }
                 // The password fills a 16-byte null-terminated block, which is the single block
                 // encrypted below.
-                byte[] plain = new byte[16]; Strings.ToNullTerminated(password, plain);               
+                byte[] plain = new byte[Aes16.DATA_LENGTH]; Strings.ToNullTerminated(password, plain);               
                 content = Bytes.Combine(new byte[][] { content, Encoding.ASCII.GetBytes(string.Format("04ff{0}", ((ushort)32218).ToString("x4"))), new Aes16(serJobject).Encrypt(plain), BitConverter.GetBytes(config) });
             }
             // Each parameter becomes a line holding its hex code, stored value and name, followed

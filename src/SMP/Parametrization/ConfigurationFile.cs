@@ -283,7 +283,7 @@ namespace Selvinex.SMP.Parametrization
 
 				// The password is limited to a 16-byte zero-terminated block, which is one AES
 				// block.
-				Byte[] passwordBuffer = new Byte[16];
+				Byte[] passwordBuffer = new Byte[Aes16.DATA_LENGTH];
 				Strings.ToNullTerminated(password, passwordBuffer);
 
 				// The encrypted password is written as a pseudo-parameter line with code FFF0,
