@@ -108,7 +108,7 @@ namespace Selvinex.Flash {
 					BitConverter.ToInt32(Data, stabsOffset);
 					for (Int32 i = 0; i < BitConverter.ToInt32(Data, stabsOffset) - 4; i++) {
 						if (Data[i + stabsOffset + 4] == 0) {
-							if (sign.Contains("F2806x")) {
+							if (sign.Contains("F28035")) {
 								Processor = FlashProgramTargetProcessor.F28035;
 								break;
 							}

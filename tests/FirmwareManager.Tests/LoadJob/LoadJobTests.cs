@@ -47,7 +47,7 @@ namespace FirmwareManager.Tests.LoadJob
 				case "coff-address": return Images.Coff(0x3D8010, new string[0], (".text", 0x3D8000, Images.Code, 0x20),
 					("infoview_section", 0x3E8000, Images.Info("PTA0", 3), 0x40), ("noload", 0x3F6000, Images.Code, 0x02), (".bss", 0x8000, new byte[0], 0x80));
 				// F28035 by the string table
-				default: return Images.Coff(0x3F0010, new[] { "F2806x_Headers.c" }, (".text", 0x3F0000, Images.Code, 0x20));
+				default: return Images.Coff(0x3F0010, new[] { "TMS320F28035" }, (".text", 0x3F0000, Images.Code, 0x20));
 			}
 		}
 
