@@ -131,20 +131,24 @@ namespace Selvinex.IO {
             Kernel32.PurgeComm(handle, 15u);
         }
 
-        protected override void SendData(System.Byte[] data) {
+        protected override unsafe void SendData(System.Byte[] data) {
 
             // A pending line error can block further I/O, so it is cleared before every write.
             if (Kernel32.ClearCommError(handle, out UInt32 errors, out Kernel32CommStat stat)) {
-                if (Kernel32.WriteFile(handle, data, (UInt32)data.Length, out UInt32 count, ref write)) {
-                    return;
-                } else if (Marshal.GetLastWin32Error() == 997) {
-                    if (Kernel32.GetOverlappedResult(handle, ref write, out _, true)) {
+                // A pending write goes on using the buffer and the overlapped structure after
+                // WriteFile has returned, so both stay pinned until it has ended.
+                fixed (Byte* buffer = data) fixed (NativeOverlapped* overlapped = &write) {
+                    if (Kernel32.WriteFile(handle, data, (UInt32)data.Length, out UInt32 count, ref *overlapped)) {
                         return;
+                    } else if (Marshal.GetLastWin32Error() == 997) {
+                        if (Kernel32.GetOverlappedResult(handle, ref *overlapped, out _, true)) {
+                            return;
+                        } else {
+                            throw new Win32Exception(Marshal.GetLastWin32Error());
+                        }
                     } else {
                         throw new Win32Exception(Marshal.GetLastWin32Error());
                     }
-                } else {
-                    throw new Win32Exception(Marshal.GetLastWin32Error());
                 }
             } else {
                 throw new Win32Exception(Marshal.GetLastWin32Error());
@@ -155,7 +159,7 @@ namespace Selvinex.IO {
         /// Returns data as null when nothing is queued or nothing was read, and never returns more
         /// than limit bytes.
         /// </summary>
-        protected override void ReceiveData(System.Int32 limit, out System.Byte[] data) {
+        protected override unsafe void ReceiveData(System.Int32 limit, out System.Byte[] data) {
 
             data = null;
 
@@ -167,27 +171,31 @@ namespace Selvinex.IO {
                 if (count > 0) {
 
                     data = new Byte[count];
-                    if (Kernel32.ReadFile(handle, data, (UInt32)data.Length, out count, ref read)) {
-
-                        if (count == 0) {
-                            data = null;
-                        } else if (count < data.Length) {
-                            data = Bytes.Extract(data, 0, (Int32)count);
-                        }
-                    } else if (Marshal.GetLastWin32Error() == 997) {
-
-                        if (Kernel32.GetOverlappedResult(handle, ref read, out count, true)) {
+                    // A pending read fills the buffer and the overlapped structure after ReadFile
+                    // has returned, so both stay pinned until it has ended.
+                    fixed (Byte* buffer = data) fixed (NativeOverlapped* overlapped = &read) {
+                        if (Kernel32.ReadFile(handle, data, (UInt32)data.Length, out count, ref *overlapped)) {
 
                             if (count == 0) {
                                 data = null;
                             } else if (count < data.Length) {
                                 data = Bytes.Extract(data, 0, (Int32)count);
                             }
+                        } else if (Marshal.GetLastWin32Error() == 997) {
+
+                            if (Kernel32.GetOverlappedResult(handle, ref *overlapped, out count, true)) {
+
+                                if (count == 0) {
+                                    data = null;
+                                } else if (count < data.Length) {
+                                    data = Bytes.Extract(data, 0, (Int32)count);
+                                }
+                            } else {
+                                throw new Win32Exception(Marshal.GetLastWin32Error());
+                            }
                         } else {
                             throw new Win32Exception(Marshal.GetLastWin32Error());
                         }
-                    } else {
-                        throw new Win32Exception(Marshal.GetLastWin32Error());
                     }
                 }
             } else {
